@@ -8,7 +8,7 @@ namespace NurEmrMaintain
 	///</summary>
 	public class CircleTool : BaseTool
 	{
-		public override void mouseDown(Object sender,MouseEventArgs e, DesignFormNurEmr.frmdesignRep objC)
+		public override void mouseDown(Object sender,MouseEventArgs e, frmdesignRep objC)
 		{
 			//设置这个绘画操作的形状
 			setOperShape(new CircleShape());

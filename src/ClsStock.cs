@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Collections;
 using System.Xml;
-using DesignFormNurEmr.DAO;
 using Crownwood.DotNetMagic.Controls;
 using NurEmrMaintain.DAO;
 namespace NurEmrMaintain

@@ -14,7 +14,11 @@ namespace NurEmrMaintain
         /// </summary>
         public static string LogoUser;
         public static string LogoLoc;
-        public static string LogoLocName;
+        public static string LogoLocDesc;
+        public static string LogoGrpDesc;
+        public static string name;
+        public static string conStr;
+        public static string webserviceUrl;
         public frmLog()
         {
             InitializeComponent();
@@ -38,13 +42,53 @@ namespace NurEmrMaintain
             lsds = lsbll.GetHospData();
             foreach (DataRow dr in lsds.Tables[0].Rows)
             {
-                cmbLoc.Items.Add(dr["Description"].ToString().Trim());
                 // Bound to the first table: the list shows Description and SelectedValue yields
                 // Code.
                 cmbLoc.ValueMember = "Code";
                 cmbLoc.DisplayMember = "Description";
                 cmbLoc.DataSource = lsds.Tables[0];
             }
+        }
+
+        /// <summary>
+        /// 登录: 服务器核对用户名和密码, 成功后记下登录信息并打开主窗口
+        /// </summary>
+        private void butLogin_Click(object sender, EventArgs e)
+        {
+            string usercode = txtusrcode.Text.Trim();
+            if (usercode == "")
+            {
+                MessageBox.Show("请输入用户名!");
+                txtusrcode.Focus();
+                return;
+            }
+            string hosp = cmbLoc.SelectedValue == null ? "" : cmbLoc.SelectedValue.ToString();
+            // 成功时返回 0^科室ID^科室名称^安全组^姓名, 否则返回出错信息
+            string[] ret = NurEmrMaintainDAO.logon(usercode, txtpassword.Text, hosp).Split('^');
+            if (ret[0] != "0" || ret.Length < 5)
+            {
+                MessageBox.Show(ret[0]);
+                txtpassword.Focus();
+                return;
+            }
+            LogoUser = usercode;
+            LogoLoc = ret[1];
+            LogoLocDesc = ret[2];
+            LogoGrpDesc = ret[3];
+            name = ret[4];
+            conStr = cmbLoc.Text;
+            webserviceUrl = Comm.DocServComm.Url;
+            Comm.UserCode = usercode;
+            Comm.UserName = name;
+            Comm.CurrPath = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
+            frmMain frm = new frmMain();
+            this.Hide();
+            frm.Show();
+        }
+
+        private void butCancel_Click(object sender, EventArgs e)
+        {
+            this.Close();
         }
 
         //打印功能用到的

@@ -9,7 +9,6 @@ using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Common;
 using Crownwood.DotNetMagic.Controls;
 using Microsoft.Win32;
-using NurEmrMaintain.BLL;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using NurEmrMaintain.DAO;

@@ -8,21 +8,17 @@ using System.Security.Cryptography;
 using Crownwood.DotNetMagic.Forms;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
-using NurEmrMaintain.BLL.NurEmrMaintain;
 using Newtonsoft.Json.Serialization;
 using Newtonsoft.Json;
 using NurEmrMaintain.DAO;
-using NurEmrMaintain.Model;
 using System.Web;
 using System.Web.Services.Protocols;
-using Microsoft.Web.Services3;
 using System.Web.Services.Description;
 using Grid = SourceGrid.Grid;
 using DevAge.Windows.Forms;
 using Newtonsoft.Json.Converters;
 using SourceGrid.Cells.Editors;
 using System.Linq;
-using NurEmrMaintain.Dto;
 namespace NurEmrMaintain
 {	
 	public partial class frmMain : DotNetMagicForm
@@ -527,7 +523,7 @@ namespace NurEmrMaintain
 				bfdoc.XmlResolver = null;
 				bfdoc.LoadXml(strxml);
 					// nodeexiste is not used afterwards; only the reload of bfdoc matters here.
-					XmlNode nodeexiste = tc.FocusNode;
+					Node nodeexiste = tc.FocusNode;
 				}
 				catch(Exception err)
 				{

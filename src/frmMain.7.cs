@@ -9,12 +9,8 @@ using SourceGrid;
 using System.Xml;
 using System.Web.Services.Protocols;
 using NurEmrMaintain.DAO;
-using DesignFormNurEmr;
-using NurEmrMaintain.Common;
 using System.Xml.Xsl;
 using System.Web.Services;
-using Microsoft.Web.Services3;
-using Microsoft.Web.Services3.Messaging;
 using System.Xml.Serialization;
 
 namespace NurEmrMaintain

@@ -12,7 +12,6 @@ using NurEmrMaintain.DAO;
 using System.Collections.Generic;
 using System.Collections;
 using System.Web;
-using MilaRex.Common.Eop;
 using Newtonsoft.Json.Linq;
 
 namespace NurEmrMaintain

@@ -6,15 +6,12 @@ using System.Xml;
 
 using System.Windows.Forms;
 
-using Microsoft.Web.Services3;
 using SourceGrid;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Forms;
 using Crownwood.DotNetMagic.Docking;
 using Crownwood.DotNetMagic.Common;
-using CommControl;
 using NurEmrMaintain.DAO;
-using NurEmrMaintain.Logic;
 
 namespace NurEmrMaintain
 {
@@ -80,66 +77,6 @@ namespace NurEmrMaintain
 		//拖拽0异常，1正常
 		public int errorflag;
 
-		private System.ComponentModel.IContainer components;
-		private System.Windows.Forms.ImageList imageList;
-		public System.Windows.Forms.StatusStrip statusStrip1;
-		private System.Windows.Forms.MenuStrip menuStrip1;
-		private System.Windows.Forms.ToolStripMenuItem WinTmpMenuItem;
-        private System.Windows.Forms.ToolStripMenuItem StockMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem ExitMenuItem;
-		private System.Windows.Forms.ToolStrip toolStrip1;
-		private System.Windows.Forms.ToolStripContainer toolStripContainer1;
-		private System.Windows.Forms.ContextMenuStrip contextMenuStrip2;
-		private System.Windows.Forms.ToolStripMenuItem MenuAddSubItm;
-		private System.Windows.Forms.ToolStripMenuItem MenuItmSave;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem4;
-		private System.Windows.Forms.ContextMenuStrip contextMenuStrip1;
-		private System.Windows.Forms.ToolStripMenuItem menuaddnod;
-		private System.Windows.Forms.ToolStripMenuItem menusubnod;
-		private System.Windows.Forms.ToolStripMenuItem menusave;
-		private System.Windows.Forms.ToolStripMenuItem toolimportDir;
-		private System.Windows.Forms.ToolStripMenuItem ToolStripSave;
-		private System.Windows.Forms.ToolStripButton MenuSaveForm;
-		private System.Windows.Forms.ToolStripButton menuAddHeight;
-		private System.Windows.Forms.ToolStripMenuItem MenuDesignRep;
-		private System.Windows.Forms.ToolStripMenuItem menuaddnewver;
-		private System.Windows.Forms.ToolStripMenuItem menufoldproperty;
-		private System.Windows.Forms.ToolStripMenuItem menuexport;
-		private System.Windows.Forms.ToolStripMenuItem menuimport;
-		private System.Windows.Forms.ToolStripMenuItem menudelnod;
-		private System.Windows.Forms.ToolStripMenuItem menuRelWin;
-		private System.Windows.Forms.ToolStripButton menuaddwidth;
-		private System.Windows.Forms.ToolStripButton menusubheight;
-		private System.Windows.Forms.ToolStripButton menusubwidth;
-		private System.Windows.Forms.ToolStripMenuItem MenuExportKn;
-		private System.Windows.Forms.ToolStripMenuItem MenuAddFold;
-		private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel1;
-		private System.Windows.Forms.ToolStripButton menusetSize;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
-		private System.Windows.Forms.ToolStripMenuItem menuRelLoc;
-		private System.Windows.Forms.ToolStripMenuItem menuknowdepSet;
-		private System.Windows.Forms.ToolStripMenuItem 关于ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem bug反馈ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem cyf150qqcomToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem cyf150qqcomToolStripMenuItem1;
-		private System.Windows.Forms.ToolStripMenuItem 恢复目录ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem 界面模板ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem 知识库ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem 打印模板ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem subdelete;
-		private System.Windows.Forms.ToolStripMenuItem 显示删除记录ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem 取消删除ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem 刷新列表ToolStripMenuItem;
-		private System.Windows.Forms.TextBox EmrName;
-		private System.Windows.Forms.Button btn1;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
-		private System.Windows.Forms.TextBox Emrid;
-		private System.Windows.Forms.ToolStripMenuItem 关联医嘱项ToolStripMenuItem;
-		private System.Windows.Forms.ToolStripMenuItem 显示删除记录ToolStripMenuItem1;
-		private System.Windows.Forms.ToolStripMenuItem canceldel;
-		private System.Windows.Forms.ToolStripButton toolStripButton1;
-		private System.Windows.Forms.ColorDialog colorDialog1;
 
 		public frmMain()
 		{

@@ -79,6 +79,30 @@ namespace NurEmrMaintain.DAO
             strs[2] = type;
             return DataComm.getDataComm(crs, mth, strs); ;
         }
+        ///<summary>
+        ///获取医院列表: Tables[0] with columns Code and Description
+        ///</summary>
+        public System.Data.DataSet GetHospData()
+        {
+            string crs = "web.LANDARENNurEmrMainComm";
+            string mth = "GetHospData";
+            string[] strs = new string[0];
+            string ret = DataComm.getData(crs, mth, strs);
+            System.Data.DataSet ds = new System.Data.DataSet();
+            // The reply is the DataSet text that Comm.SplitStr reads, e.g.
+            // "Hosp&Code&Description&$H01^市第一人民医院^&".
+            if (ret.IndexOf('$') != -1)
+            {
+                Comm.SplitStr(ds, ret);
+            }
+            if (ds.Tables.Count == 0)
+            {
+                System.Data.DataTable table = ds.Tables.Add("Hosp");
+                table.Columns.Add("Code");
+                table.Columns.Add("Description");
+            }
+            return ds;
+        }
         public static string getlockstate(string type)
         {
             string crs = "web.LANDARENNurEmrMainComm";

@@ -1,0 +1,29 @@
+using System;
+using System.Windows.Forms;
+
+namespace NurEmrMaintain
+{
+    ///<summary>
+    /// 绘画矩形的工具
+    ///</summary>
+    public class RectangleTool : BaseTool
+    {
+        public override void mouseDown(object sender, MouseEventArgs e, frmdesignRep objC)
+        {
+            startShape(new RectangleShape(), objC);
+        }
+
+        public override void mouseDrag(object sender, MouseEventArgs e)
+        {
+            dragShape();
+        }
+
+        public override void mouseMove(object sender, MouseEventArgs e) { }
+
+        public override void mouseUp(object sender, MouseEventArgs e) { }
+
+        public override void unSet() { }
+
+        public override void set() { }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+
+namespace NurEmrMaintain.Tests
+{
+    /// <summary>
+    /// Drives the program's forms as a user would: reads their controls, clicks, and answers the
+    /// modal dialogs and message boxes they open.
+    /// </summary>
+    internal static class Ui
+    {
+        private const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+
+        /// <summary>A field of an object (a form's control, or a static when obj is a Type).</summary>
+        public static T Get<T>(object obj, string name)
+        {
+            Type t = obj as Type ?? obj.GetType();
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null)
+                {
+                    return (T)f.GetValue(obj is Type ? null : obj);
+                }
+            }
+            throw new MissingFieldException(name);
+        }
+
+        public static object Call(object obj, string method, params object[] args)
+        {
+            return obj.GetType().GetMethod(method, Any).Invoke(obj, args);
+        }
+
+        /// <summary>The text of a message box, or null for another form.</summary>
+        public static string MessageOf(Form f)
+        {
+            FieldInfo text = f.GetType().GetField("msgbox_text", Any);
+            return text == null ? null : (string)text.GetValue(f);
+        }
+
+        /// <summary>
+        /// Runs action; each modal form that opens meanwhile goes to answer first (true = handled),
+        /// otherwise a message box is recorded and closed with OK. Returns the messages shown.
+        /// </summary>
+        public static List<string> Run(Action action, Func<Form, bool> answer = null)
+        {
+            List<string> messages = new List<string>();
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form f in new List<Form>(EachOpenForm()))
+                {
+                    if (!f.Modal || !f.Visible || f.DialogResult != DialogResult.None)
+                    {
+                        continue;
+                    }
+                    string message = MessageOf(f);
+                    if (answer != null && answer(f))
+                    {
+                        if (message != null)
+                        {
+                            messages.Add(message);
+                        }
+                        continue;
+                    }
+                    if (message != null)
+                    {
+                        messages.Add(message);
+                        f.DialogResult = DialogResult.OK;
+                    }
+                }
+            };
+            timer.Start();
+            try
+            {
+                action();
+                Application.DoEvents();
+            }
+            finally
+            {
+                timer.Stop();
+                timer.Dispose();
+            }
+            return messages;
+        }
+
+        private static IEnumerable<Form> EachOpenForm()
+        {
+            foreach (Form f in Application.OpenForms)
+            {
+                yield return f;
+            }
+        }
+    }
+}
