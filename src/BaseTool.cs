@@ -118,5 +118,23 @@ namespace NurEmrMaintain
             getOperShape().setP2(getNewDragPoint());
             getRefCADPanel().Refresh();
         }
+
+        /// <summary>
+        /// 松开时: 没有拖动就去掉按下时加入的图形, 否则记入历史(撤销可回到画之前)
+        /// </summary>
+        protected void endShape()
+        {
+            if (getOperShape() == null)
+            {
+                return;
+            }
+            if (getNewDragPoint() == getDownPoint())
+            {
+                getRefCADPanel().getCurrentShapes().Remove(getOperShape());
+                getRefCADPanel().Refresh();
+                return;
+            }
+            getRefCADPanel().record();
+        }
     }
 }

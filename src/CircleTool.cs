@@ -28,7 +28,10 @@ namespace NurEmrMaintain
 
 		public override void mouseMove(Object sender,MouseEventArgs e){}
 
-		public override void mouseUp(Object sender,MouseEventArgs e){}
+		public override void mouseUp(Object sender,MouseEventArgs e)
+		{
+			endShape();
+		}
 
 		public override void unSet()
 		{

@@ -1015,7 +1015,8 @@ namespace NurEmrMaintain
                }
                else
                {
-                   outstr += xnod.InnerText;
+                   // Each line break counts as one character, as in the editor.
+                   outstr += xnod.InnerText.Replace("&KeyEnter;", "\n");
                }
            }
            richTextBox1.Text = outstr.Replace("&KeyEnter;", "\n");

@@ -40,7 +40,16 @@ namespace NurEmrMaintain
 
         public override void mouseMove(object sender, MouseEventArgs e) { }
 
-        public override void mouseUp(object sender, MouseEventArgs e) { }
+        /// <summary>
+        /// 移动过的图形记入历史
+        /// </summary>
+        public override void mouseUp(object sender, MouseEventArgs e)
+        {
+            if (getOperShape() != null && getNewDragPoint() != getDownPoint())
+            {
+                getRefCADPanel().record();
+            }
+        }
 
         public override void unSet() { }
 

@@ -33,7 +33,7 @@ namespace NurEmrMaintain
 
         public override void mouseUp(Object sender,MouseEventArgs e)
         {
-            
+            endShape();
         }
       
         public override void unSet()

@@ -20,7 +20,10 @@ namespace NurEmrMaintain
 
         public override void mouseMove(object sender, MouseEventArgs e) { }
 
-        public override void mouseUp(object sender, MouseEventArgs e) { }
+        public override void mouseUp(object sender, MouseEventArgs e)
+        {
+            endShape();
+        }
 
         public override void unSet() { }
 

@@ -27,7 +27,7 @@ namespace NurEmrMaintain
             CurrNode.Text = codetext;
             CurrNode.Image = imageList.Images[3];
            
-            string ret=NurEmrMaintain.DAO.NurEmrMaintainDAO.GetGenStream("WinTmp");
+            string ret=NurEmrMaintain.DAO.NurEmrMaintainDAO.GetGenStream(this.codename);
             TreeControl treeC = new TreeControl();
             treeC.Name = this.codename;
             treeC.Dock = DockStyle.Fill;

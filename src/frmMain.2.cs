@@ -290,7 +290,8 @@ namespace NurEmrMaintain
 		
 		private void ExitMenuItem_Click(object sender, EventArgs e)
 		{
-			Application.Exit();
+			// Closing the main window runs frmMain_FormClosed, which releases the locks and exits.
+			this.Close();
 		}
 
 

@@ -225,11 +225,12 @@ namespace NurEmrMaintain
 			XmlDocument bfdoc = new XmlDocument();
 
             // Sets the cached document and the dialog type for the tree being edited.
-            // frmNewItm.conStr is static and is cleared here for print and knowledge-base trees; a
-            // non-empty value later means the user chose to copy an existing template.
+            // frmNewItm.conStr is static and is cleared here for every tree; a non-empty value
+            // later means the user chose a template type in the dialog.
             if (tc.Name == "WinTmp")
             {
                 bfdoc = xmdoc;
+                frmNewItm.conStr = "";
                 
 			ItemName = "";
 			getParentStr(tc.FocusNode);

@@ -239,10 +239,10 @@ namespace NurEmrMaintain
                 }
                 if (loSaveFile.ShowDialog() == DialogResult.OK)
                 {
-                    // The path before the last backslash is the chosen directory. A subfolder
+                    // The path before the last separator is the chosen directory. A subfolder
                     // named after the folder text is created there, and one file per child goes
                     // into it.
-                    int index = loSaveFile.FileName.LastIndexOf("\\");
+                    int index = loSaveFile.FileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     string path = loSaveFile.FileName.Substring(0, index);
                     path = CreateFileOrFolder.CreatFold(path, nd.Text);
                     foreach (Node n in nd.Nodes)
@@ -253,7 +253,7 @@ namespace NurEmrMaintain
                         // "<code>-<parent text>.xml".
                         getParentStr(n.Nodes[0]);
                         string code = tc.Name + ItemName;
-                        loSaveFile.FileName = path + "\\" + code + "-" + n.Nodes[0].Parent.Text +".xml";
+                        loSaveFile.FileName = System.IO.Path.Combine(path, code + "-" + n.Nodes[0].Parent.Text + ".xml");
                         string loNewPath = loSaveFile.FileName;
                         String strxml = GetTreeData(code, "NurEmr.NurEmrSub");
                         XmlDocument doc = new XmlDocument();
@@ -647,9 +647,11 @@ namespace NurEmrMaintain
             if (frm.ShowDialog() == DialogResult.OK)
             {
                 frmdesignRep frm1 = new frmdesignRep();
-                // A new report designer is created and saved with argument 0 after the link dialog
-                // is confirmed.
-                frm1.SaveReport(0);
+                // The print template is read into a designer that is not shown, the chosen screen
+                // template is added to its links, and it is saved.
+                frm1.ItmName = prncode;
+                frm1.ItmText = tc.FocusNode.Text;
+                frm1.LinkWinTmp();
             }
         }
 
@@ -843,7 +845,7 @@ namespace NurEmrMaintain
                 }
                 if (loSaveFile.ShowDialog() == DialogResult.OK)
                 {
-                    int index = loSaveFile.FileName.LastIndexOf("\\");
+                    int index = loSaveFile.FileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                     string path = loSaveFile.FileName.Substring(0, index);
                     path = CreateFileOrFolder.CreatFold(path, nd.Text);
 
@@ -852,7 +854,7 @@ namespace NurEmrMaintain
                         ItemName = "";
                         getParentStr(n);
                         string code = ItemName;
-                        loSaveFile.FileName = path + "\\" + code + "-" + n.Text + ".xml";
+                        loSaveFile.FileName = System.IO.Path.Combine(path, code + "-" + n.Text + ".xml");
                         string loNewPath = loSaveFile.FileName;
                         // A non-empty tooltip holds the item's RelName, which is the server key.
                         // It replaces the path code for the lookup, but not in the file name.
@@ -895,7 +897,7 @@ namespace NurEmrMaintain
                     loSaveFile.Title = "保存文档";
                     if (loSaveFile.ShowDialog() == DialogResult.OK)
                     {
-                        int index = loSaveFile.FileName.LastIndexOf("\\");
+                        int index = loSaveFile.FileName.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                         string path = loSaveFile.FileName.Substring(0, index);
                         string pathname = nd.Text;
                         // The directory to create defaults to the root text and is replaced by the
@@ -980,7 +982,7 @@ namespace NurEmrMaintain
             foreach (Node n in nd.Nodes)
             {
                 // Folders recurse with their own directory. Everything else is written as
-                // "<code>-<text>.xml" into the current directory.
+                // "<code>-<text>.xml" into this folder's directory.
                 if (n.Key.ToString().IndexOf("fold") != -1)
                 {
                     if (FileHt.Contains(n.Parent.Key.ToString()))
@@ -995,7 +997,7 @@ namespace NurEmrMaintain
                     ItemName = "";
                     getParentStr(n);
                     string code = ItemName;
-                    loSaveFile.FileName = pathnew + "\\" + code + "-" + n.Text + ".xml";
+                    loSaveFile.FileName = System.IO.Path.Combine(path, code + "-" + n.Text + ".xml");
                     string loNewPath = loSaveFile.FileName;
                     if (n.Tooltip != "")
                     {

@@ -221,11 +221,11 @@ namespace NurEmrMaintain
             newNode.Select();
         }
         /// <summary>
-        /// Returns the last path segment. A string with no backslash is returned whole.
+        /// Returns the last path segment. A string with no separator is returned whole.
         /// </summary>
         private string getitmname(string aa)
         {
-            int index = aa.LastIndexOf("\\");
+            int index = aa.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
             string temp = aa.Substring(index + 1);
             return temp;
         }
@@ -244,7 +244,7 @@ namespace NurEmrMaintain
                 MyFolder myfold = new MyFolder();
                 GetFile fs = new GetFile();
                 myfold = fs.GetList(cc);
-                int num = cc.LastIndexOf("\\");
+                int num = cc.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 // The name of the selected folder is passed on as root, so a nested folder with
                 // the same name is not given a separate node.
                 string sub = cc.Substring(num + 1);
@@ -341,6 +341,9 @@ namespace NurEmrMaintain
             {
                 xmldocR = xmprndoc;
             }
+            // The shared document goes stale when 增加目录 or 增加子项 save a fresh server copy, so
+            // it is taken from the tree first; otherwise newItem finds no folder and adds no version.
+            xmldocR.LoadXml(this.getStockXml(tc, ""));
             for (int i = 0; i < myfold.files.Length; i++)
             {
                 string xx = myfold.files[i];
@@ -856,6 +859,7 @@ namespace NurEmrMaintain
                 try
                 {
                     tree.Nodes.Clear();
+                    i = 0;
                     xmdoc.LoadXml(xmlstr);
                     this.addnod(this.xmdoc["ROOT"]["NOD"], tree);
                     tree.Expand();
@@ -1013,6 +1017,7 @@ namespace NurEmrMaintain
                 try
                 {
                     tree.Nodes.Clear();
+                    i = 0;
                     xmdoc.LoadXml(xmlstr);
                     this.addnod(this.xmdoc["ROOT"]["NOD"], tree);
                     tree.Expand();

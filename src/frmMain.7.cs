@@ -159,6 +159,7 @@ namespace NurEmrMaintain
                     // below leaves the tree empty and turns off saving through errorflag and
                     // ToolStripSave.
                     tc.Nodes.Clear();
+                    i = 0;
                     xmdoc.LoadXml(xmlstr2);
 
                     addnod(xmdoc["ROOT"]["NOD"], tc);

@@ -604,7 +604,7 @@ namespace NurEmrMaintain
                     // to an empty string.
                     foreach (XmlNode objchild in nod.ChildNodes)
                     {
-                        result = "Wintmp" + objchild.Name+nod.Name+winstr;
+                        result = "WinTmp" + objchild.Name+nod.Name+winstr;
                     }
                     typstrlistwp.Add(tmpkey, result);
                     mold[i] = tmpkey;

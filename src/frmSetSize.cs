@@ -19,6 +19,13 @@ namespace NurEmrMaintain
         public frmSetSize()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// 调用方在new之后才设置W和H, 所以显示时再取
+        /// </summary>
+        private void frmSetSize_Load(object sender, EventArgs e)
+        {
             txtW.Text = W.ToString();
             txtH.Text = H.ToString();
         }
@@ -66,6 +73,7 @@ namespace NurEmrMaintain
             this.Controls.AddRange(new Control[] { label1, label2, this.txtW, this.txtH, this.butOK, this.butCancel });
             this.StartPosition = FormStartPosition.CenterParent;
             this.Text = "设定界面尺寸";
+            this.Load += new EventHandler(this.frmSetSize_Load);
         }
     }
 }

@@ -453,6 +453,7 @@ namespace NurEmrMaintain
             this.splitContainer1.SplitterDistance = 200;
             // frmdesign
             this.ClientSize = new Size(1000, 650);
+            this.ForeColor = SystemColors.ControlText;      //不随停靠容器的浅绿前景色, 否则画布上的文字看不清
             this.Controls.Add(this.splitContainer1);
             this.Name = "frmdesign";
             this.Text = "界面模版设计";

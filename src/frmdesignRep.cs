@@ -313,16 +313,12 @@ namespace NurEmrMaintain
         // 撤销
         public void undo()
         {
-            // When a shape is selected, undo deletes that shape instead of stepping back; the same
-            // index is removed from historyShapes only when it is in range, so the two lists can
-            // drift apart.
+            // When a shape is selected, undo deletes that shape instead of stepping back; the
+            // deletion is recorded, so a later undo brings the shape back.
             if (selShapIndex != -1)
             {
-                if (selShapIndex < historyShapes.Count)
-                {
-                    this.historyShapes.RemoveAt(selShapIndex);
-                }
                 this.currentShapes.RemoveAt(selShapIndex);
+                this.record();
                 selShapIndex = -1;
                 this.Refresh();
                 
@@ -402,6 +398,7 @@ namespace NurEmrMaintain
         public void clear()
         {
             undoIndex = 0;
+            selShapIndex = -1;
             this.setHistoryShapes(new ArrayList());
             this.setCurrentShapes(new ArrayList());
             this.record();
@@ -962,7 +959,7 @@ namespace NurEmrMaintain
                 return;
             }
             string mainresult = GetTreeData(WinItmName, "NurEmr.NurEmrSub");
-            if (mainresult == null)
+            if (mainresult == null || mainresult == "")
             {
                 return;
             }
@@ -971,8 +968,7 @@ namespace NurEmrMaintain
             {
                 maindoc.LoadXml(mainresult);
             }
-            // A document without Root or MetaData makes this line throw, and an empty result
-            // leaves maindoc empty with the same effect.
+            // A document without Root or MetaData makes this line throw.
             foreach (XmlNode xnod in maindoc["Root"]["MetaData"].ChildNodes)
             {
                 if (xnod.Attributes["hidden"] != null)
@@ -1179,8 +1175,7 @@ namespace NurEmrMaintain
                 if (xmldoc["Root"]["PageHeadFoot"] == null)
                 {
                     XmlNode enod = xmldoc.CreateElement("", "PageHeadFoot", "");
-                    // This appends PageHeadFoot to the document itself rather than to Root.
-                    xmldoc.AppendChild(enod);
+                    xmldoc["Root"].AppendChild(enod);
                 }
 
                 xmldoc["Root"]["PageHeadFoot"].AppendChild(itmnod);
@@ -1188,8 +1183,8 @@ namespace NurEmrMaintain
             }
             // One-to-many sub-items have keys like "field.sub0"; they are placed only when their
             // parent field is already mapped in OMH to an existing control, and are named after it
-            // plus the sub-item part.
-            if (b.Key.ToString().IndexOf(".") != -1)//一对多子项节点
+            // plus the sub-item part. Header keys also hold a "." but were handled above.
+            else if (b.Key.ToString().IndexOf(".") != -1)//一对多子项节点
             {
                 string[] mktemp = b.Key.ToString().Split('.');
                 string trkey = b.Parent.Parent.Key + "." + mktemp[0];
@@ -1233,6 +1228,12 @@ namespace NurEmrMaintain
                     }
                 }
             }
+            // Query fields take an underscore name from the key, replacing any name set above.
+            if (b.Parent.Key.ToString() == "QtData")//查询数据节点
+            {
+                lbname = "_" + b.Key.ToString();
+                lbtext = b.Text;
+            }
             // Nodes that matched no branch leave lbname empty, so no control is armed and the
             // cursor goes back to an arrow.
             if (lbname == "")
@@ -1241,12 +1242,6 @@ namespace NurEmrMaintain
                 return;
             }
 
-            // Query fields take an underscore name from the key, replacing any name set above.
-            if (b.Parent.Key.ToString() == "QtData")//查询数据节点
-            {
-                lbname = "_" + b.Key.ToString();
-                lbtext = b.Text;
-            }
             this.conDesign1.Cursor = Cursors.Cross;
             this.conDesign1.ConXmlNd = sndnod;
             if (sndnod != null)
@@ -1276,11 +1271,18 @@ namespace NurEmrMaintain
         }
 
         #region 打开时读取XML并填充数据
+        private bool loaded;
         /// <summary>
         /// 加载主程序
         /// </summary>
         private void frmdesignRep_Load(object sender, EventArgs e)
         {
+            // Mono raises Load again when the docked form is moved to another window; build once.
+            if (loaded)
+            {
+                return;
+            }
+            loaded = true;
             try
             {
                 conDesign1.ReportDesign = true;//此处不设置还是不能出现滚动条
@@ -1431,6 +1433,7 @@ namespace NurEmrMaintain
                 mlist.Add(mbase);
             }
             this.setCurrentShapes(mlist);
+            selShapIndex = -1;
             this.setHistoryShapes(new ArrayList());
             this.record();
             this.undoIndex = 0;
@@ -1449,9 +1452,9 @@ namespace NurEmrMaintain
                 }
                 catch
                 {
-                    // On a parse failure, any element or tag text right after "<" that starts with
-                    // "0" gets its "0" replaced by "aa", since XML names cannot start with a
-                    // digit; then the load is tried once more and may still throw.
+                    // On a parse failure, any start or end tag name that starts with "0" gets its
+                    // "0" replaced by "aa", since XML names cannot start with a digit; then the
+                    // load is tried once more and may still throw.
                     string[] temps = mainresult.Split('<');
                     string tmpstr = "";
                     for (int i = 0; i < temps.Length; i++)
@@ -1463,11 +1466,16 @@ namespace NurEmrMaintain
                         {
                             temp = "aa" + temp.Substring(1, temp.Length - 1);
                         }
+                        if (temp.StartsWith("/0"))
+                        {
+                            temp = "/aa" + temp.Substring(2);
+                        }
                         tmpstr = tmpstr + "<" + temp;
                     }
                     mainresult = tmpstr;
                     xmldoc.LoadXml(mainresult);
                 }
+                XHEAD = xmldoc["Root"]["THEAD"];
                 // PrintCon and its nine attributes must exist in any saved template; a missing one
                 // throws here.
                 XmlNode xpcne = xmldoc["Root"]["PrintCon"];
@@ -1688,6 +1696,10 @@ namespace NurEmrMaintain
                 radVer.Checked = true;
                 LandFlag = false;
             }
+            // Choosing the paper and orientation above reset the size to the printer's; the saved size wins.
+            numWidth.Value = System.Convert.ToDecimal(hstr);
+            numleng.Value = System.Convert.ToDecimal(nstr);
+            SetPaper();
             this.conDesign1.InitWindow((XmlNode)xmldoc["Root"]["InstanceData"]);
 
             this.MakeShape(xmldoc["Root"]["SHAPES"]);
@@ -1976,7 +1988,7 @@ namespace NurEmrMaintain
                     case "NurEmrMaintain.RectangleShape":
 
 
-                        g.DrawRectangle(new Pen(((BaseShape)currentShapes[e1]).penColor, (float)((BaseShape)currentShapes[e1]).penwidth), plsx, plsy, pediex - plsx, pediey - plsy);
+                        g.DrawRectangle(new Pen(((BaseShape)currentShapes[e1]).penColor, (float)((BaseShape)currentShapes[e1]).penwidth), Math.Min(plsx, pediex), Math.Min(plsy, pediey), Math.Abs(pediex - plsx), Math.Abs(pediey - plsy));
                       
 
                         break;
@@ -2234,6 +2246,19 @@ namespace NurEmrMaintain
             {
                 this.InsertWinItm();
             }
+        }
+        /// <summary>
+        /// 不显示设计器: 读入模版(ItmName), 加入选中的界面模版(WinItmName)后保存. frmMain 关联界面用
+        /// </summary>
+        public void LinkWinTmp()
+        {
+            // Loading walks the saved links through the same statics, so the choice is kept aside.
+            string code = WinItmName, title = WinItmText;
+            frmdesignRep_Load(this, EventArgs.Empty);
+            WinItmName = code;
+            WinItmText = title;
+            this.InsertWinItm();
+            this.SaveReport(0);
         }
         /// <summary>
         /// 页签模版入库
@@ -2783,11 +2808,12 @@ namespace NurEmrMaintain
             RadioButton rb = (RadioButton)sender;
             if (rb.Checked)
             {
+                // The method source needs its class and method (getmethData), so they stay editable.
                 txtMth.Text = "";
-                txtMth.Enabled = false;
+                txtMth.Enabled = true;
                 txtCls.Text = "";
-                this.txtCls.Enabled = false;
-                combClass.Enabled = false;
+                this.txtCls.Enabled = true;
+                combClass.Enabled = true;
             }
         }
 

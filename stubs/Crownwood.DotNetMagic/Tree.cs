@@ -355,7 +355,9 @@ namespace Crownwood.DotNetMagic.Controls
             SetStyle(ControlStyles.UserPaint | ControlStyles.AllPaintingInWmPaint
                 | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw
                 | ControlStyles.Selectable, true);
+            // Own colours, like a list control: the host panel's light ForeColor is not inherited.
             BackColor = SystemColors.Window;
+            ForeColor = SystemColors.WindowText;
             AutoScroll = true;
             SelectedNoFocusBackColor = SystemColors.Control;
         }

@@ -49,7 +49,14 @@ namespace HospitalServer
                 { Sub + "setWinKCode", SetWinKCode },
                 { LinkArc + "NewWinKCode", NewWinKCode },
                 { LinkArc + "getZSKId", GetZSKId },
+                { LinkArc + "FindArc", FindArc },
+                { LinkArc + "GetLinks", GetLinks },
+                { LinkArc + "Save", SaveArcLink },
+                { LinkArc + "Delete", DeleteArcLink },
                 { "NurEmr.KnowledgeLoc:GetListLoc", GetListLoc },
+                { "NurEmr.KnowledgeLoc:GetKn", GetKn },
+                { "NurEmr.KnowledgeLoc:SaveKn", SaveKn },
+                { "NurEmr.KnowledgeLoc:DelKn", DelKn },
                 { "web.LANDARENNurEmrComm:Save", SavePrintLink },
                 { "web.LANDARENNurEmrComm:getlinkcode", GetLinkCode },
                 { "web.DHCMGPrintComm:GetData", GetPrintData }
@@ -320,10 +327,84 @@ namespace HospitalServer
             {
                 if (key.EndsWith(from))
                 {
-                    string value = store.ItemLinks[key];
+                    List<string> value = store.ItemLinks[key];
                     store.ItemLinks.Remove(key);
                     store.ItemLinks[key.Substring(0, key.Length - from.Length) + to] = value;
                 }
+            }
+            store.Save("itemlinks", store.ItemLinks);
+            return "0";
+        }
+
+        // (typ, text) -> "code^desc|code^desc" of the order items (ARC) or diagnoses (ICD) whose code
+        // or description contains text.
+        private string FindArc(string[] a)
+        {
+            string text = Arg(a, 1);
+            List<string> found = new List<string>();
+            foreach (ArcItem x in store.ArcItems)
+            {
+                if (x.Typ == Arg(a, 0) && (x.Code.Contains(text) || x.Desc.Contains(text)))
+                {
+                    found.Add(x.Code + "^" + x.Desc);
+                }
+            }
+            return string.Join("|", found);
+        }
+
+        // element code -> "typ^code^desc|..." of its links, in the order they were made.
+        private string GetLinks(string[] a)
+        {
+            List<string> links;
+            if (!store.ItemLinks.TryGetValue(Arg(a, 0), out links))
+            {
+                return "";
+            }
+            List<string> found = new List<string>();
+            foreach (string link in links)
+            {
+                string[] p = link.Split('^');
+                ArcItem x = store.ArcItems.Find(y => y.Typ == p[0] && y.Code == p[1]);
+                found.Add(link + "^" + (x == null ? "" : x.Desc));
+            }
+            return string.Join("|", found);
+        }
+
+        // (element code, typ, code): "0" = linked.
+        private string SaveArcLink(string[] a)
+        {
+            string code = Arg(a, 0);
+            string link = Arg(a, 1) + "^" + Arg(a, 2);
+            if (code == "" || !store.ArcItems.Exists(x => x.Typ == Arg(a, 1) && x.Code == Arg(a, 2)))
+            {
+                return "没有此项目:" + link;
+            }
+            List<string> links;
+            if (!store.ItemLinks.TryGetValue(code, out links))
+            {
+                links = new List<string>();
+                store.ItemLinks[code] = links;
+            }
+            if (links.Contains(link))
+            {
+                return "已经关联过此项目";
+            }
+            links.Add(link);
+            store.Save("itemlinks", store.ItemLinks);
+            return "0";
+        }
+
+        // (element code, typ, code): "0" = the link is gone.
+        private string DeleteArcLink(string[] a)
+        {
+            List<string> links;
+            if (!store.ItemLinks.TryGetValue(Arg(a, 0), out links) || !links.Remove(Arg(a, 1) + "^" + Arg(a, 2)))
+            {
+                return "没有此关联";
+            }
+            if (links.Count == 0)
+            {
+                store.ItemLinks.Remove(Arg(a, 0));
             }
             store.Save("itemlinks", store.ItemLinks);
             return "0";
@@ -378,7 +459,7 @@ namespace HospitalServer
             return ret;
         }
 
-        // a = locs ("3^7^" or ""), kcode, user code.
+        // a = locs ("3^7^" or ""), kcode, user code: kcode is then linked to exactly these locations.
         private string SaveKnowLink(string[] a)
         {
             string kcode = Arg(a, 1);
@@ -386,28 +467,81 @@ namespace HospitalServer
             {
                 return "知识库代码为空";
             }
-            KnowLink link = new KnowLink();
-            link.Locs = Arg(a, 0).Split('^', StringSplitOptions.RemoveEmptyEntries).ToList();
-            link.User = Arg(a, 2);
-            store.KnowLinks[kcode] = link;
-            store.Save("knowlinks", store.KnowLinks);
+            List<string> locs = Arg(a, 0).Split('^', StringSplitOptions.RemoveEmptyEntries).ToList();
+            store.KnowLocs.RemoveAll(x => x.Code == kcode && !locs.Contains(x.Loc));
+            foreach (string loc in locs)
+            {
+                if (!store.KnowLocs.Exists(x => x.Code == kcode && x.Loc == loc))
+                {
+                    AddKnowLoc(loc, kcode, "", Arg(a, 2));
+                }
+            }
+            store.Save("knowlocs", store.KnowLocs);
             return "0";
         }
 
-        // "id^id^"
+        private KnowLoc AddKnowLoc(string loc, string code, string flag, string user)
+        {
+            KnowLoc k = new KnowLoc();
+            k.Id = store.KnowLocs.Count == 0 ? 1 : store.KnowLocs.Max(x => x.Id) + 1;
+            k.Loc = loc;
+            k.Code = code;
+            k.Flag = flag;
+            k.User = user;
+            store.KnowLocs.Add(k);
+            return k;
+        }
+
+        // The locations linked to a knowledge code: "id^id^"
         private string GetListLoc(string[] a)
         {
-            KnowLink link;
-            if (!store.KnowLinks.TryGetValue(Arg(a, 0), out link))
-            {
-                return "";
-            }
             string ret = "";
-            foreach (string l in link.Locs)
+            foreach (KnowLoc k in store.KnowLocs.FindAll(x => x.Code == Arg(a, 0)))
             {
-                ret = ret + l + "^";
+                ret = ret + k.Loc + "^";
             }
             return ret;
+        }
+
+        // The knowledge bases of a location, each with its link id: "id|code^id|code^"
+        private string GetKn(string[] a)
+        {
+            string ret = "";
+            foreach (KnowLoc k in store.KnowLocs.FindAll(x => x.Loc == Arg(a, 0)))
+            {
+                ret = ret + k.Id + "|" + k.Code + "^";
+            }
+            return ret;
+        }
+
+        // a = location, knowledge code, flag: links them (an existing link only takes the flag).
+        private string SaveKn(string[] a)
+        {
+            string loc = Arg(a, 0);
+            string code = Arg(a, 1);
+            if (loc == "" || code == "")
+            {
+                return "科室或知识库代码为空";
+            }
+            KnowLoc k = store.KnowLocs.Find(x => x.Loc == loc && x.Code == code);
+            if (k == null)
+            {
+                k = AddKnowLoc(loc, code, "", "");
+            }
+            k.Flag = Arg(a, 2);
+            store.Save("knowlocs", store.KnowLocs);
+            return "0";
+        }
+
+        // a = link id (from GetKn).
+        private string DelKn(string[] a)
+        {
+            if (store.KnowLocs.RemoveAll(x => x.Id.ToString() == Arg(a, 0)) == 0)
+            {
+                return "记录不存在:" + Arg(a, 0);
+            }
+            store.Save("knowlocs", store.KnowLocs);
+            return "0";
         }
 
         // --- print-template to screen-template links ---

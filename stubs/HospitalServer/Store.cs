@@ -47,9 +47,22 @@ namespace HospitalServer
         public string Xml { get; set; }
     }
 
-    public class KnowLink
+    // A hospital order item (Typ "ARC") or diagnosis (Typ "ICD") an element can be linked to.
+    public class ArcItem
     {
-        public List<string> Locs { get; set; } = new List<string>();
+        public string Typ { get; set; }
+        public string Code { get; set; }
+        public string Desc { get; set; }
+    }
+
+    // One knowledge base used by one location (NurEmr.KnowledgeLoc): written by SaveKnowLink (per
+    // knowledge base) and by SaveKn/DelKn (per location).
+    public class KnowLoc
+    {
+        public int Id { get; set; }
+        public string Loc { get; set; }
+        public string Code { get; set; }
+        public string Flag { get; set; }
         public string User { get; set; }
     }
 
@@ -87,10 +100,12 @@ namespace HospitalServer
         public Dictionary<string, Dictionary<string, Dictionary<string, string>>> Backups;
         public List<SubRecord> SubRecords;
         public List<KnowledgeItem> Items;
-        // Item path -> linked code (NurEmr.NurEmrSubItmLinkArc).
-        public Dictionary<string, string> ItemLinks;
-        // Knowledge code -> linked locations.
-        public Dictionary<string, KnowLink> KnowLinks;
+        // Element code (item path) -> its linked order items and diagnoses, each "typ^code"
+        // (NurEmr.NurEmrSubItmLinkArc).
+        public Dictionary<string, List<string>> ItemLinks;
+        public List<ArcItem> ArcItems;
+        // Location <-> knowledge code links.
+        public List<KnowLoc> KnowLocs;
         // Print keyword -> linked screen template.
         public Dictionary<string, PrintLink> PrintLinks;
         public List<QueryDef> Queries;
@@ -114,8 +129,9 @@ namespace HospitalServer
             s.Backups = s.Load<Dictionary<string, Dictionary<string, Dictionary<string, string>>>>("backups");
             s.SubRecords = s.Load<List<SubRecord>>("subrecords");
             s.Items = s.Load<List<KnowledgeItem>>("items");
-            s.ItemLinks = s.Load<Dictionary<string, string>>("itemlinks");
-            s.KnowLinks = s.Load<Dictionary<string, KnowLink>>("knowlinks");
+            s.ItemLinks = s.Load<Dictionary<string, List<string>>>("itemlinks");
+            s.ArcItems = s.Load<List<ArcItem>>("arcitems");
+            s.KnowLocs = s.Load<List<KnowLoc>>("knowlocs");
             s.PrintLinks = s.Load<Dictionary<string, PrintLink>>("printlinks");
             s.Queries = s.Load<List<QueryDef>>("queries");
             return s;

@@ -52,6 +52,9 @@ namespace NurEmrMaintain.Tests
 
             WaitUntilAnswering();
             NurEmrMaintain.Comm.DocServComm.Url = Url;
+            // Mono's file dialog starts on Desktop when its last folder is gone, and then refuses
+            // every file name unless that folder exists.
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
         }
 
         private void WaitUntilAnswering()

@@ -70,7 +70,7 @@ namespace NurEmrMaintain.Tests
             frmMain main = Login("admin", "1");
             Ui.Call(main, "lockcode", "DHCNURBG_J2");
             Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J2"));
-            Ui.Run(() => main.Close());
+            Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "ExitMenuItem").PerformClick());
             Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J2"));
         }
     }

@@ -94,5 +94,43 @@ namespace NurEmrMaintain.Tests
                 yield return f;
             }
         }
+
+        /// <summary>
+        /// Answers a file or folder dialog with path as a user would (types the file name and
+        /// presses Save/Open, or picks the folder); false for another form.
+        /// </summary>
+        public static bool Choose(Form f, string path)
+        {
+            FieldInfo owner = f.GetType().GetField("owner", Any);
+            object dialog = owner == null ? null : owner.GetValue(f);
+            if (dialog is FileDialog)
+            {
+                Get<ComboBox>(dialog, "fileNameComboBox").Text = path;
+                Get<Button>(dialog, "openSaveButton").PerformClick();
+                return true;
+            }
+            if (dialog is FolderBrowserDialog)
+            {
+                ((FolderBrowserDialog)dialog).SelectedPath = path;
+                f.DialogResult = DialogResult.OK;
+                return true;
+            }
+            return false;
+        }
+
+        /// <summary>Sets a field of an object (what a handler not run in a test would have set).</summary>
+        public static void Set(object obj, string name, object value)
+        {
+            for (Type t = obj.GetType(); t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, Any);
+                if (f != null)
+                {
+                    f.SetValue(obj, value);
+                    return;
+                }
+            }
+            throw new MissingFieldException(name);
+        }
     }
 }

@@ -1,0 +1,194 @@
+using System.Drawing;
+using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using Crownwood.DotNetMagic.Docking;
+using NurEmrMaintain.DAO;
+using Xunit;
+
+namespace NurEmrMaintain.Tests
+{
+    /// <summary>The catalogues docked on the right: open (J3), save (J4), close and unlock (J17).</summary>
+    [Collection("server")]
+    public class DockingTests
+    {
+        private static void Click(frmMain main, string item)
+        {
+            Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, item).PerformClick());
+        }
+
+        /// <summary>The tab of this window's current content is closed with its close button.</summary>
+        private static void CloseTab(WindowContent w)
+        {
+            Control tabs = w.Controls[0];
+            Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
+        }
+
+        /// <summary>A user opens the node's folders and double-clicks its row: the press focuses it, then DoubleClick.</summary>
+        private static void DoubleClick(TreeControl tc, Node node)
+        {
+            for (Node p = node.Parent; p != null; p = p.Parent)
+            {
+                p.Expand();
+            }
+            int y = 0;
+            while (tc.GetNodeAt(new Point(40, y)) != node)
+            {
+                y++;
+                Assert.True(y < tc.ClientSize.Height, "node not shown: " + node.Text);
+            }
+            Ui.Call(tc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, 40, y, 0));
+            Ui.Run(() => Ui.Call(tc, "OnDoubleClick", System.EventArgs.Empty));
+        }
+
+        private static Node Find(NodeCollection nodes, string text)
+        {
+            foreach (Node n in nodes)
+            {
+                Node hit = n.Text == text ? n : Find(n.Nodes, text);
+                if (hit != null)
+                {
+                    return hit;
+                }
+            }
+            return null;
+        }
+
+        private static TreeControl Tree(WindowContent w, string name)
+        {
+            foreach (Content c in w.Contents)
+            {
+                if (c.Control.Name == name)
+                {
+                    return (TreeControl)c.Control;
+                }
+            }
+            return null;
+        }
+
+        [Fact]
+        public void J3_EachCatalogueOpensOnceAsATabOfTheRightWindowWithItsIcons()
+        {
+            frmMain main = LoginTests.Login("admin", "1");
+            Click(main, "StockMenuItem");
+            Click(main, "MenuDesignRep");
+            Click(main, "WinTmpMenuItem");
+            Click(main, "StockMenuItem");
+
+            WindowContent wc = Ui.Get<WindowContent>(main, "wc");
+            Assert.Equal(DockStyle.Right, wc.Dock);
+            Assert.Equal(3, wc.Contents.Count);
+            Assert.Equal("界面模版", Tree(wc, "WinTmp").Nodes[0].Text);
+            Assert.Equal("打印模版", Tree(wc, "PrnReport").Nodes[0].Text);
+            Node item = Find(Tree(wc, "KnowledgeStock").Nodes, "内科一病区知识库");
+            Assert.Equal(6, item.ImageIndex);
+            Assert.NotNull(item.Image);
+            Assert.Equal(3, item.Parent.ImageIndex);
+            Assert.NotNull(item.Parent.Image);
+            main.Dispose();
+        }
+
+        [Fact]
+        public void J4_SaveCatalogueSendsTheTreeAndItsBackupsAndReopeningShowsIt()
+        {
+            string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
+            frmMain main = LoginTests.Login("admin", "1");
+            WindowContent wc = Ui.Get<WindowContent>(main, "wc");
+            TreeControl tc = Tree(wc, "WinTmp");
+            Node fold = new Node();
+            fold.Key = "fold2";
+            fold.Text = "J4目录";
+            Node itm = new Node();
+            itm.Key = "itm21";
+            itm.Text = "J4记录单";
+            Node ver = new Node();
+            ver.Key = "ver211";
+            ver.Text = "ver211-2024年5月1日";
+            itm.Nodes.Add(ver);
+            fold.Nodes.Add(itm);
+            tc.Nodes[0].Nodes.Add(fold);
+
+            var messages = Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "menusave").PerformClick());
+            Assert.Equal(new[] { "保存界面模版目录成功!" }, messages);
+            Assert.Contains("<fold2 Title=\"J4目录\"><itm21 Title=\"J4记录单\"><ver211", NurEmrMaintainDAO.GetGenStream("WinTmp"));
+            Assert.Contains("|fold2^J4目录", NurEmrMaintainDAO.getbackfoldname("WinTmp", "NAME"));
+            Assert.Contains("|ver211^2024年5月1日", NurEmrMaintainDAO.getbackfoldname("WinTmp", "DATE"));
+
+            CloseTab(wc);
+            Click(main, "WinTmpMenuItem");
+            wc = Ui.Get<WindowContent>(main, "wc");
+            Assert.NotSame(tc, Tree(wc, "WinTmp"));
+            Assert.NotNull(Find(Tree(wc, "WinTmp").Nodes, "J4记录单"));
+            main.Dispose();
+            DataComm.SaveEmrMian("WinTmp", seed);
+        }
+
+        [Fact]
+        public void J4_SavingACatalogueLockedByAnotherClientReloadsItAndSavesNothing()
+        {
+            frmMain main = LoginTests.Login("admin", "1");
+            WindowContent wc = Ui.Get<WindowContent>(main, "wc");
+            TreeControl tc = Tree(wc, "WinTmp");
+            Node fold = new Node();
+            fold.Key = "fold2";
+            fold.Text = "不该保存";
+            tc.Nodes[0].Nodes.Add(fold);
+            tc.FocusNode = fold;
+            NurEmrMaintainDAO.LockEmrSub("WinTmp", "10.0.0.9", "4242");
+
+            var messages = Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "menusave").PerformClick());
+            Assert.Equal(new[] { "保存失败！因为：WinTmp已经被锁定,ip地址及进程号为：10.0.0.9^4242\n 为了确保目录结构一致即将同步目录" }, messages);
+            Assert.DoesNotContain("不该保存", NurEmrMaintainDAO.GetGenStream("WinTmp"));
+            Assert.Null(Find(tc.Nodes, "不该保存"));
+            Assert.NotNull(Find(tc.Nodes, "默认目录"));
+            NurEmrMaintainDAO.unLockEmrSub("WinTmp");
+            main.Dispose();
+        }
+
+        [Fact]
+        public void J17_ClosingACatalogueOrSubTreeTabReleasesItsLock()
+        {
+            frmMain main = LoginTests.Login("admin", "1");
+            WindowContent wc = Ui.Get<WindowContent>(main, "wc");
+            Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "menusave").PerformClick());
+            Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("WinTmp"));
+            CloseTab(wc);
+            Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("WinTmp"));
+            Assert.Null(wc.CurrentContent);
+
+            Click(main, "StockMenuItem");
+            wc = Ui.Get<WindowContent>(main, "wc");
+            TreeControl know = Tree(wc, "KnowledgeStock");
+            DoubleClick(know, Find(know.Nodes, "内科一病区知识库"));
+            WindowContent wcsub = Ui.Get<WindowContent>(main, "wcsub");
+            Assert.Equal("7Kn", wcsub.CurrentContent.Control.Name);
+            Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("7Kn"));
+            CloseTab(wcsub);
+            Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("7Kn"));
+            main.Dispose();
+        }
+
+        [Fact]
+        public void J17_ClosingADesignerTabReleasesItsTemplateLock()
+        {
+            string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
+            DataComm.SaveEmrMian("WinTmp", "<ROOT><NOD Title=\"界面模版\"><fold1 Title=\"默认目录\"><itm11 Title=\"J17记录单\" RelName=\"DHCNURBG_J17\"><ver111 Title=\"\" Date=\"2024年5月1日\" /></itm11></fold1></NOD></ROOT>");
+            DataComm.SaveEmrSub("WinTmpver111itm11fold1NOD#*^#*^#*^J17记录单#*^DHCNURBG_J17#*^N", "<Root><MetaData RelName=\"DHCNURBG_J17\" /><InstanceData IDNO=\"100\" /></Root>");
+            frmMain main = LoginTests.Login("admin", "1");
+            TreeControl tc = Tree(Ui.Get<WindowContent>(main, "wc"), "WinTmp");
+            DoubleClick(tc, Find(tc.Nodes, "ver111-2024年5月1日"));
+
+            WindowContent wform = Ui.Get<WindowContent>(main, "wform");
+            Assert.IsType<frmdesign>(wform.CurrentContent.Control);
+            // The designer is first placed on the left, then moved into the top window: no left window stays.
+            foreach (Control c in Ui.Get<ToolStripContainer>(main, "toolStripContainer1").ContentPanel.Controls)
+            {
+                Assert.False(c is WindowContent && c.Dock == DockStyle.Left);
+            }
+            Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J17"));
+            CloseTab(wform);
+            Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J17"));
+            main.Dispose();
+            DataComm.SaveEmrMian("WinTmp", seed);
+        }
+    }
+}
