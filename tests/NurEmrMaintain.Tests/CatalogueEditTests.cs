@@ -26,31 +26,6 @@ namespace NurEmrMaintain.Tests
             return s + DateTime.Now.ToString("HHmmss") + serial;
         }
 
-        private static TreeControl Tree(frmMain main, string name)
-        {
-            foreach (Content c in Ui.Get<WindowContent>(main, "wc").Contents)
-            {
-                if (c.Control.Name == name)
-                {
-                    return (TreeControl)c.Control;
-                }
-            }
-            return null;
-        }
-
-        private static Node Find(NodeCollection nodes, string text)
-        {
-            foreach (Node n in nodes)
-            {
-                Node hit = n.Text == text ? n : Find(n.Nodes, text);
-                if (hit != null)
-                {
-                    return hit;
-                }
-            }
-            return null;
-        }
-
         private static void Click(frmMain main, string item)
         {
             Ui.Get<ToolStripMenuItem>(main, item).PerformClick();
@@ -73,7 +48,7 @@ namespace NurEmrMaintain.Tests
                 Ui.Get<Button>(f, "butOK").PerformClick();
                 return true;
             });
-            return Find(tc.Nodes, title);
+            return Ui.Find(tc.Nodes, title);
         }
 
         /// <summary>增加子项 on a folder, answering frmNewItm: a type (or none), a name, a key, a template to copy.</summary>
@@ -130,7 +105,7 @@ namespace NurEmrMaintain.Tests
         public void J5_AddFolderSavesTitleDescTypeAndCategoryInTheCatalogue()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             string title = Unique("目录");
             Node n = AddFolder(main, tc, title);
             Assert.NotNull(n);
@@ -146,12 +121,12 @@ namespace NurEmrMaintain.Tests
         public void J6_NewTemplateSavesTheSeedUnderItsKeywordAndOpensItInTheDesigner()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J6");
             AddTemplate(main, tc, folder, "记录单", "体温单", key);
 
-            Node ver = Find(tc.Nodes, "体温单").Nodes[0];
+            Node ver = Ui.Find(tc.Nodes, "体温单").Nodes[0];
             string code = "WinTmp" + PathOf(ver);
             Assert.Equal(code, NurEmrMaintainDAO.ifcodeexist(key));
             XmlDocument content = Stored(code);
@@ -166,17 +141,17 @@ namespace NurEmrMaintain.Tests
         public void J6_CopyAndGeneratedPrintTemplateTakeTheChosenTemplatesContent()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J6C");
             AddTemplate(main, tc, folder, "记录单", "源模板", key);
-            string source = "WinTmp" + PathOf(Find(tc.Nodes, "源模板").Nodes[0]);
+            string source = "WinTmp" + PathOf(Ui.Find(tc.Nodes, "源模板").Nodes[0]);
             // The copy list is built from the catalogue in memory; 显示删除记录 reloads it.
             Click(main, "显示删除记录ToolStripMenuItem1");
 
             foreach (string type in new[] { "记录单", "生成打印模板" })
             {
-                tc.FocusNode = Find(tc.Nodes, folder.Text);
+                tc.FocusNode = Ui.Find(tc.Nodes, folder.Text);
                 bool done = false;
                 object looked = null;
                 Ui.Run(() => Click(main, "menusubnod"), f =>
@@ -206,10 +181,10 @@ namespace NurEmrMaintain.Tests
                 Assert.Equal(source, looked);
             }
 
-            XmlDocument copy = Stored("WinTmp" + PathOf(Find(tc.Nodes, "0 源模板复制").Nodes[0]));
+            XmlDocument copy = Stored("WinTmp" + PathOf(Ui.Find(tc.Nodes, "0 源模板复制").Nodes[0]));
             Assert.Equal(key + "copy", copy["Root"]["MetaData"].GetAttribute("RelName"));
             Assert.NotNull(copy["Root"]["MetaData"]["D1"]);
-            XmlDocument print = Stored("WinTmp" + PathOf(Find(tc.Nodes, "0 源模板打印").Nodes[0]));
+            XmlDocument print = Stored("WinTmp" + PathOf(Ui.Find(tc.Nodes, "0 源模板打印").Nodes[0]));
             Assert.Equal(key + "PRN", print["Root"]["MetaData"].GetAttribute("RelName"));
             Assert.NotNull(print["Root"]["MetaData"]["T3"]["S1"]);
             main.Dispose();
@@ -220,7 +195,7 @@ namespace NurEmrMaintain.Tests
         {
             frmMain main = LoginTests.Login("admin", "1");
             Click(main, "StockMenuItem");
-            TreeControl tc = Tree(main, "KnowledgeStock");
+            TreeControl tc = Ui.Tree(main, "KnowledgeStock");
             Node folder = AddFolder(main, tc, Unique("知识目录"));
             string code = Unique("K") + "Kn";
             tc.FocusNode = folder;
@@ -236,7 +211,7 @@ namespace NurEmrMaintain.Tests
                 return true;
             });
 
-            Node item = Find(tc.Nodes, "外科知识库");
+            Node item = Ui.Find(tc.Nodes, "外科知识库");
             Assert.Equal(code, item.Tooltip);
             XmlElement stored = Catalogued("KnowledgeStock", item.Key.ToString());
             Assert.Equal(code, stored.GetAttribute("RelName"));
@@ -248,11 +223,11 @@ namespace NurEmrMaintain.Tests
         public void J8_DeleteFreesTheKeywordAndRestoreTakesItBack()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J8");
             AddTemplate(main, tc, folder, "记录单", "待删除", key);
-            Node item = Find(tc.Nodes, "待删除");
+            Node item = Ui.Find(tc.Nodes, "待删除");
             string code = "WinTmp" + PathOf(item.Nodes[0]);
 
             tc.FocusNode = item;
@@ -261,7 +236,7 @@ namespace NurEmrMaintain.Tests
             Assert.Equal("Y", Catalogued("WinTmp", item.Key.ToString()).GetAttribute("Delflag"));
             Assert.Equal("", NurEmrMaintainDAO.ifcodeexist(key));
 
-            tc.FocusNode = Find(tc.Nodes, "待删除");
+            tc.FocusNode = Ui.Find(tc.Nodes, "待删除");
             Assert.Equal(new[] { "确定恢复?" }, Ui.Run(() => Click(main, "canceldel")));
             Assert.Equal(key, Stored(code)["Root"]["MetaData"].GetAttribute("RelName"));
             Assert.Equal("N", Catalogued("WinTmp", item.Key.ToString()).GetAttribute("Delflag"));
@@ -272,17 +247,17 @@ namespace NurEmrMaintain.Tests
         public void J8_RestoreIsRefusedWhileAnotherTemplateUsesTheKeyword()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J8R");
             AddTemplate(main, tc, folder, "记录单", "旧模板", key);
-            Node old = Find(tc.Nodes, "旧模板");
+            Node old = Ui.Find(tc.Nodes, "旧模板");
             string code = "WinTmp" + PathOf(old.Nodes[0]);
             tc.FocusNode = old;
             Ui.Run(() => Click(main, "menudelnod"));
-            AddTemplate(main, tc, Find(tc.Nodes, folder.Text), "记录单", "新模板", key);
+            AddTemplate(main, tc, Ui.Find(tc.Nodes, folder.Text), "记录单", "新模板", key);
 
-            tc.FocusNode = Find(tc.Nodes, "旧模板");
+            tc.FocusNode = Ui.Find(tc.Nodes, "旧模板");
             var messages = Ui.Run(() => Click(main, "canceldel"));
             Assert.Contains("该关键字(" + key + ")已经存在,不允许恢复当前模板！", messages);
             Assert.Equal(key + "&delete", Stored(code)["Root"]["MetaData"].GetAttribute("RelName"));
@@ -307,12 +282,12 @@ namespace NurEmrMaintain.Tests
         public void J9_DraggedTemplateKeepsItsRecordUnderTheNewFolder()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node from = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J9");
             AddTemplate(main, tc, from, "记录单", "拖动模板", key);
             Node to = AddFolder(main, tc, Unique("目录"));
-            Node item = Find(tc.Nodes, "拖动模板");
+            Node item = Ui.Find(tc.Nodes, "拖动模板");
             string oldCode = "WinTmp" + PathOf(item.Nodes[0]);
 
             Drop(main, tc, item, to);
@@ -330,15 +305,15 @@ namespace NurEmrMaintain.Tests
         public void J9_DropOnAnItemChangesNothing()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J9N");
             AddTemplate(main, tc, folder, "记录单", "甲模板", key);
-            AddTemplate(main, tc, Find(tc.Nodes, folder.Text), "记录单", "乙模板", key + "B");
-            Node a = Find(tc.Nodes, "甲模板");
+            AddTemplate(main, tc, Ui.Find(tc.Nodes, folder.Text), "记录单", "乙模板", key + "B");
+            Node a = Ui.Find(tc.Nodes, "甲模板");
             string code = "WinTmp" + PathOf(a.Nodes[0]);
 
-            Drop(main, tc, a, Find(tc.Nodes, "乙模板"));
+            Drop(main, tc, a, Ui.Find(tc.Nodes, "乙模板"));
 
             Assert.Equal(folder.Key, a.Parent.Key);
             Assert.Equal(code, NurEmrMaintainDAO.ifcodeexist(key));
@@ -349,7 +324,7 @@ namespace NurEmrMaintain.Tests
         public void J10_SearchMarksTemplatesByNameAndVersionsByKeyword()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             string key = Unique("DHCNURBG_J10");
             string name = Unique("查找");
@@ -357,14 +332,14 @@ namespace NurEmrMaintain.Tests
 
             Ui.Get<TextBox>(main, "EmrName").Text = name;
             Ui.Run(() => Ui.Get<Button>(main, "btn1").PerformClick());
-            Node item = Find(tc.Nodes, name);
+            Node item = Ui.Find(tc.Nodes, name);
             Assert.Equal(Color.LightBlue, item.BackColor);
             Assert.Equal("模板名称：" + name, item.Tooltip);
 
             Ui.Get<TextBox>(main, "EmrName").Text = "";
             Ui.Get<TextBox>(main, "Emrid").Text = key;
             Ui.Run(() => Ui.Get<Button>(main, "btn1").PerformClick());
-            Node ver = Find(tc.Nodes, name).Nodes[0];
+            Node ver = Ui.Find(tc.Nodes, name).Nodes[0];
             Assert.Equal(Color.OrangeRed, ver.BackColor);
             Assert.Equal("关键字：" + key, ver.Tooltip);
             main.Dispose();
@@ -403,13 +378,13 @@ namespace NurEmrMaintain.Tests
         public void J6_TypeChosenForOneTemplateDoesNotCarryOverToTheNext()
         {
             frmMain main = LoginTests.Login("admin", "1");
-            TreeControl tc = Tree(main, "WinTmp");
+            TreeControl tc = Ui.Tree(main, "WinTmp");
             Node folder = AddFolder(main, tc, Unique("目录"));
             AddTemplate(main, tc, folder, "记录单", "有类型", Unique("DHCNURBG_J6T"));
 
             string key = Unique("DHCNURBG_J6N");
-            AddTemplate(main, tc, Find(tc.Nodes, folder.Text), null, "无类型", key);
-            XmlDocument content = Stored("WinTmp" + PathOf(Find(tc.Nodes, "无类型").Nodes[0]));
+            AddTemplate(main, tc, Ui.Find(tc.Nodes, folder.Text), null, "无类型", key);
+            XmlDocument content = Stored("WinTmp" + PathOf(Ui.Find(tc.Nodes, "无类型").Nodes[0]));
             // Without a type no seed is copied: the record is what the designer saved, with no seed fields.
             Assert.Null(content?["Root"]?["MetaData"]?["D1"]);
             main.Dispose();

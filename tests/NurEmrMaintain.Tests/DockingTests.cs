@@ -40,19 +40,6 @@ namespace NurEmrMaintain.Tests
             Ui.Run(() => Ui.Call(tc, "OnDoubleClick", System.EventArgs.Empty));
         }
 
-        private static Node Find(NodeCollection nodes, string text)
-        {
-            foreach (Node n in nodes)
-            {
-                Node hit = n.Text == text ? n : Find(n.Nodes, text);
-                if (hit != null)
-                {
-                    return hit;
-                }
-            }
-            return null;
-        }
-
         private static TreeControl Tree(WindowContent w, string name)
         {
             foreach (Content c in w.Contents)
@@ -79,7 +66,7 @@ namespace NurEmrMaintain.Tests
             Assert.Equal(3, wc.Contents.Count);
             Assert.Equal("界面模版", Tree(wc, "WinTmp").Nodes[0].Text);
             Assert.Equal("打印模版", Tree(wc, "PrnReport").Nodes[0].Text);
-            Node item = Find(Tree(wc, "KnowledgeStock").Nodes, "内科一病区知识库");
+            Node item = Ui.Find(Tree(wc, "KnowledgeStock").Nodes, "内科一病区知识库");
             Assert.Equal(6, item.ImageIndex);
             Assert.NotNull(item.Image);
             Assert.Equal(3, item.Parent.ImageIndex);
@@ -117,7 +104,7 @@ namespace NurEmrMaintain.Tests
             Click(main, "WinTmpMenuItem");
             wc = Ui.Get<WindowContent>(main, "wc");
             Assert.NotSame(tc, Tree(wc, "WinTmp"));
-            Assert.NotNull(Find(Tree(wc, "WinTmp").Nodes, "J4记录单"));
+            Assert.NotNull(Ui.Find(Tree(wc, "WinTmp").Nodes, "J4记录单"));
             main.Dispose();
             DataComm.SaveEmrMian("WinTmp", seed);
         }
@@ -138,8 +125,8 @@ namespace NurEmrMaintain.Tests
             var messages = Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "menusave").PerformClick());
             Assert.Equal(new[] { "保存失败！因为：WinTmp已经被锁定,ip地址及进程号为：10.0.0.9^4242\n 为了确保目录结构一致即将同步目录" }, messages);
             Assert.DoesNotContain("不该保存", NurEmrMaintainDAO.GetGenStream("WinTmp"));
-            Assert.Null(Find(tc.Nodes, "不该保存"));
-            Assert.NotNull(Find(tc.Nodes, "默认目录"));
+            Assert.Null(Ui.Find(tc.Nodes, "不该保存"));
+            Assert.NotNull(Ui.Find(tc.Nodes, "默认目录"));
             NurEmrMaintainDAO.unLockEmrSub("WinTmp");
             main.Dispose();
         }
@@ -158,7 +145,7 @@ namespace NurEmrMaintain.Tests
             Click(main, "StockMenuItem");
             wc = Ui.Get<WindowContent>(main, "wc");
             TreeControl know = Tree(wc, "KnowledgeStock");
-            DoubleClick(know, Find(know.Nodes, "内科一病区知识库"));
+            DoubleClick(know, Ui.Find(know.Nodes, "内科一病区知识库"));
             WindowContent wcsub = Ui.Get<WindowContent>(main, "wcsub");
             Assert.Equal("7Kn", wcsub.CurrentContent.Control.Name);
             Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("7Kn"));
@@ -175,7 +162,7 @@ namespace NurEmrMaintain.Tests
             DataComm.SaveEmrSub("WinTmpver111itm11fold1NOD#*^#*^#*^J17记录单#*^DHCNURBG_J17#*^N", "<Root><MetaData RelName=\"DHCNURBG_J17\" /><InstanceData IDNO=\"100\" /></Root>");
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Tree(Ui.Get<WindowContent>(main, "wc"), "WinTmp");
-            DoubleClick(tc, Find(tc.Nodes, "ver111-2024年5月1日"));
+            DoubleClick(tc, Ui.Find(tc.Nodes, "ver111-2024年5月1日"));
 
             WindowContent wform = Ui.Get<WindowContent>(main, "wform");
             Assert.IsType<frmdesign>(wform.CurrentContent.Control);

@@ -18,21 +18,8 @@ namespace NurEmrMaintain.Tests
         {
             TreeControl tc = (TreeControl)Ui.Get<WindowContent>(main, "wcsub").CurrentContent.Control;
             Assert.Equal("7Kn", tc.Name);
-            tc.FocusNode = Find(tc.Nodes, element);
+            tc.FocusNode = Ui.Find(tc.Nodes, element);
             return tc;
-        }
-
-        private static Node Find(NodeCollection nodes, string text)
-        {
-            foreach (Node n in nodes)
-            {
-                Node hit = n.Text == text ? n : Find(n.Nodes, text);
-                if (hit != null)
-                {
-                    return hit;
-                }
-            }
-            return null;
         }
 
         /// <summary>

@@ -21,18 +21,6 @@ namespace NurEmrMaintain.Tests
     {
         private static int serial;
 
-        private static TreeControl Tree(frmMain main, string name)
-        {
-            foreach (Content c in Ui.Get<WindowContent>(main, "wc").Contents)
-            {
-                if (c.Control.Name == name)
-                {
-                    return (TreeControl)c.Control;
-                }
-            }
-            return null;
-        }
-
         private static Node Find(NodeCollection nodes, string text)
         {
             foreach (Node n in nodes)
@@ -65,7 +53,7 @@ namespace NurEmrMaintain.Tests
             main = LoginTests.Login("admin", "1");
             frmMain m = main;
             Ui.Run(() => Ui.Get<ToolStripMenuItem>(m, "MenuDesignRep").PerformClick());
-            TreeControl tc = Tree(main, "PrnReport");
+            TreeControl tc = Ui.Tree(main, "PrnReport");
             tc.FocusNode = Find(tc.Nodes, "默认目录");
             string title = "PD" + (++serial) + "-" + DateTime.Now.Ticks % 100000;
             var messages = Ui.Run(() => Ui.Get<ToolStripMenuItem>(m, "menusubnod").PerformClick(), f =>
@@ -90,7 +78,7 @@ namespace NurEmrMaintain.Tests
             WindowContent w = Ui.Get<WindowContent>(main, "wform");
             Control tabs = w.Controls[0];
             Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
-            TreeControl tc = Tree(main, "PrnReport");
+            TreeControl tc = Ui.Tree(main, "PrnReport");
             Node item = Find(tc.Nodes, name);
             tc.FocusNode = item.Nodes[item.Nodes.Count - 1];
             var shown = Ui.Run(() => Ui.Call(tc, "OnDoubleClick", EventArgs.Empty));
@@ -496,7 +484,7 @@ namespace NurEmrMaintain.Tests
             string name;
             frmdesignRep frm = NewTemplate(out main, out name);
             string prn = frm.ItmName;
-            TreeControl tc = Tree(main, "PrnReport");
+            TreeControl tc = Ui.Tree(main, "PrnReport");
             Node item = Find(tc.Nodes, name);
             tc.FocusNode = item.Nodes[0];
             var messages = Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "menuRelWin").PerformClick(), PickScreen(screen));

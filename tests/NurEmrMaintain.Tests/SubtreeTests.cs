@@ -28,19 +28,6 @@ namespace NurEmrMaintain.Tests
             NurEmrMaintainDAO.unLockEmrSub("8Kn");
         }
 
-        private static Node Find(NodeCollection nodes, string text)
-        {
-            foreach (Node n in nodes)
-            {
-                Node hit = n.Text == text ? n : Find(n.Nodes, text);
-                if (hit != null)
-                {
-                    return hit;
-                }
-            }
-            return null;
-        }
-
         /// <summary>The client Y of the node's row, its folders opened first.</summary>
         private static int RowOf(TreeControl tc, Node node)
         {
@@ -71,7 +58,7 @@ namespace NurEmrMaintain.Tests
         private static List<string> Open(frmMain main, string entry)
         {
             TreeControl tc = Catalogue(main);
-            int y = RowOf(tc, Find(tc.Nodes, entry));
+            int y = RowOf(tc, Ui.Find(tc.Nodes, entry));
             Ui.Call(tc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, 40, y, 0));
             return Ui.Run(() => Ui.Call(tc, "OnDoubleClick", EventArgs.Empty));
         }
@@ -116,7 +103,7 @@ namespace NurEmrMaintain.Tests
             Assert.Empty(Open(main, "外科一病区知识库"));
             TreeControl tc = SubTree(main);
             Assert.Equal("8Kn", tc.Name);
-            Assert.NotNull(Find(tc.Nodes, "引流管"));
+            Assert.NotNull(Ui.Find(tc.Nodes, "引流管"));
             Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("8Kn"));
 
             NurEmrMaintainDAO.LockEmrSub("7Kn", "10.1.1.5", "4242");
@@ -169,7 +156,7 @@ namespace NurEmrMaintain.Tests
             Assert.Equal(new[] { "名称不能为空！" }, messages);
 
             bool editorShown = false;
-            Menu(main, Find(tc.Nodes, "观察"), "MenuAddSubItm", f =>
+            Menu(main, Ui.Find(tc.Nodes, "观察"), "MenuAddSubItm", f =>
             {
                 if (f is frmNewItm && Ui.Get<TextBox>(f, "txtitm").Text == "")
                 {
@@ -190,7 +177,7 @@ namespace NurEmrMaintain.Tests
 
             main = Reopen(main, "admin");
             Open(main, "外科一病区知识库");
-            Node fold = Find(SubTree(main).Nodes, "观察");
+            Node fold = Ui.Find(SubTree(main).Nodes, "观察");
             Assert.Equal(3, fold.ImageIndex);
             Assert.Equal("体温", fold.Nodes[0].Text);
             Assert.StartsWith("8Kn.", fold.Nodes[0].Tooltip);
@@ -216,19 +203,19 @@ namespace NurEmrMaintain.Tests
             Assert.Empty(Menu(main, tc.Nodes[0], "toolStripMenuItem4", f => Ui.Choose(f, src)));
             // The file named ".xml" is skipped; the subfolder keeps its own name.
             Assert.Equal(4, tc.Nodes[0].Nodes.Count);
-            Node fold = Find(tc.Nodes, "专科");
+            Node fold = Ui.Find(tc.Nodes, "专科");
             Assert.Equal("b-疼痛", fold.Nodes[0].Text);
             Assert.Contains("疼痛评分", NurEmrMaintainDAO.GetZSKStream(fold.Nodes[0].Tooltip));
-            Assert.Contains("血压正常", NurEmrMaintainDAO.GetZSKStream(Find(tc.Nodes, "a-血压").Tooltip));
+            Assert.Contains("血压正常", NurEmrMaintainDAO.GetZSKStream(Ui.Find(tc.Nodes, "a-血压").Tooltip));
 
-            Menu(main, Find(tc.Nodes, "伤口渗血"), "toolStripMenuItem1", f => Ui.Choose(f, one));
+            Menu(main, Ui.Find(tc.Nodes, "伤口渗血"), "toolStripMenuItem1", f => Ui.Choose(f, one));
             Assert.Contains("渗血少量", NurEmrMaintainDAO.GetZSKStream("8Kn.NODfold1itm11"));
 
             main = Reopen(main, "admin");
             Open(main, "外科一病区知识库");
             tc = SubTree(main);
-            Assert.NotNull(Find(tc.Nodes, "a-血压"));
-            Assert.Equal("b-疼痛", Find(tc.Nodes, "专科").Nodes[0].Text);
+            Assert.NotNull(Ui.Find(tc.Nodes, "a-血压"));
+            Assert.Equal("b-疼痛", Ui.Find(tc.Nodes, "专科").Nodes[0].Text);
 
             string exp = Path.Combine(dir, "导出");
             Assert.Contains("成功！", Menu(main, tc.Nodes[0], "MenuExportKn", f => Ui.Choose(f, exp)));
@@ -246,20 +233,20 @@ namespace NurEmrMaintain.Tests
             frmMain main = LoginTests.Login("admin", "1");
             Open(main, "外科一病区知识库");
             TreeControl tc = SubTree(main);
-            Assert.Equal(new[] { "确定删除?" }, Menu(main, Find(tc.Nodes, "引流管"), "subdelete"));
-            Assert.False(Find(tc.Nodes, "引流管").Visible);
+            Assert.Equal(new[] { "确定删除?" }, Menu(main, Ui.Find(tc.Nodes, "引流管"), "subdelete"));
+            Assert.False(Ui.Find(tc.Nodes, "引流管").Visible);
             Assert.Contains("Delflag=\"Y\"", NurEmrMaintainDAO.GetKStream("8Kn"));
 
             Menu(main, tc.Nodes[0], "显示删除记录ToolStripMenuItem");
-            Assert.Equal(Color.OrangeRed, Find(tc.Nodes, "引流管").BackColor);
+            Assert.Equal(Color.OrangeRed, Ui.Find(tc.Nodes, "引流管").BackColor);
             // The root can be neither deleted nor restored.
             Assert.False(Ui.Get<ToolStripMenuItem>(main, "subdelete").Enabled);
             Assert.False(Ui.Get<ToolStripMenuItem>(main, "取消删除ToolStripMenuItem").Enabled);
             Menu(main, tc.Nodes[0], "刷新列表ToolStripMenuItem");
-            Assert.False(Find(tc.Nodes, "引流管").Visible);
+            Assert.False(Ui.Find(tc.Nodes, "引流管").Visible);
 
             Menu(main, tc.Nodes[0], "显示删除记录ToolStripMenuItem");
-            Node red = Find(tc.Nodes, "引流管");
+            Node red = Ui.Find(tc.Nodes, "引流管");
             Assert.Equal(Color.OrangeRed, red.BackColor);
             Assert.Equal(new[] { "确定恢复?" }, Menu(main, red, "取消删除ToolStripMenuItem"));
             Assert.False(Ui.Get<ToolStripMenuItem>(main, "subdelete").Enabled);
@@ -267,8 +254,8 @@ namespace NurEmrMaintain.Tests
             main = Reopen(main, "admin");
             Open(main, "外科一病区知识库");
             tc = SubTree(main);
-            Assert.True(Find(tc.Nodes, "引流管").Visible);
-            Assert.NotEqual(Color.OrangeRed, Find(tc.Nodes, "引流管").BackColor);
+            Assert.True(Ui.Find(tc.Nodes, "引流管").Visible);
+            Assert.NotEqual(Color.OrangeRed, Ui.Find(tc.Nodes, "引流管").BackColor);
             Ui.Run(() => main.Close());
             main.Dispose();
         }
@@ -283,28 +270,28 @@ namespace NurEmrMaintain.Tests
             {
                 frmMain main = LoginTests.Login("admin", "1");
                 TreeControl winTree = (TreeControl)Ui.Get<WindowContent>(main, "wc").CurrentContent.Control;
-                Node template = Find(winTree.Nodes, "J24记录单");
+                Node template = Ui.Find(winTree.Nodes, "J24记录单");
                 Open(main, "外科一病区知识库");
                 TreeControl tc = SubTree(main);
 
                 // Onto an element, not a folder: nothing moves.
-                Assert.Empty(Drop(main, Find(tc.Nodes, "引流管"), tc, Find(tc.Nodes, "伤口渗血")));
-                Assert.Equal("伤口护理", Find(tc.Nodes, "引流管").Parent.Text);
+                Assert.Empty(Drop(main, Ui.Find(tc.Nodes, "引流管"), tc, Ui.Find(tc.Nodes, "伤口渗血")));
+                Assert.Equal("伤口护理", Ui.Find(tc.Nodes, "引流管").Parent.Text);
                 // A screen template has no record under this sub-tree's name.
-                Assert.Equal(new[] { "关键字为空，不允许拖动！" }, Drop(main, template, tc, Find(tc.Nodes, "疼痛")));
+                Assert.Equal(new[] { "关键字为空，不允许拖动！" }, Drop(main, template, tc, Ui.Find(tc.Nodes, "疼痛")));
                 Assert.Equal("默认目录", template.Parent.Text);
 
-                Assert.Empty(Drop(main, Find(tc.Nodes, "引流管"), tc, Find(tc.Nodes, "疼痛")));
-                Assert.Equal("疼痛", Find(tc.Nodes, "引流管").Parent.Text);
+                Assert.Empty(Drop(main, Ui.Find(tc.Nodes, "引流管"), tc, Ui.Find(tc.Nodes, "疼痛")));
+                Assert.Equal("疼痛", Ui.Find(tc.Nodes, "引流管").Parent.Text);
 
                 TreeControl cat = Catalogue(main);
-                Assert.Empty(Drop(main, Find(tc.Nodes, "伤口渗血"), cat, Find(cat.Nodes, "病区知识库")));
+                Assert.Empty(Drop(main, Ui.Find(tc.Nodes, "伤口渗血"), cat, Ui.Find(cat.Nodes, "病区知识库")));
                 Assert.Contains("Title=\"伤口渗血\" RelName=\"8Kn.NODfold1itm11\"", NurEmrMaintainDAO.GetGenStream("KnowledgeStock"));
 
                 main = Reopen(main, "admin");
                 Open(main, "外科一病区知识库");
-                Assert.Equal("疼痛", Find(SubTree(main).Nodes, "引流管").Parent.Text);
-                Assert.Equal("病区知识库", Find(Catalogue(main).Nodes, "伤口渗血").Parent.Text);
+                Assert.Equal("疼痛", Ui.Find(SubTree(main).Nodes, "引流管").Parent.Text);
+                Assert.Equal("病区知识库", Ui.Find(Catalogue(main).Nodes, "伤口渗血").Parent.Text);
                 Ui.Run(() => main.Close());
                 main.Dispose();
             }

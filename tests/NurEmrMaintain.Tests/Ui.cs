@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
+using Crownwood.DotNetMagic.Controls;
+using Crownwood.DotNetMagic.Docking;
 
 namespace NurEmrMaintain.Tests
 {
@@ -131,6 +133,33 @@ namespace NurEmrMaintain.Tests
                 }
             }
             throw new MissingFieldException(name);
+        }
+
+        /// <summary>The first node below nodes whose text is text, searched depth-first.</summary>
+        public static Node Find(NodeCollection nodes, string text)
+        {
+            foreach (Node n in nodes)
+            {
+                Node hit = n.Text == text ? n : Find(n.Nodes, text);
+                if (hit != null)
+                {
+                    return hit;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>The catalogue tree of that name docked in the main window's right window.</summary>
+        public static TreeControl Tree(frmMain main, string name)
+        {
+            foreach (Content c in Get<WindowContent>(main, "wc").Contents)
+            {
+                if (c.Control.Name == name)
+                {
+                    return (TreeControl)c.Control;
+                }
+            }
+            return null;
         }
     }
 }
