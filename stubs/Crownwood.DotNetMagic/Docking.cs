@@ -322,11 +322,14 @@ namespace Crownwood.DotNetMagic.Docking
         {
             int n = topArea.Controls.Count;
             Size s = topArea.ClientSize;
+            // Suspended so that placing a window does not lay the area out again from inside.
+            topArea.SuspendLayout();
             for (int i = 0; i < n; i++)
             {
                 int h = s.Height / n;
                 topArea.Controls[i].SetBounds(0, i * h, s.Width, i == n - 1 ? s.Height - i * h : h);
             }
+            topArea.ResumeLayout(false);
         }
     }
 }
