@@ -1,32 +1,15 @@
 using System;
-using System.Windows.Forms;
 
 namespace NurEmrMaintain
 {
     ///<summary>
-    /// 绘画椭圆的工具
+    /// 绘画椭圆的工具: 与矩形工具相同, 只是新建椭圆
     ///</summary>
-    public class EllipseTool : BaseTool
+    public class EllipseTool : RectangleTool
     {
-        public override void mouseDown(object sender, MouseEventArgs e, frmdesignRep objC)
+        protected override BaseShape newShape()
         {
-            startShape(new EllipseShape(), objC);
+            return new EllipseShape();
         }
-
-        public override void mouseDrag(object sender, MouseEventArgs e)
-        {
-            dragShape();
-        }
-
-        public override void mouseMove(object sender, MouseEventArgs e) { }
-
-        public override void mouseUp(object sender, MouseEventArgs e)
-        {
-            endShape();
-        }
-
-        public override void unSet() { }
-
-        public override void set() { }
     }
 }

@@ -10,7 +10,15 @@ namespace NurEmrMaintain
     {
         public override void mouseDown(object sender, MouseEventArgs e, frmdesignRep objC)
         {
-            startShape(new RectangleShape(), objC);
+            startShape(newShape(), objC);
+        }
+
+        /// <summary>
+        /// 按下时新建的图形; 椭圆工具换成椭圆
+        /// </summary>
+        protected virtual BaseShape newShape()
+        {
+            return new RectangleShape();
         }
 
         public override void mouseDrag(object sender, MouseEventArgs e)
