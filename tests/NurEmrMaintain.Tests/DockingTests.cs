@@ -26,16 +26,7 @@ namespace NurEmrMaintain.Tests
         /// <summary>A user opens the node's folders and double-clicks its row: the press focuses it, then DoubleClick.</summary>
         private static void DoubleClick(TreeControl tc, Node node)
         {
-            for (Node p = node.Parent; p != null; p = p.Parent)
-            {
-                p.Expand();
-            }
-            int y = 0;
-            while (tc.GetNodeAt(new Point(40, y)) != node)
-            {
-                y++;
-                Assert.True(y < tc.ClientSize.Height, "node not shown: " + node.Text);
-            }
+            int y = Ui.RowOf(tc, node);
             Ui.Call(tc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, 40, y, 0));
             Ui.Run(() => Ui.Call(tc, "OnDoubleClick", System.EventArgs.Empty));
         }

@@ -28,22 +28,6 @@ namespace NurEmrMaintain.Tests
             NurEmrMaintainDAO.unLockEmrSub("8Kn");
         }
 
-        /// <summary>The client Y of the node's row, its folders opened first.</summary>
-        private static int RowOf(TreeControl tc, Node node)
-        {
-            for (Node p = node.Parent; p != null; p = p.Parent)
-            {
-                p.Expand();
-            }
-            int y = 0;
-            while (tc.GetNodeAt(new Point(40, y)) != node)
-            {
-                y++;
-                Assert.True(y < tc.ClientSize.Height, "node not shown: " + node.Text);
-            }
-            return y;
-        }
-
         /// <summary>The knowledge catalogue (功能菜单 › 知识库 for admin; a ward user has it from the start).</summary>
         private static TreeControl Catalogue(frmMain main)
         {
@@ -58,7 +42,7 @@ namespace NurEmrMaintain.Tests
         private static List<string> Open(frmMain main, string entry)
         {
             TreeControl tc = Catalogue(main);
-            int y = RowOf(tc, Ui.Find(tc.Nodes, entry));
+            int y = Ui.RowOf(tc, Ui.Find(tc.Nodes, entry));
             Ui.Call(tc, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 2, 40, y, 0));
             return Ui.Run(() => Ui.Call(tc, "OnDoubleClick", EventArgs.Empty));
         }
@@ -83,7 +67,7 @@ namespace NurEmrMaintain.Tests
         private static List<string> Drop(frmMain main, Node dragged, TreeControl onto, Node target)
         {
             Ui.Set(main, "CurrDragNode", dragged);
-            Point p = onto.PointToScreen(new Point(40, RowOf(onto, target)));
+            Point p = onto.PointToScreen(new Point(40, Ui.RowOf(onto, target)));
             DragEventArgs e = new DragEventArgs(new DataObject(dragged), 1, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move);
             return Ui.Run(() => Ui.Call(onto, "OnDragDrop", e));
         }

@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
+using Xunit;
 
 namespace NurEmrMaintain.Tests
 {
@@ -160,6 +162,22 @@ namespace NurEmrMaintain.Tests
                 }
             }
             return null;
+        }
+
+        /// <summary>The client Y of the node's row, its folders opened first.</summary>
+        public static int RowOf(TreeControl tc, Node node)
+        {
+            for (Node p = node.Parent; p != null; p = p.Parent)
+            {
+                p.Expand();
+            }
+            int y = 0;
+            while (tc.GetNodeAt(new Point(40, y)) != node)
+            {
+                y++;
+                Assert.True(y < tc.ClientSize.Height, "node not shown: " + node.Text);
+            }
+            return y;
         }
     }
 }
