@@ -445,7 +445,6 @@ namespace NurEmrMaintain
                 // Rebuild the visible tree from the document just saved, so the display matches
                 // the server copy.
                 tc.Nodes.Clear();
-                CurrNode.Nodes.Clear();
                 CurrNode = new Node();
                 CurrNode.Key = "NOD";
                 CurrNode.Text = ttname;

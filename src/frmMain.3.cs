@@ -198,7 +198,6 @@ namespace NurEmrMaintain
 				 
 					// Rebuilds the tree from scratch under a fresh "NOD" root node. Image index 3
 					// is the folder icon used for folders in addnod.
-					CurrNode.Nodes.Clear();
 					CurrNode = new Node();
 					CurrNode.Key = "NOD";
 					CurrNode.Text = checkone;
@@ -463,7 +462,6 @@ namespace NurEmrMaintain
                 }
 				tc.Nodes.Clear();
 				 
-				CurrNode.Nodes.Clear();
 				CurrNode = new Node();
 				CurrNode.Key = "NOD";
 				CurrNode.Text = checkone;
@@ -603,7 +601,11 @@ namespace NurEmrMaintain
 
 				tc.Nodes.Clear();
 				 
-				CurrNode.Nodes.Clear();
+				CurrNode = new Node();
+				CurrNode.Key = "NOD";
+				CurrNode.Text = tc.Name == "WinTmp" ? "界面模板" : "打印模板";
+				CurrNode.Image = imageList.Images[3];
+				CurrNode.ImageIndex = 3;
 				i = 0;
 				addnod2(bfdoc["ROOT"]["NOD"],tc,ref focusstr);
 				tc.Expand();

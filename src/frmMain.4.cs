@@ -672,7 +672,6 @@ namespace NurEmrMaintain
                 if (tc.Name == "PrnReport")
                     stemptyp = "打印模板";
                 tc.Nodes.Clear();
-                CurrNode.Nodes.Clear();
                 CurrNode = new Node();
                 CurrNode.Key = "NOD";
                 CurrNode.Text = stemptyp;

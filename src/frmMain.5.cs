@@ -674,7 +674,7 @@ namespace NurEmrMaintain
 
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
-            if (wform == null)
+            if (wform == null || wform.CurrentContent == null)
             {
                 return;
             }
@@ -690,7 +690,7 @@ namespace NurEmrMaintain
 
         private void menuaddwidth_Click(object sender, EventArgs e)
         {
-            if (wform == null)
+            if (wform == null || wform.CurrentContent == null)
             {
                 return;
             }
@@ -704,7 +704,7 @@ namespace NurEmrMaintain
 
         private void menusubheight_Click(object sender, EventArgs e)
         {
-            if (wform == null)
+            if (wform == null || wform.CurrentContent == null)
             {
                 return;
             }
@@ -718,7 +718,7 @@ namespace NurEmrMaintain
 
         private void menusubwidth_Click(object sender, EventArgs e)
         {
-            if (wform == null)
+            if (wform == null || wform.CurrentContent == null)
             {
                 return;
             }

@@ -764,7 +764,6 @@ namespace NurEmrMaintain
             NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "0");
 
             tc.Nodes.Clear();
-            CurrNode.Nodes.Clear();
 
             CurrNode = new Node();
             CurrNode.Key = "NOD";

@@ -843,9 +843,8 @@ namespace NurEmrMaintain
                 cunconname = tc.Name;
                 //将树上指定的节点删除
                 tc.Nodes.Clear();
-                // CurrNode is emptied and replaced because addnodsearchZSK adds to that field. A
+                // CurrNode is replaced because addnodsearchZSK adds to that field. A
                 // node left over from an earlier search would otherwise be reused as the root.
-                CurrNode.Nodes.Clear();
                 CurrNode = new Node();
                 CurrNode.Key = "NOD";
                 CurrNode.Text = focnodeman;

@@ -272,7 +272,7 @@ namespace NurEmrMaintain
                 {
                     this.menuRelLoc.Enabled = true;
                 }
-                if (fullmenuname.IndexOf("打印模板") == -1)
+                if (tc.Name != "PrnReport")
                 {
                     this.menuRelWin.Enabled = false;
                 }

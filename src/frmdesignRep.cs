@@ -296,6 +296,14 @@ namespace NurEmrMaintain
          public int drawflag = 0;
          private int undoIndex;         //反复加入操作后记录当前位置的index
 
+        // The shapes are drawn on conDesign1, which sits inside splitContainer1: Mono's Form.Refresh
+        // repaints only the form's direct children, so the canvas is repainted here too.
+        public override void Refresh()
+        {
+            base.Refresh();
+            conDesign1.Refresh();
+        }
+
         // 重做
         public void redo()
         {

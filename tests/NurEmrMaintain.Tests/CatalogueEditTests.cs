@@ -117,6 +117,35 @@ namespace NurEmrMaintain.Tests
             main.Dispose();
         }
 
+        /// <summary>
+        /// 打印报表 is opened (its tree is built last), then the user goes back to the 界面模版 tab.
+        /// Returns the print tree.
+        /// </summary>
+        private static TreeControl OpenPrintThenBackToScreen(frmMain main)
+        {
+            Ui.Run(() => Click(main, "MenuDesignRep"));
+            foreach (Content c in Ui.Get<WindowContent>(main, "wc").Contents)
+            {
+                if (c.Control.Name == "WinTmp")
+                {
+                    c.BringToFront();
+                }
+            }
+            return Ui.Tree(main, "PrnReport");
+        }
+
+        [Fact]
+        public void J5_AddingAFolderLeavesAnotherOpenCatalogueItsTree()
+        {
+            frmMain main = LoginTests.Login("admin", "1");
+            TreeControl prn = OpenPrintThenBackToScreen(main);
+            int folders = prn.Nodes[0].Nodes.Count;
+            Assert.NotNull(AddFolder(main, Ui.Tree(main, "WinTmp"), Unique("目录")));
+            Assert.Equal(folders, prn.Nodes[0].Nodes.Count);
+            Assert.NotNull(Ui.Find(prn.Nodes, "默认目录"));
+            main.Dispose();
+        }
+
         [Fact]
         public void J6_NewTemplateSavesTheSeedUnderItsKeywordAndOpensItInTheDesigner()
         {
@@ -148,6 +177,8 @@ namespace NurEmrMaintain.Tests
             string source = "WinTmp" + PathOf(Ui.Find(tc.Nodes, "源模板").Nodes[0]);
             // The copy list is built from the catalogue in memory; 显示删除记录 reloads it.
             Click(main, "显示删除记录ToolStripMenuItem1");
+            // The copy rebuilds the screen catalogue under a root of its own: the print catalogue keeps its tree.
+            TreeControl prn = OpenPrintThenBackToScreen(main);
 
             foreach (string type in new[] { "记录单", "生成打印模板" })
             {
@@ -187,6 +218,7 @@ namespace NurEmrMaintain.Tests
             XmlDocument print = Stored("WinTmp" + PathOf(Ui.Find(tc.Nodes, "0 源模板打印").Nodes[0]));
             Assert.Equal(key + "PRN", print["Root"]["MetaData"].GetAttribute("RelName"));
             Assert.NotNull(print["Root"]["MetaData"]["T3"]["S1"]);
+            Assert.NotNull(Ui.Find(prn.Nodes, "默认目录"));
             main.Dispose();
         }
 

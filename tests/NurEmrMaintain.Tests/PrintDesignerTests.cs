@@ -496,6 +496,23 @@ namespace NurEmrMaintain.Tests
             main.Dispose();
         }
 
+        [Fact]
+        public void J16_LinkIsOfferedInAFreshlyOpenedPrintCatalogueOnly()
+        {
+            frmMain main = LoginTests.Login("admin", "1");
+            ToolStripMenuItem link = Ui.Get<ToolStripMenuItem>(main, "menuRelWin");
+            TreeControl win = Ui.Tree(main, "WinTmp");
+            win.FocusNode = Find(win.Nodes, "默认目录");
+            Ui.Call(main, "contextMenuStrip1_Opening", main, new System.ComponentModel.CancelEventArgs());
+            Assert.False(link.Enabled);
+            Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "MenuDesignRep").PerformClick());
+            TreeControl prn = Ui.Tree(main, "PrnReport");
+            prn.FocusNode = Find(prn.Nodes, "默认目录");
+            Ui.Call(main, "contextMenuStrip1_Opening", main, new System.ComponentModel.CancelEventArgs());
+            Assert.True(link.Enabled);
+            main.Dispose();
+        }
+
         /// <summary>A rectangle dragged up and left is drawn like one dragged down and right.</summary>
         [Fact]
         public void Shapes_RectangleDraggedUpAndLeftIsDrawn()

@@ -202,6 +202,17 @@ namespace NurEmrMaintain.Tests
             Ui.Run(() => Ui.Get<ToolStripButton>(main, "MenuSaveForm").PerformClick());
             Assert.Equal("900", Stored(frm.ItmName).GetAttribute("Width"));
             Assert.Equal("700", Stored(frm.ItmName).GetAttribute("Height"));
+
+            // With every designer tab closed the size buttons do nothing.
+            WindowContent wform = Ui.Get<WindowContent>(main, "wform");
+            Control tabs = wform.Controls[0];
+            Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
+            Assert.Null(wform.CurrentContent);
+            foreach (string button in new[] { "menuAddHeight", "menuaddwidth", "menusubheight", "menusubwidth" })
+            {
+                Ui.Get<ToolStripButton>(main, button).PerformClick();
+            }
+            Assert.Equal(new Size(900, 700), cd.Size);
             main.Dispose();
             File.WriteAllText(config, configText);
             DataComm.SaveEmrMian("WinTmp", seed);
