@@ -16,13 +16,6 @@ namespace NurEmrMaintain.Tests
             Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, item).PerformClick());
         }
 
-        /// <summary>The tab of this window's current content is closed with its close button.</summary>
-        private static void CloseTab(WindowContent w)
-        {
-            Control tabs = w.Controls[0];
-            Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
-        }
-
         /// <summary>A user opens the node's folders and double-clicks its row: the press focuses it, then DoubleClick.</summary>
         private static void DoubleClick(TreeControl tc, Node node)
         {
@@ -91,7 +84,7 @@ namespace NurEmrMaintain.Tests
             Assert.Contains("|fold2^J4目录", NurEmrMaintainDAO.getbackfoldname("WinTmp", "NAME"));
             Assert.Contains("|ver211^2024年5月1日", NurEmrMaintainDAO.getbackfoldname("WinTmp", "DATE"));
 
-            CloseTab(wc);
+            Ui.CloseTab(wc);
             Click(main, "WinTmpMenuItem");
             wc = Ui.Get<WindowContent>(main, "wc");
             Assert.NotSame(tc, Tree(wc, "WinTmp"));
@@ -129,7 +122,7 @@ namespace NurEmrMaintain.Tests
             WindowContent wc = Ui.Get<WindowContent>(main, "wc");
             Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "menusave").PerformClick());
             Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("WinTmp"));
-            CloseTab(wc);
+            Ui.CloseTab(wc);
             Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("WinTmp"));
             Assert.Null(wc.CurrentContent);
 
@@ -140,7 +133,7 @@ namespace NurEmrMaintain.Tests
             WindowContent wcsub = Ui.Get<WindowContent>(main, "wcsub");
             Assert.Equal("7Kn", wcsub.CurrentContent.Control.Name);
             Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("7Kn"));
-            CloseTab(wcsub);
+            Ui.CloseTab(wcsub);
             Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("7Kn"));
             main.Dispose();
         }
@@ -163,7 +156,7 @@ namespace NurEmrMaintain.Tests
                 Assert.False(c is WindowContent && c.Dock == DockStyle.Left);
             }
             Assert.NotEqual("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J17"));
-            CloseTab(wform);
+            Ui.CloseTab(wform);
             Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J17"));
             main.Dispose();
             DataComm.SaveEmrMian("WinTmp", seed);

@@ -75,9 +75,7 @@ namespace NurEmrMaintain.Tests
         /// <summary>Closes the designer's tab (which unlocks it) and double-clicks its version again.</summary>
         private static frmdesignRep Reopen(frmMain main, string name, System.Collections.Generic.List<string> messages = null)
         {
-            WindowContent w = Ui.Get<WindowContent>(main, "wform");
-            Control tabs = w.Controls[0];
-            Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
+            Ui.CloseTab(Ui.Get<WindowContent>(main, "wform"));
             TreeControl tc = Ui.Tree(main, "PrnReport");
             Node item = Find(tc.Nodes, name);
             tc.FocusNode = item.Nodes[item.Nodes.Count - 1];

@@ -109,8 +109,7 @@ namespace NurEmrMaintain.Tests
             string ver = frm.ItmName;
 
             // The tab's close button, then a double-click on the version.
-            Control tabs = Ui.Get<WindowContent>(main, "wform").Controls[0];
-            Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
+            Ui.CloseTab(Ui.Get<WindowContent>(main, "wform"));
             Assert.Equal("", NurEmrMaintainDAO.isLockEmrSub("DHCNURBG_J25"));
             TreeControl tc = WinTree(main);
             tc.FocusNode = Find(tc.Nodes, "ver");
@@ -205,8 +204,7 @@ namespace NurEmrMaintain.Tests
 
             // With every designer tab closed the size buttons do nothing.
             WindowContent wform = Ui.Get<WindowContent>(main, "wform");
-            Control tabs = wform.Controls[0];
-            Ui.Run(() => Ui.Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
+            Ui.CloseTab(wform);
             Assert.Null(wform.CurrentContent);
             foreach (string button in new[] { "menuAddHeight", "menuaddwidth", "menusubheight", "menusubwidth" })
             {

@@ -137,6 +137,13 @@ namespace NurEmrMaintain.Tests
             throw new MissingFieldException(name);
         }
 
+        /// <summary>The tab of this window's current content is closed with its close button.</summary>
+        public static void CloseTab(WindowContent w)
+        {
+            Control tabs = w.Controls[0];
+            Run(() => Call(tabs, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, tabs.ClientSize.Width - 4, 4, 0)));
+        }
+
         /// <summary>The first node below nodes whose text is text, searched depth-first.</summary>
         public static Node Find(NodeCollection nodes, string text)
         {
