@@ -267,12 +267,13 @@ namespace NurEmrMaintain
 		//删除节点
 		private void menudelete_Click(object sender, System.EventArgs e)
 		{
-			// Only data items (image 6) are tracked in NOD, so only they are released. Deleting a
-			// group leaves its child items in NOD, so they cannot be dropped again.
-			if(treeControl1.FocusNode.ImageIndex == 6)
+			if(treeControl1.FocusNode == null)
 			{
-				NOD.Remove(treeControl1.FocusNode.Key);
+				return;
 			}
+			// Data items (image 6) are tracked in NOD; those in the removed branch are released,
+			// so they can be dropped again.
+			releaseitm(treeControl1.FocusNode);
 			// The root node cannot be removed; deleting it only clears its children.
 			if(treeControl1.FocusNode.Parent == null)
 			{
@@ -283,9 +284,27 @@ namespace NurEmrMaintain
 				treeControl1.FocusNode.Remove();	
 			}
 		}
+		/// <summary>
+		/// Releases from NOD the data items among nod and its descendants.
+		/// </summary>
+		private void releaseitm(Crownwood.DotNetMagic.Controls.Node nod)
+		{
+			if(nod.ImageIndex == 6)
+			{
+				NOD.Remove(nod.Key);
+			}
+			foreach (Crownwood.DotNetMagic.Controls.Node def in nod.Nodes)
+			{
+				releaseitm(def);
+			}
+		}
 		//添加节点
 		private void menuadd_Click(object sender, System.EventArgs e)
 		{
+			if(treeControl1.FocusNode == null)
+			{
+				return;
+			}
 			frmgrpnod frm = new frmgrpnod();
 			Comm.formset(frm);
 			DialogResult diaresu = frm.ShowDialog();
@@ -398,28 +417,18 @@ namespace NurEmrMaintain
 		}
 		/// <summary>
 		/// Reorders parent's children by giving each a sort index in RootNOD and re-adding them in
-		/// index order. The moved node takes INT+1, and the next sibling is skipped by the Contains
-		/// check if that slot is taken.
+		/// index order. The moved node takes INT+1 and its next sibling the moved node's slot.
 		/// </summary>
 		private void makenewtreedown(Crownwood.DotNetMagic.Controls.Node innod, Crownwood.DotNetMagic.Controls.Node parent, int flag)
 		{
 			RootNOD.Clear();
 			int INT = 0;
 			string nextkey="";
-			if(innod.NextNode != null)
+			// NextNode runs into innod's children, so the next sibling is taken from parent.
+			int at = parent.Nodes.IndexOf(innod);
+			if(at + 1 < parent.Nodes.Count)
 			{
-				Crownwood.DotNetMagic.Controls.Node next =innod.NextNode.LastNode;
-				if(next !=null)
-				{
-					// Assumes LastNode of the next sibling has a following node; if it is last,
-					// NextNode is null and this throws.
-					nextkey = next.NextNode.Key.ToString();
-				}
-				else
-				{
-					nextkey =innod.NextNode.Key.ToString();
-				}
-				
+				nextkey = parent.Nodes[at + 1].Key.ToString();
 			}
 			foreach (Crownwood.DotNetMagic.Controls.Node PNod in parent.Nodes)
 			{
@@ -427,7 +436,7 @@ namespace NurEmrMaintain
 				{
 					RootNOD.Add(INT+1, PNod);
 				}
-				else if(nextkey == innod.Key.ToString())
+				else if(PNod.Key.ToString() == nextkey)
 				{
 					RootNOD.Add(INT-1, PNod);	
 				}

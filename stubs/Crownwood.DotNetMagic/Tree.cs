@@ -316,7 +316,7 @@ namespace Crownwood.DotNetMagic.Controls
             return List.ToArray().GetEnumerator();
         }
 
-        internal int IndexOf(Node item)
+        public int IndexOf(Node item)
         {
             return List.IndexOf(item);
         }

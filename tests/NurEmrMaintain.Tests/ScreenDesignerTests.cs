@@ -86,6 +86,14 @@ namespace NurEmrMaintain.Tests
             return doc["Root"]["InstanceData"];
         }
 
+        /// <summary>In 表头分组, a column of the list dropped on a node of the tree, as a drag from the list ends.</summary>
+        private static void Drop(Form f, TreeControl tree, Node onto, int column)
+        {
+            Ui.Get<ListBox>(f, "listitm").SelectedIndex = column;
+            Point p = tree.PointToScreen(new Point(40, Ui.RowOf(tree, onto)));
+            Ui.Call(f, "tc_DragDrop", tree, new DragEventArgs(null, 0, p.X, p.Y, DragDropEffects.Move, DragDropEffects.Move));
+        }
+
         [Fact]
         public void J25_ANewTemplateIsDesignedSavedAndReopensAsPlacedWhileASecondOpenIsRefused()
         {
@@ -126,6 +134,50 @@ namespace NurEmrMaintain.Tests
             Assert.Single(messages);
             Assert.StartsWith("提示：该模板已经被打开了,ip地址及进程号为：", messages[0]);
             Assert.Same(again, Designer(main));
+
+            // 表头分组 on the table field: 删除节点 with no node chosen does nothing; 后移 puts a group
+            // after its next sibling and keeps every group; a column of a deleted group can be dropped again.
+            Ui.Get<ListBox>(again, "lstField").SelectedIndex = 2;     // 生命体征(T3), columns 体温, 脉搏, 呼吸
+            System.Collections.Generic.List<string> order = null;
+            Ui.Run(() => Ui.Get<Button>(again, "butHead").PerformClick(), f =>
+            {
+                if (!(f is frmGroupHead) || order != null)
+                {
+                    return false;
+                }
+                order = new System.Collections.Generic.List<string>();
+                TreeControl tree = Ui.Get<TreeControl>(f, "treeControl1");
+                Node root = tree.Nodes[0];
+                Ui.Get<ToolStripMenuItem>(f, "menudelete").PerformClick();
+                foreach (string g in new[] { "G1", "G2", "G3" })
+                {
+                    tree.FocusNode = root;
+                    Ui.Run(() => Ui.Get<ToolStripMenuItem>(f, "menuadd").PerformClick(), d =>
+                    {
+                        if (!(d is frmgrpnod))
+                        {
+                            return false;
+                        }
+                        Ui.Get<TextBox>(d, "txtName").Text = g;
+                        Ui.Get<Button>(d, "butOK").PerformClick();
+                        return true;
+                    });
+                }
+                Drop(f, tree, root.Nodes[0], 0);                    // 体温 into G1
+                tree.SelectedNode = root.Nodes[0];
+                Ui.Get<ToolStripMenuItem>(f, "menumovdown").PerformClick();
+                foreach (Node n in root.Nodes)
+                {
+                    order.Add(n.Text);
+                }
+                tree.FocusNode = Find(root.Nodes, "G1");
+                Ui.Get<ToolStripMenuItem>(f, "menudelete").PerformClick();
+                Drop(f, tree, root, 0);                             // 体温 again, now on the root
+                Ui.Get<Button>(f, "butsure").PerformClick();
+                return true;
+            });
+            Assert.Equal(new[] { "G2", "G1", "G3" }, order.ToArray());
+            Assert.Contains("S1|体温^", Ui.Get<XmlDocument>(again, "xmldoc")["Root"]["T3"].GetAttribute("Head"));
             main.Dispose();
             DataComm.SaveEmrMian("WinTmp", seed);
         }
