@@ -164,6 +164,11 @@ namespace NurEmrMaintain
         private void treeC_DoubleClick(object sender, EventArgs e)
         {
             TreeControl nodtree = sender as TreeControl;
+            // A double-click before any node is chosen picks nothing.
+            if (nodtree.FocusNode == null)
+            {
+                return;
+            }
             string str = nodtree.FocusNode.Key.ToString();
  
             if (str.IndexOf("itm") != -1)

@@ -162,12 +162,12 @@ namespace NurEmrMaintain
         private void gettxtval()
         {
             // This collects every named control, including the fixed box and the buttons, not only
-            // the added inputs.
+            // the added inputs. Boxes of a name given twice share one entry, the last box's.
             foreach (Control cc in this.Controls)
             {
                 if(cc.Name!="")
                 {
-                   datah.Add(cc.Name,cc.Text);
+                   datah[cc.Name] = cc.Text;
                 }
 
             }

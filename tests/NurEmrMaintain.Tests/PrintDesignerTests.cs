@@ -320,6 +320,7 @@ namespace NurEmrMaintain.Tests
                 {
                     t = c as TreeControl ?? t;
                 }
+                Ui.Call(t, "OnDoubleClick", EventArgs.Empty);      // on the blank area first: no node yet
                 t.FocusNode = Find(t.Nodes, screen);
                 Ui.Call(t, "OnDoubleClick", EventArgs.Empty);
                 return true;
@@ -564,6 +565,38 @@ namespace NurEmrMaintain.Tests
             CanvasClick(frm, 600, 600);                           // a click beside it drops the selection
             Click(frm, "btnRedo");
             Assert.Equal(new Point(100, 100), ((BaseShape)frm.getCurrentShapes()[0]).getP1());
+            main.Dispose();
+        }
+
+        /// <summary>
+        /// 参数 (frmParrm) for the designer with a parameter name given twice: OK fills GParrm by position.
+        /// </summary>
+        [Fact]
+        public void Parameters_ANameGivenTwiceIsTakenOnOk()
+        {
+            frmMain main;
+            string name;
+            frmdesignRep frm = NewTemplate(out main, out name);
+            frmParrm dialog = new frmParrm();
+            dialog.parrm = new[] { "EpisodeID", "EpisodeID", "RecDate" };
+            dialog.frmrp = frm;
+            dialog.txtParrm.Visible = false;
+            Ui.Run(() => dialog.ShowDialog(), f =>
+            {
+                if (f != dialog)
+                {
+                    return false;
+                }
+                foreach (Control box in f.Controls.Find("EpisodeID", false))
+                {
+                    box.Text = "12";
+                }
+                f.Controls.Find("RecDate", false)[0].Text = "2026-01-01";
+                Ui.Get<Button>(f, "butSure").PerformClick();
+                return true;
+            });
+            Assert.Equal(DialogResult.OK, dialog.DialogResult);
+            Assert.Equal(new[] { "12", "12", "2026-01-01" }, new[] { frm.GParrm[0], frm.GParrm[1], frm.GParrm[2] });
             main.Dispose();
         }
 
