@@ -101,7 +101,7 @@ namespace NurEmrMaintain
         public static int[] PHeight;
 
         /// <summary>
-        /// This is only ever set to true here, so it is never reset by a later lookup.
+        /// True when the last printer looked up has landscape.
         /// </summary>
         public static bool LandFlag = false;
 
@@ -204,11 +204,16 @@ namespace NurEmrMaintain
                     outindex++; 
                 } 
                 landscapeFlag = DeviceCapabilities(printerName, szPort, DC_ORIENTATION, IntPtr.Zero, IntPtr.Zero); 
-                // A result of 90 sets the flag. Any other value leaves it unchanged.
-                if(landscapeFlag == 90) 
+                // The printer turns portrait by 90 or 270 degrees for landscape, and answers 0 when
+                // it has no landscape; each lookup sets the flag afresh.
+                if(landscapeFlag == 90 || landscapeFlag == 270) 
                 { 
                     LandFlag = true; 
                 } 
+                else
+                {
+                    LandFlag = false;
+                }
 
                 // The fields are assigned only after every query succeeds, so an early return
                 // keeps their earlier values.

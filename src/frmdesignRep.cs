@@ -594,6 +594,8 @@ namespace NurEmrMaintain
                                 {
                                     OMH.Remove(nod.Name);
                                 }
+                                // The foreach ends with the removal, so the rest is checked anew.
+                                RemoveChild(metanod);
                             }
                         }
                         else
@@ -811,8 +813,10 @@ namespace NurEmrMaintain
             {
                 // Drops image entries whose control has been deleted; other header and footer
                 // entries are kept.
-                foreach (XmlNode app in xphaed.ChildNodes)
+                // Walked from the end, so a removal does not end the walk.
+                for (int i = xphaed.ChildNodes.Count - 1; i >= 0; i--)
                 {
+                    XmlNode app = xphaed.ChildNodes[i];
                     if (app.Name.Substring(0, 1) == "J" && xmldoc["Root"]["InstanceData"][app.Name] == null)
                     {
                         xphaed.RemoveChild(app);
@@ -1403,9 +1407,7 @@ namespace NurEmrMaintain
                     int b = System.Convert.ToInt32(xlist[0].Attributes["B"].Value);
                     if (flag != "")
                     {
-                        // The colour is built and then discarded, so the configured background has
-                        // no effect.
-                        Color.FromArgb(r, a, gn, b);
+                        this.conDesign1.BackColor = Color.FromArgb(a, r, gn, b);
                     }
                 }
             }
