@@ -43,6 +43,11 @@ namespace NurEmrMaintain
 			// Create the new content object and set it visible initially
 			Content c = dockingManager.Contents.Add(frm, title + count, imageList, (count++) % 1);
 			c.Tag = title + count;
+            // Taken off first: the docking manager is shared, so each handler stays subscribed once.
+            ((CollectionWithEvents)c.DockingManager.Contents).Inserted -= new CollectionChange(Contents_Inserted);
+            c.DockingManager.ContentAutoHideClosed -= new DockingManager.ContentHandler(DockingManager_ContentAutoHideClosed);
+            c.DockingManager.ContentHidden -= new DockingManager.ContentHandler(DockingManager_ContentHidden);
+            dockingManager.TabControlCreated -= new DockingManager.TabControlCreatedHandler(dockingManager_TabControlCreated);
             ((CollectionWithEvents)c.DockingManager.Contents).Inserted += new CollectionChange(Contents_Inserted);
             c.DockingManager.ContentAutoHideClosed += new DockingManager.ContentHandler(DockingManager_ContentAutoHideClosed);
             c.DockingManager.ContentHidden += new DockingManager.ContentHandler(DockingManager_ContentHidden);

@@ -81,7 +81,8 @@ namespace NurEmrMaintain
 			{
 				count2 = findFc.ChildNodes.Count + 1;
 				string nexstring = findFc.Name + count2;
-				XmlNode childfc = findNode(nexstring, xmldoc["ROOT"]);
+				// Looked up under the name the folder gets below, where "NOD" becomes "fold".
+				XmlNode childfc = findNode(nexstring.Replace("NOD", "fold"), xmldoc["ROOT"]);
 				if (childfc != null)
 				{
 					XmlNode childfcnext = null;
@@ -90,7 +91,7 @@ namespace NurEmrMaintain
 					{
 						tempcount=tempcount+1;
 						nexstring = findFc.Name + tempcount;
-						childfcnext = findNode(nexstring, xmldoc["ROOT"]);
+						childfcnext = findNode(nexstring.Replace("NOD", "fold"), xmldoc["ROOT"]);
 					} while (childfcnext != null);
 				}
 
@@ -360,7 +361,7 @@ namespace NurEmrMaintain
 						if (ItemCode != "")
 						{
 							codeFlag = ItemCode;
-							doc["Root"]["MetaData"].Attributes["RelName"].Value = ItemCode;
+							doc["Root"]["MetaData"].SetAttribute("RelName", ItemCode);
 						}
 						else
 						{
@@ -406,7 +407,7 @@ namespace NurEmrMaintain
 						}
 						else
 						{
-							prndoc["Root"]["MetaData"].Attributes["RelName"].Value = doc["Root"]["MetaData"].Attributes["RelName"].Value + ItemName.Substring(0,4);
+							prndoc["Root"]["MetaData"].Attributes["RelName"].Value = prndoc["Root"]["MetaData"].Attributes["RelName"].Value + ItemName.Substring(0,4);
 						}
 						
 						// IDNO is incremented on each save; it must parse as an integer.
@@ -569,7 +570,7 @@ namespace NurEmrMaintain
 				{
 					// Same RelName rule as the copy path: with no item code, four characters of
 					// ItemName are appended, so ItemName must have at least four.
-					prndoc["Root"]["MetaData"].Attributes["RelName"].Value = doc["Root"]["MetaData"].Attributes["RelName"].Value + ItemName.Substring(0,4);
+					prndoc["Root"]["MetaData"].Attributes["RelName"].Value = prndoc["Root"]["MetaData"].Attributes["RelName"].Value + ItemName.Substring(0,4);
 				}
 				
 				

@@ -749,12 +749,12 @@ namespace NurEmrMaintain
                     xmlno.Attributes.Append(xmln);
                 }
                 
-                if (trno.Key.ToString().IndexOf("ver") != -1)
+                // A version whose text has no '-' (loaded without a Date) is written without one.
+                if (trno.Key.ToString().IndexOf("ver") != -1 && trno.Text.IndexOf('-') != -1)
                 {
                     string date = trno.Text.ToString();
                     string[] date2 = date.Split('-');
                     xmln = xdoc.CreateAttribute("Date");
-                    // date2[1] throws if a version's text has no '-'.
                     xmln.Value = date2[1];
                     xmlno.Attributes.Append(xmln);
                     // Keys are collected across the whole export into verdateha and foldnameha,
@@ -812,7 +812,7 @@ namespace NurEmrMaintain
             string dbstr = frmLog.conStr;
             string logname = frmLog.name;
             //框架
-            if (doc1["configuration"]["CheckS"] != null)
+            if (doc1["configuration"] != null && doc1["configuration"]["CheckS"] != null)
                 Comm.XCheck = doc1["configuration"]["CheckS"];
             
 

@@ -194,6 +194,8 @@ namespace NurEmrMaintain
 
             Content c = dockingManager.Contents.Add(tc, text + count, imageList, (count++) % 6);
             c.DisplaySize = new Size(300, base.Height);
+            // Taken off first: the docking manager is shared, so the handler stays subscribed once.
+            c.DockingManager.ContentHidden -= this.DockingManager_ContentHidden;
             c.DockingManager.ContentHidden += this.DockingManager_ContentHidden;
             return c;
 		}
@@ -246,7 +248,7 @@ namespace NurEmrMaintain
             if (targetNode.Nodes.Count > 0)
                 if (targetNode.Nodes[0].ImageIndex != 6) return;
 
-            if (CurrDragNode.ImageIndex != 6) return;
+            if (CurrDragNode == null || CurrDragNode.ImageIndex != 6) return;
             
             TreeControl p = (TreeControl)obj;
             string treearea = p.Name;
@@ -329,7 +331,7 @@ namespace NurEmrMaintain
             if (targetNode.Nodes.Count > 0)
                 if (targetNode.Nodes[0].ImageIndex != 6) return;
 
-            if (CurrDragNode.ImageIndex != 6) return;
+            if (CurrDragNode == null || CurrDragNode.ImageIndex != 6) return;
 
             TreeControl p = (TreeControl)obj;
             string treearea = p.Name;
@@ -388,10 +390,11 @@ namespace NurEmrMaintain
 
         void tc_NodeDrag(TreeControl tc, Crownwood.DotNetMagic.Controls.StartDragEventArgs e)
         {
-            // CurrDragNode is read by the drop handlers; it holds the node from the most recent
-            // NodeDrag, so a drop from outside these trees reuses whatever node was dragged last.
+            // CurrDragNode is read by the drop handlers while DoDragDrop runs; it is cleared
+            // after, so a drop from outside these trees finds no node and moves nothing.
             CurrDragNode = e.Node;//获取正在拖动的节点
             this.DoDragDrop(e.Node, DragDropEffects.Move);
+            CurrDragNode = null;
         }
 
         

@@ -62,7 +62,10 @@ namespace NurEmrMaintain
                         else
                         {
                             doc.LoadXml(data);
-                            this.addnod(doc["ROOT"]["NOD"], tcc);
+                            if (frmLog.LogoUser != "admin")
+                                this.addnodknow(doc["ROOT"]["NOD"], tcc, frmLog.LogoLoc);
+                            else
+                                this.addnod(doc["ROOT"]["NOD"], tcc);
                             tcc.Expand();
                             return;
                         }
@@ -87,7 +90,10 @@ namespace NurEmrMaintain
                     else
                     {
                         doc.LoadXml(data);
-                        this.addnod(doc["ROOT"]["NOD"], tcc);
+                        if (frmLog.LogoUser != "admin")
+                            this.addnodknow(doc["ROOT"]["NOD"], tcc, frmLog.LogoLoc);
+                        else
+                            this.addnod(doc["ROOT"]["NOD"], tcc);
                         tcc.Expand();
                     }
                 }
@@ -606,6 +612,8 @@ namespace NurEmrMaintain
                 }
                 frmitm frms = new frmitm();
 
+                    ItemName = "";
+                    getParentStr(trecon.FocusNode);
                     if (trecon.FocusNode.Tooltip != "")
                     {
                         frms.ItmName = trecon.FocusNode.Tooltip;
@@ -698,6 +706,9 @@ namespace NurEmrMaintain
 
             Content ct = CreateTreeControlContentknow(ItemName, trecon.FocusNode.Text);
 
+            // Taken off first: the docking manager is shared, so each handler stays subscribed once.
+            ct.DockingManager.ContentAutoHideClosed -= new DockingManager.ContentHandler(this.DockingManager_ContentAutoHideClosed);
+            ct.DockingManager.ContentHidden -= new DockingManager.ContentHandler(this.DockingManager_ContentHidden);
             ct.DockingManager.ContentAutoHideClosed += new DockingManager.ContentHandler(this.DockingManager_ContentAutoHideClosed);
             ct.DockingManager.ContentHidden += new DockingManager.ContentHandler(this.DockingManager_ContentHidden);
             lockcode(ItemName);
@@ -945,6 +956,11 @@ namespace NurEmrMaintain
                      frm.FormClosed += new FormClosedEventHandler(this.frm_FormClosed);
                      Content ct = this.dockingManager.Contents.Add(frm, title + count, this.imageList, (count++) % 1);
 
+                     // Taken off first: the docking manager is shared, so each handler stays subscribed once.
+                     ((CollectionWithEvents)ct.DockingManager.Contents).Inserted -= new CollectionChange(this.Contents_Inserted);
+                     ct.DockingManager.ContentAutoHideClosed -= new DockingManager.ContentHandler(this.DockingManager_ContentAutoHideClosed);
+                     ct.DockingManager.ContentHidden -= new DockingManager.ContentHandler(this.DockingManager_ContentHidden);
+                     this.dockingManager.TabControlCreated -= new DockingManager.TabControlCreatedHandler(this.dockingManager_TabControlCreated);
                      ((CollectionWithEvents)ct.DockingManager.Contents).Inserted += new CollectionChange(this.Contents_Inserted);
 
                      ct.DockingManager.ContentAutoHideClosed += new DockingManager.ContentHandler(this.DockingManager_ContentAutoHideClosed);

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using System.Xml;
 using System.Collections;
+using System.Linq;
 using NurEmrMaintain.DAO;
 
 namespace NurEmrMaintain
@@ -184,7 +185,8 @@ namespace NurEmrMaintain
         private void makebgprnmold()
         {
             string winname = "";
-            foreach (XmlNode nod in Doc["Root"]["MetaData"].ChildNodes)
+            // A copy of the list, as each table is replaced below while the loop goes on.
+            foreach (XmlNode nod in Doc["Root"]["MetaData"].ChildNodes.Cast<XmlNode>().ToList())
             {
                 
                 // Only children whose name starts with "T" are treated as table nodes; a child
@@ -215,12 +217,9 @@ namespace NurEmrMaintain
                         }
                        
                     }
-                    // MetaData is cleared and refilled with the single rebuilt table node each
-                    // time a "T" child is found. With more than one such child, only the last
-                    // rebuilt one stays under MetaData, and winname ends up holding the last table
-                    // name.
-                    Doc["Root"]["MetaData"].RemoveAll();
-                    Doc["Root"]["MetaData"].AppendChild(newnod);
+                    // Each table is replaced in place by its rebuilt node, so MetaData keeps its
+                    // attributes and other fields. winname ends up holding the last table name.
+                    Doc["Root"]["MetaData"].ReplaceChild(newnod, nod);
                 }
             }
                // If Root already has a data node for the table, it is rebuilt up to three levels

@@ -175,6 +175,10 @@ namespace NurEmrMaintain.Tests
             string key = Unique("DHCNURBG_J6C");
             AddTemplate(main, tc, folder, "记录单", "源模板", key);
             string source = "WinTmp" + PathOf(Ui.Find(tc.Nodes, "源模板").Nodes[0]);
+            // The source gets a second table, T4, a copy of T3.
+            string xml = Stored(source).OuterXml;
+            int t3 = xml.IndexOf("<T3"), end = xml.IndexOf("</T3>") + 5;
+            DataComm.SaveEmrSub(source + "#*^#*^#*^源模板#*^#*^N", xml.Insert(end, xml.Substring(t3, end - t3).Replace("T3", "T4")));
             // The copy list is built from the catalogue in memory; 显示删除记录 reloads it.
             Click(main, "显示删除记录ToolStripMenuItem1");
             // The copy rebuilds the screen catalogue under a root of its own: the print catalogue keeps its tree.
@@ -218,6 +222,9 @@ namespace NurEmrMaintain.Tests
             XmlDocument print = Stored("WinTmp" + PathOf(Ui.Find(tc.Nodes, "0 源模板打印").Nodes[0]));
             Assert.Equal(key + "PRN", print["Root"]["MetaData"].GetAttribute("RelName"));
             Assert.NotNull(print["Root"]["MetaData"]["T3"]["S1"]);
+            // Every table is turned into its print form; the other fields stay.
+            Assert.NotNull(print["Root"]["MetaData"]["T4"]["S1"]);
+            Assert.NotNull(print["Root"]["MetaData"]["D1"]);
             Assert.NotNull(Ui.Find(prn.Nodes, "默认目录"));
             main.Dispose();
         }

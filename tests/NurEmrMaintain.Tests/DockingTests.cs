@@ -59,6 +59,27 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
+        public void J3_AWardUserSeesItsOwnEntryMarkedWhenTheKnowledgeCatalogueIsOpenedAgain()
+        {
+            string know = NurEmrMaintainDAO.GetGenStream("KnowledgeStock");
+            DataComm.SaveEmrMian("KnowledgeStock", "<ROOT><NOD Title=\"知识库\" /></ROOT>");
+            try
+            {
+                frmMain main = LoginTests.Login("hs01", "1");
+                // Stored meanwhile by another user; 功能菜单 › 知识库 shows it.
+                DataComm.SaveEmrMian("KnowledgeStock", "<ROOT><NOD Title=\"知识库\"><itm1 Title=\"内科一病区知识库\" RelName=\"7Kn\" /></NOD></ROOT>");
+                Click(main, "StockMenuItem");
+                TreeControl tc = Tree(Ui.Get<WindowContent>(main, "wc"), "KnowledgeStock");
+                Assert.Equal(Color.OrangeRed, Ui.Find(tc.Nodes, "内科一病区知识库").BackColor);
+                main.Dispose();
+            }
+            finally
+            {
+                DataComm.SaveEmrMian("KnowledgeStock", know);
+            }
+        }
+
+        [Fact]
         public void J4_SaveCatalogueSendsTheTreeAndItsBackupsAndReopeningShowsIt()
         {
             string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");

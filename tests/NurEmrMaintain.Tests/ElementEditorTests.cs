@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
+using NurEmrMaintain.DAO;
 using Xunit;
 
 namespace NurEmrMaintain.Tests
@@ -112,6 +113,29 @@ namespace NurEmrMaintain.Tests
             });
             Assert.Equal("Skin dry\nColor: 苍白! ok", shown);
             main.Dispose();
+        }
+
+        [Fact]
+        public void J20_AnElementWithoutACodeOpensUnderItsOwnPath()
+        {
+            string tree = NurEmrMaintainDAO.GetKStream("7Kn");
+            DataComm.SaveEmrSub("7Kn#*^#*^#*^内科一病区知识库#*^#*^N", tree.Replace("</fold1>", "<itm13 Title=\"无编码\" /></fold1>"));
+            try
+            {
+                frmMain main = LoginTests.Login("hs01", "1");
+                string code = null;
+                Edit(SubTree(main, "无编码"), f =>
+                {
+                    code = f.CodeName;
+                    f.DialogResult = DialogResult.Cancel;
+                });
+                Assert.Equal("itm13fold1NOD", code);
+                main.Dispose();
+            }
+            finally
+            {
+                DataComm.SaveEmrSub("7Kn#*^#*^#*^内科一病区知识库#*^#*^N", tree);
+            }
         }
 
         private static LinkARCItmast OpenLinks(frmMain main, TreeControl tc)

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Windows.Forms;
 using NurEmrMaintain.DAO;
 using Xunit;
@@ -50,6 +52,23 @@ namespace NurEmrMaintain.Tests
             Assert.Contains("admin", main.Text);
             main.Dispose();
             log.Dispose();
+        }
+
+        [Fact]
+        public void J1_WithoutNurEmrappXmlTheMainWindowStillOpens()
+        {
+            string cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NurEmrapp.xml");
+            File.Move(cfg, cfg + ".away");
+            try
+            {
+                frmMain main = Login("admin", "1");
+                Assert.NotNull(Ui.Tree(main, "WinTmp"));
+                main.Dispose();
+            }
+            finally
+            {
+                File.Move(cfg + ".away", cfg);
+            }
         }
 
         [Fact]

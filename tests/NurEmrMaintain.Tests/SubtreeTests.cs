@@ -170,6 +170,42 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
+        public void J19_AFolderAddedAfterAnotherWentAwayGetsANameOfItsOwn()
+        {
+            // fold1 is gone (its element was moved), so the root has one child and fold2 is taken.
+            DataComm.SaveEmrSub("8Kn#*^#*^#*^外科一病区知识库#*^#*^N", "<ROOT RelName=\"8Kn\"><NOD Title=\"外科一病区知识库\"><fold2 Title=\"疼痛\" /></NOD></ROOT>");
+            frmMain main = LoginTests.Login("admin", "1");
+            Open(main, "外科一病区知识库");
+            TreeControl tc = SubTree(main);
+            Menu(main, tc.Nodes[0], "MenuAddFold", f =>
+            {
+                if (f is frmNewItm)
+                {
+                    Ui.Get<TextBox>(f, "txtitm").Text = "观察";
+                    Ui.Get<Button>(f, "butsure").PerformClick();
+                }
+                return f is frmNewItm;
+            });
+            Assert.NotEqual(Ui.Find(tc.Nodes, "疼痛").Key, Ui.Find(tc.Nodes, "观察").Key);
+            Ui.Run(() => main.Close());
+            main.Dispose();
+        }
+
+        [Fact]
+        public void J19_AVersionStoredWithoutADateIsSavedAsItCame()
+        {
+            DataComm.SaveEmrSub("8Kn#*^#*^#*^外科一病区知识库#*^#*^N", Tree8.Replace("<fold2", "<ver3 Title=\"\" /><fold2"));
+            frmMain main = LoginTests.Login("admin", "1");
+            Open(main, "外科一病区知识库");
+            Assert.Equal(new[] { "保存知识库目录成功！" }, Menu(main, SubTree(main).Nodes[0], "MenuItmSave"));
+            string saved = NurEmrMaintainDAO.GetKStream("8Kn");
+            Assert.Contains("<ver3 ", saved);
+            Assert.DoesNotContain("Date=", saved);
+            Ui.Run(() => main.Close());
+            main.Dispose();
+        }
+
+        [Fact]
         public void J21_ImportedFoldersAndFilesAreKeptAndExportWritesThemBack()
         {
             string dir = Path.Combine(Path.GetTempPath(), "subtree-" + Guid.NewGuid().ToString("N"));
