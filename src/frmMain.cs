@@ -390,11 +390,10 @@ namespace NurEmrMaintain
 
         void tc_NodeDrag(TreeControl tc, Crownwood.DotNetMagic.Controls.StartDragEventArgs e)
         {
-            // CurrDragNode is read by the drop handlers while DoDragDrop runs; it is cleared
-            // after, so a drop from outside these trees finds no node and moves nothing.
+            // CurrDragNode is read by the drop handlers; it holds the node from the most recent
+            // NodeDrag, so a drop from outside these trees reuses whatever node was dragged last.
             CurrDragNode = e.Node;//获取正在拖动的节点
             this.DoDragDrop(e.Node, DragDropEffects.Move);
-            CurrDragNode = null;
         }
 
         
