@@ -194,6 +194,8 @@ namespace NurEmrMaintain
 
             Content c = dockingManager.Contents.Add(tc, text + count, imageList, (count++) % 6);
             c.DisplaySize = new Size(300, base.Height);
+            // Taken off first: the docking manager is shared, so the handler stays subscribed once.
+            c.DockingManager.ContentHidden -= this.DockingManager_ContentHidden;
             c.DockingManager.ContentHidden += this.DockingManager_ContentHidden;
             return c;
 		}
@@ -246,7 +248,7 @@ namespace NurEmrMaintain
             if (targetNode.Nodes.Count > 0)
                 if (targetNode.Nodes[0].ImageIndex != 6) return;
 
-            if (CurrDragNode.ImageIndex != 6) return;
+            if (CurrDragNode == null || CurrDragNode.ImageIndex != 6) return;
             
             TreeControl p = (TreeControl)obj;
             string treearea = p.Name;
@@ -329,7 +331,7 @@ namespace NurEmrMaintain
             if (targetNode.Nodes.Count > 0)
                 if (targetNode.Nodes[0].ImageIndex != 6) return;
 
-            if (CurrDragNode.ImageIndex != 6) return;
+            if (CurrDragNode == null || CurrDragNode.ImageIndex != 6) return;
 
             TreeControl p = (TreeControl)obj;
             string treearea = p.Name;
