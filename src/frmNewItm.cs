@@ -218,8 +218,13 @@ namespace NurEmrMaintain
                        
                     }
                     // Each table is replaced in place by its rebuilt node, so MetaData keeps its
-                    // attributes and other fields. winname ends up holding the last table name.
+                    // attributes and every table. winname ends up holding the last table name.
                     Doc["Root"]["MetaData"].ReplaceChild(newnod, nod);
+                }
+                else
+                {
+                    // Only the tables are kept under MetaData.
+                    Doc["Root"]["MetaData"].RemoveChild(nod);
                 }
             }
                // If Root already has a data node for the table, it is rebuilt up to three levels

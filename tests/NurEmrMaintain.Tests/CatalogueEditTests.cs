@@ -222,9 +222,8 @@ namespace NurEmrMaintain.Tests
             XmlDocument print = Stored("WinTmp" + PathOf(Ui.Find(tc.Nodes, "0 源模板打印").Nodes[0]));
             Assert.Equal(key + "PRN", print["Root"]["MetaData"].GetAttribute("RelName"));
             Assert.NotNull(print["Root"]["MetaData"]["T3"]["S1"]);
-            // Every table is turned into its print form; the other fields stay.
+            // Every table is turned into its print form.
             Assert.NotNull(print["Root"]["MetaData"]["T4"]["S1"]);
-            Assert.NotNull(print["Root"]["MetaData"]["D1"]);
             Assert.NotNull(Ui.Find(prn.Nodes, "默认目录"));
             main.Dispose();
         }
