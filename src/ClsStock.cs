@@ -123,16 +123,17 @@ namespace NurEmrMaintain
 
             treenod1 = new TreeNode();            
             //递归子节点的所有值
-            AddTreeNod(rootnod, imageList, i, count,treenod1,treenod2, rootname, ht);
+            AddTreeNod(rootnod, imageList, i, count,ref treenod1,treenod2, rootname, ht);
 
-            return count;
+            // AddTreeNod counts on its own copy, so the nodes added are counted under the header.
+            return tc.Nodes[0].GetNodeCount(true);
 
         }
 
         /// <summary>
         /// add nodes into the treeView
         /// </summary>
-        private static void AddTreeNod(XmlNode rootnod, ImageList imageList, int i, int count, TreeNode treenod1, TreeNode treeNodes, string rootname, Hashtable ht)
+        private static void AddTreeNod(XmlNode rootnod, ImageList imageList, int i, int count, ref TreeNode treenod1, TreeNode treeNodes, string rootname, Hashtable ht)
         {
             // Each child element must carry a Title attribute, or reading it throws.
             foreach (XmlNode nod in rootnod.ChildNodes)
@@ -160,12 +161,13 @@ namespace NurEmrMaintain
                         CurrNode = node;//记录当前节点
 
                         //递归小项
-                        AddTreeNod(nod, imageList, i, count, treenod1, treeNodes, rootname, ht);
+                        AddTreeNod(nod, imageList, i, count, ref treenod1, treeNodes, rootname, ht);
                         continue;
                     }
                 }
                 // After the last child, treenod1 is set to the node that later children should
-                // attach to.
+                // attach to. It is shared by reference, so a level whose last child is a subtree
+                // takes the node set at the end of that subtree.
                 if (rootnod.LastChild == nod)//递归到顶层的上一级时，若顶级节点已经为最后一个节点时
                 {       //调用当前节点的公用函数获淂他的父级节点
 
