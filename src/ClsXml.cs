@@ -350,8 +350,9 @@ namespace NurEmrMaintain
                             // Splices the typed text into the filled value at the caret. c is the
                             // number of value characters after the caret. Example: Str1 length 12,
                             // start 10, value "abcde"; c is 2 and d is 3, giving "abc" + new +
-                            // "de".
-                            if (Str1.Length >= start)
+                            // "de". The field is the one GetString finds at the caret: one that
+                            // ends there only when its name contains none of M, O, D.
+                            if (Str1.Length > start || (Str1.Length == start && xnod.Name.IndexOf("M") == -1 && xnod.Name.IndexOf("O") == -1 && xnod.Name.IndexOf("D") == -1))
                             {
                                 string newstr = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
                                 string g = xnod.Attributes["Value"].Value;
@@ -660,9 +661,8 @@ namespace NurEmrMaintain
         }
 
         /// <summary>
-        /// Searches the tree depth-first by Title and returns the element name. A later sibling's
-        /// search result overwrites an earlier match found in a subtree, and a subtree is only
-        /// searched when its parent has a Title.
+        /// Searches the tree depth-first by Title and returns the element name of the first match.
+        /// A subtree is only searched when its parent has a Title.
         /// </summary>
         public static string findType(string nodname, XmlNode xnod)
         {
@@ -679,6 +679,7 @@ namespace NurEmrMaintain
                     else
                     {
                         if (xn.ChildNodes.Count != 0) outstr = findType(nodname, xn);
+                        if (outstr != "") return outstr;
                     }
                 }
 
@@ -825,8 +826,7 @@ namespace NurEmrMaintain
         }
 
         /// <summary>
-        /// A match found later in a subtree is overwritten by the result of searching a following
-        /// sibling's subtree, which may be null.
+        /// Searches the tree depth-first by element name; the first match wins.
         /// </summary>
         public static XmlNode GetNode(string nodname, XmlNode xnod)
         {
@@ -842,6 +842,7 @@ namespace NurEmrMaintain
                     else
                 {
                     if (xn.ChildNodes.Count != 0) retnode = GetNode(nodname, xn);
+                    if (retnode != null) break;
                 }
             }
             return retnode;
@@ -928,7 +929,8 @@ namespace NurEmrMaintain
                        Str1 += xnod.Attributes["Value"].InnerText;
                        if (typ == "Value")
                        {
-                           if (Str1.Length >= start)
+                           // Only a field whose value lies before the caret loses a character.
+                           if (Str1.Length >= start && Str1.Length - xnod.Attributes["Value"].InnerText.Length < start)
                            {
                                string g = xnod.Attributes["Value"].InnerText;
                                int c = Str1.Length - start;
@@ -966,7 +968,7 @@ namespace NurEmrMaintain
                    Str1 += nodstr;
                    if (typ == "free")
                    {
-                       if (Str1.Length >= start)
+                       if (Str1.Length >= start && Str1.Length - nodstr.Length < start)
                        {
                            string e = richTextBox1.Text.Substring(start - 1, 1);
                            string g = nodstr;
@@ -1053,7 +1055,8 @@ namespace NurEmrMaintain
                }
                else
                {
-                   outstr += xnod.InnerText;
+                   // Each line break counts as one character, as in the editor.
+                   outstr += xnod.InnerText.Replace("&KeyEnter;", "\n");
                }
            }
            string realpl = outstr.Replace("&KeyEnter;", "\n");

@@ -114,6 +114,53 @@ namespace NurEmrMaintain.Tests
             main.Dispose();
         }
 
+        private static void AddField(Form f, string title, string typ, string items)
+        {
+            Ui.Get<TextBox>(f, "txtTitle").Text = title;
+            Ui.Get<ComboBox>(f, "cmbTyp").Text = typ;
+            Ui.Get<TextBox>(f, "txtItms").Text = items;
+            Click(f, "butAdd");
+        }
+
+        /// <summary>A chosen value's field, then a text field; typing at the text's start.</summary>
+        [Fact]
+        public void J20_TextTypedAtTheStartOfATextFieldAfterAChosenValueStaysInTheTextField()
+        {
+            frmMain main = LoginTests.Login("hs01", "1");
+            TreeControl tc = SubTree(main, "生命体征");
+            string shown = null;
+            Edit(tc, f =>
+            {
+                RichTextBox rtb = Ui.Get<RichTextBox>(f, "richTextBox1");
+                ListBox fields = Ui.Get<ListBox>(f, "lstItm");
+                AddField(f, "神志", "单选", "清醒\r\n嗜睡");
+                AddField(f, "备注", "文本", "");
+                fields.SelectedItem = "神志";
+                rtb.SelectionStart = rtb.TextLength;
+                Click(f, "butInsert");
+                rtb.SelectionStart = rtb.TextLength - 1;
+                Ui.Call(rtb, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Ui.Get<ListBox>(f, "lstVal").SelectedItem = "清醒";
+                Click(f, "butSetValue");
+                fields.SelectedItem = "备注";
+                rtb.SelectionStart = rtb.TextLength;
+                Click(f, "butInsert");
+                rtb.SelectionStart = rtb.TextLength - 1;
+                Type(rtb, "x");
+                rtb.SelectionStart = rtb.TextLength - 1;
+                Type(rtb, "y");
+                // The other value is chosen; the text typed into 备注 stays.
+                rtb.SelectionStart = rtb.TextLength - 3;
+                Ui.Call(rtb, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+                Ui.Get<ListBox>(f, "lstVal").SelectedItem = "嗜睡";
+                Click(f, "butSetValue");
+                shown = rtb.Text;
+                f.DialogResult = DialogResult.Cancel;
+            });
+            Assert.EndsWith("嗜睡yx", shown);
+            main.Dispose();
+        }
+
         private static LinkARCItmast OpenLinks(frmMain main, TreeControl tc)
         {
             Ui.Call(main, "menuopen2", tc);
