@@ -331,7 +331,9 @@ namespace NurEmrMaintain
                             }
                         }
 
-                        if (changetyp == "Value" && InstanceStr.Length >= start)
+                        // The field is the one GetS finds at the cursor: one that ends there only
+                        // when its name contains none of M, O, D.
+                        if (changetyp == "Value" && (InstanceStr.Length > start || (InstanceStr.Length == start && xn.Name.IndexOf("M") == -1 && xn.Name.IndexOf("O") == -1 && xn.Name.IndexOf("D") == -1)))
                         {
 
                             // The typed text is the rich text box content between PrePos and
@@ -919,7 +921,8 @@ namespace NurEmrMaintain
 
             int stindex = 0;
             int enindex = 0;
-            int titleInd = 0;
+            // Shown offset of the next node; InstanceStr holds the text before it, Segments too.
+            int titleInd = InstanceStr.Length;
             if (richTextBox1.Text.Length == 0)
             {
                 return;
@@ -932,6 +935,7 @@ namespace NurEmrMaintain
                 if (xn.Name == "Segment")
                 {
                     RefreshRich(xn, startpost, flag, richTextBox1);
+                    titleInd = InstanceStr.Length;
                     continue;
                 }
                 string s = "";
@@ -946,7 +950,7 @@ namespace NurEmrMaintain
                         if (startpost > stindex && startpost <= enindex)
                         {
                             //选中并做黄色标记
-                            richTextBox1.Select(stindex, enindex - stindex + 1);
+                            richTextBox1.Select(stindex, enindex - stindex);
                             FocuStPos = stindex;
                             FocuLen = enindex - stindex;
                             if (richTextBox1.SelectionBackColor != System.Drawing.Color.Gold)
@@ -980,7 +984,7 @@ namespace NurEmrMaintain
                         if (startpost > stindex && startpost < enindex)
                         {
                             //选中并做黄色标记
-                            richTextBox1.Select(stindex, enindex - stindex + 1);
+                            richTextBox1.Select(stindex, enindex - stindex);
                             FocuStPos = stindex;
                             FocuLen = enindex - stindex;
                             if (richTextBox1.SelectionBackColor != System.Drawing.Color.Gold)
@@ -1069,6 +1073,10 @@ namespace NurEmrMaintain
                         if (xn.ChildNodes.Count != 0)
                         {
                             str = findType(nodname, xn);
+                            if (str != "")
+                            {
+                                return str;
+                            }
                         }
                     }
                 }
@@ -1089,10 +1097,14 @@ namespace NurEmrMaintain
             {
                 if (xn.Name == "Segment")
                 {
-                    // The result of this nested call is not used; its fields still add to
-                    // InstanceStr, and a Segment has no Title, so it continues below as plain
-                    // text.
-                    getPreviousNod(xn, start);
+                    // The nested walk answers once its text reaches the cursor; otherwise its text
+                    // is already counted in InstanceStr and the walk goes on after the Segment.
+                    string res = getPreviousNod(xn, start);
+                    if (InstanceStr.Length >= start)
+                    {
+                        return res;
+                    }
+                    continue;
                  }
                 if (xn.Attributes["Title"] != null)
                 {
@@ -1210,10 +1222,13 @@ namespace NurEmrMaintain
                 }
                 else
                 {
-                    // The nested result is not used, so only direct children can match.
                     if (xn.ChildNodes.Count != 0)
                     {
-                        GetNode(nodname, xn);
+                        nod = GetNode(nodname, xn);
+                        if (nod != null)
+                        {
+                            return nod;
+                        }
                     }
                 }
             }
@@ -1236,7 +1251,11 @@ namespace NurEmrMaintain
                 {
                     if (xn.ChildNodes.Count != 0)
                     {
-                        findNode(nodname, xn);
+                        nod = findNode(nodname, xn);
+                        if (nod != null)
+                        {
+                            return nod;
+                        }
                     }
                 }
             }
@@ -1261,14 +1280,18 @@ namespace NurEmrMaintain
             txt.Lines = theCDS;
         }
 
-        public static void RemoveItm(XmlDocument xmdoc, XmlNode xmnod, int start, string nodname, string typ, RichTextBox richTextBox1)
+        public static bool RemoveItm(XmlDocument xmdoc, XmlNode xmnod, int start, string nodname, string typ, RichTextBox richTextBox1)
         {
             int sel_ins = 0;
             foreach (XmlNode xn in xmnod.ChildNodes)
             {
                 if (xn.Name == "Segment")
                 {
-                    RemoveItm(xmdoc, xn, start, nodname, typ, richTextBox1);
+                    // A removal inside the Segment ends the whole walk, as Save does.
+                    if (RemoveItm(xmdoc, xn, start, nodname, typ, richTextBox1))
+                    {
+                        return true;
+                    }
                     continue;
                 }
                 if (xn.Attributes["Title"] != null)
@@ -1278,15 +1301,15 @@ namespace NurEmrMaintain
                         InstanceStr = InstanceStr + xn.Attributes["Value"].InnerText;
                             // Backspace in a value: the character just before the cursor is
                             // removed, and a field whose value becomes empty is removed entirely.
-                            // Only names with S or N are edited here.
-                            if (typ == "Value" && InstanceStr.Length >= start && (xn.Name.IndexOf("S") != -1 || xn.Name.IndexOf("N") != -1))
+                            // Only names with S or N are edited here, and only when the value
+                            // starts before the cursor.
+                            if (typ == "Value" && InstanceStr.Length >= start && InstanceStr.Length - xn.Attributes["Value"].InnerText.Length < start && (xn.Name.IndexOf("S") != -1 || xn.Name.IndexOf("N") != -1))
                             {
                                 string str = xn.Attributes["Value"].InnerText;
                                 int endlen = InstanceStr.Length - start;
                                 int num = str.Length - endlen;
                                 string s = str.Substring(0, num);
-                                // Remove(num - 1) drops the last kept character; it throws when
-                                // the cursor sits at the field's start (num 0).
+                                // Remove(num - 1) drops the last kept character.
                                 s = s.Remove(num - 1);
                                 string en = str.Substring(num, endlen);
                                 xn.Attributes["Value"].InnerText = s + en;
@@ -1295,7 +1318,7 @@ namespace NurEmrMaintain
                                     xmnod.RemoveChild(xn);
                                 }
                                 InstanceStr = "";
-                                return;
+                                return true;
                             }
                     }
                     else
@@ -1308,7 +1331,7 @@ namespace NurEmrMaintain
                             sel_ins = InstanceStr.Length;
                             SetRichPos(xmdoc["Root"]["InstanceData"], sel_ins, richTextBox1);
                             InstanceStr = "";
-                            return;
+                            return true;
                         }
                         InstanceStr = InstanceStr + "{" + xn.Attributes["Title"].InnerText + "}";
                     }
@@ -1318,8 +1341,8 @@ namespace NurEmrMaintain
                 string s1 = ReplaceStr(xn.InnerText,true);
                 InstanceStr = InstanceStr + s1;
                 // Backspace in text: the character before the cursor is removed and an emptied
-                // text node is dropped.
-                if (typ == "free" && InstanceStr.Length >= start)
+                // text node is dropped. A node that starts at the cursor has none to lose.
+                if (typ == "free" && InstanceStr.Length >= start && InstanceStr.Length - s1.Length < start)
                 {
                     string curss = richTextBox1.Text.Substring(start-1 , 1);
                     string str = s1;
@@ -1335,9 +1358,10 @@ namespace NurEmrMaintain
                         xmnod.RemoveChild(xn);
                     }
                     InstanceStr = "";
-                    return;
+                    return true;
                 }
             }
+            return false;
         }
 
         public static void RemoveItmXml(XmlDocument xmdoc, XmlNode xmnod, int start, string nodname, string typ, RichTextBox richTextBox1)
@@ -1440,7 +1464,7 @@ namespace NurEmrMaintain
             bool flag = false;
             if (CurrNod.ParentNode.Name == "Segment")
             {
-                if (CurrNod.ParentNode.Attributes["Title"].Value == itm.ParentNode.Attributes["Title"].Value)
+                if (itm.ParentNode.Name == "Segment" && CurrNod.ParentNode.Attributes["Title"].Value == itm.ParentNode.Attributes["Title"].Value)
                 {
                     flag = true;
                 }
@@ -1455,14 +1479,14 @@ namespace NurEmrMaintain
 
         
         //取得节点中的字符串。
-        public static void GetStr(XmlNode xnod, XmlNode currnod, int start)
+        public static void GetStr(XmlNode xnod, XmlNode currnod, ref int start)
         {
             foreach (XmlNode xn in xnod.ChildNodes)
             {
                
                 if (xn.Name == "Segment")
                 {
-                    GetStr(xn, currnod ,start);
+                    GetStr(xn, currnod ,ref start);
                     continue;
                 }
                 if (xn.Attributes["Title"] != null)
@@ -1480,9 +1504,9 @@ namespace NurEmrMaintain
                             {
                                 if (xn.Name == currnod.Name)
                                 {
-                                    // start is a value parameter, so this offset never reaches the
-                                    // caller.
-                                    start = InstanceStr.Length;
+                                    // Text nodes are added raw, so the offset is measured on the
+                                    // shown text, as GetXml does.
+                                    start = ReplaceStr(InstanceStr,true).Length;
                                 }
                             }
                         }
@@ -1497,7 +1521,7 @@ namespace NurEmrMaintain
         public static void SetXmlTxt(XmlNode xnod, int start, RichTextBox richTextBox1, XmlNode currnod)
         {
             InstanceStr = "";
-            GetStr(xnod, currnod, start);
+            GetStr(xnod, currnod, ref start);
             if (InstanceStr == "")
             {
                 return;
