@@ -112,9 +112,8 @@ namespace NurEmrMaintain
         public static void moveDownListBox(ListBox ListBox1)//向下移动列表框项目
         {
 
-            // With no selection (-1) this test passes and Items[0] is read; the move itself is
-            // then attempted at index -1.
-            if (ListBox1.SelectedIndex < ListBox1.Items.Count-1)
+            // With no selection SelectedIndex is -1, so nothing moves.
+            if (ListBox1.SelectedIndex >= 0 && ListBox1.SelectedIndex < ListBox1.Items.Count-1)
             {
                 int i = ListBox1.SelectedIndex;
                 ComboBoxItem tempItem = (ComboBoxItem)ListBox1.Items[i+1];
@@ -273,8 +272,11 @@ namespace NurEmrMaintain
 					}
 					else
 					{
-						while((attrColl=attrColl.ParentNode).NextSibling==null);
-						attrColl=attrColl.NextSibling;
+						// The climb uses its own variable, so attrColl is still the last node when
+						// it passes the root and throws.
+						XmlNode upnod=attrColl;
+						while((upnod=upnod.ParentNode).NextSibling==null);
+						attrColl=upnod.NextSibling;
 					}
 				}
 				return SelectedNodes(attrColl);
@@ -480,9 +482,8 @@ namespace NurEmrMaintain
                     }
                 }
             }
-            // Values are stored with drownew[m], i.e. by header position, so this only lines up
-            // with the created columns when no header entry was skipped. A skipped null or
-            // empty-key entry shifts the indexes.
+            // Values are stored by column name, so a skipped null or empty-key header entry does
+            // not shift them.
             for (int j = 0; j < rettab.Rows.Count; j++)
             {
                 DataRow drownew = retdt.NewRow();
@@ -497,11 +498,11 @@ namespace NurEmrMaintain
                             {
                                 if (rettab.Rows[j][headstrarr[0]] == null)
                                 {
-                                    drownew[m] = "";
+                                    drownew[headstrarr[1]] = "";
                                 }
                                 else
                                 {
-                                    drownew[m] = rettab.Rows[j][headstrarr[0]];
+                                    drownew[headstrarr[1]] = rettab.Rows[j][headstrarr[0]];
                                 }
                             }
                             catch
@@ -525,13 +526,13 @@ namespace NurEmrMaintain
                                                     currobdetext = obdet1[1];
                                                 if (currobdet == headstrarr[0])
                                                 {
-                                                    drownew[m] = currobdetext;
+                                                    drownew[headstrarr[1]] = currobdetext;
                                                 }
                                             }
                                         }
                                     }
                                 }
-                                catch { drownew[m] = ""; }
+                                catch { drownew[headstrarr[1]] = ""; }
                             }
                         }
                     }
@@ -589,11 +590,11 @@ namespace NurEmrMaintain
                         {
                             if (ht.Contains(headstrarr[0]))
                             {
-                                drownew[m] = ht[headstrarr[0]];
+                                drownew[headstrarr[0]] = ht[headstrarr[0]];
                             }
                             else
                             {
-                                drownew[m] = "";
+                                drownew[headstrarr[0]] = "";
                             }
                         }
                     }
@@ -635,11 +636,11 @@ namespace NurEmrMaintain
                         {
                             if (rettab.Rows[j][headstrarr[0]] == null)
                             {
-                                drownew[m] = "";
+                                drownew[headstrarr[0]] = "";
                             }
                             else
                             {
-                                drownew[m] = rettab.Rows[j][headstrarr[0]];
+                                drownew[headstrarr[0]] = rettab.Rows[j][headstrarr[0]];
                             }
                         }
                     }
@@ -948,16 +949,14 @@ namespace NurEmrMaintain
         /// <returns>res</returns>
         public static string GetCacheData(string clsname, string mthname, object[] arr)
         {
-            // Arguments are joined with '^'. When str2 is still empty, arr[0] is used, so if
-            // arr[0] renders as "" the next argument also lands in this branch and overwrites str2
-            // with arr[0] again.
+            // Arguments are joined with '^' in their order; an empty one keeps its place.
             string str1 ="";
             string str2 ="";
             int i;
             str1 = clsname + ":" + mthname;
             for (i = 0; i < arr.Length; i++)
             {
-                if (str2 == "")
+                if (i == 0)
                 {
                     str2 = arr[0].ToString();
                 }
@@ -1039,9 +1038,11 @@ namespace NurEmrMaintain
        public   string ImageToString(string imgpath)
        {
            // Always re-encodes as BMP, whatever the source format, before converting to Base64.
-           System.Drawing.Image img = System.Drawing.Image.FromFile(imgpath);
            MemoryStream stream = new MemoryStream();
-           img.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+           using (System.Drawing.Image img = System.Drawing.Image.FromFile(imgpath))
+           {
+               img.Save(stream, System.Drawing.Imaging.ImageFormat.Bmp);
+           }
            byte[] bt = stream.ToArray();
            string strbase64 = Convert.ToBase64String(bt);
            return strbase64;          
