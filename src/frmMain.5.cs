@@ -188,8 +188,8 @@ namespace NurEmrMaintain
             // Finds the XML node for the focused tree node by its key, searching under ROOT.
             XmlNode node = findNode(tc.FocusNode.Key.ToString(), doc["ROOT"]);
             frmfolditm frm = new frmfolditm();
-            DialogResult dr=frm.ShowDialog();
             // Title must exist on the node. Desc, foldtyp and foldcat are read only when present.
+            // They are read before the dialog, so on OK the values it sets are the ones written.
             ItemName = node.Attributes["Title"].Value ;
             if (node.Attributes["Desc"] != null)
             {
@@ -203,14 +203,15 @@ namespace NurEmrMaintain
             {
                 foldcat = node.Attributes["foldcat"].Value;
             }
+            DialogResult dr=frm.ShowDialog();
             if(dr==DialogResult.OK)
             {
-            // On OK all four attributes are written back in place on the tree's document. The tree
-            // is sent to the server only by a later save.
+            // On OK all four attributes are written back in place on the tree's document, those
+            // the node lacked being added. The tree is sent to the server only by a later save.
             node.Attributes["Title"].Value = ItemName;
-            node.Attributes["Desc"].Value = ItemDesc;
-            node.Attributes["foldtyp"].Value = foldtyp;
-            node.Attributes["foldcat"].Value = foldcat;
+            ((XmlElement)node).SetAttribute("Desc", ItemDesc);
+            ((XmlElement)node).SetAttribute("foldtyp", foldtyp);
+            ((XmlElement)node).SetAttribute("foldcat", foldcat);
             }
         }
 
@@ -232,8 +233,8 @@ namespace NurEmrMaintain
             {               
                 Node nd = tc.FocusNode;
                 // A folder is exported only if its first child's first child is a version node.
-                // This assumes a folder holds nodes that each hold versions.
-                if (nd.Nodes[0].Nodes[0].Key.ToString().Substring(0, 3) != "ver")
+                // An empty folder, or one whose first child is empty, exports nothing.
+                if (nd.Nodes.Count == 0 || nd.Nodes[0].Nodes.Count == 0 || nd.Nodes[0].Nodes[0].Key.ToString().Substring(0, 3) != "ver")
                 {
                     return;
                 }
@@ -247,6 +248,11 @@ namespace NurEmrMaintain
                     path = CreateFileOrFolder.CreatFold(path, nd.Text);
                     foreach (Node n in nd.Nodes)
                     {
+                        // A child with nothing under it, such as an empty subfolder, has no file.
+                        if (n.Nodes.Count == 0)
+                        {
+                            continue;
+                        }
                         ItemName = "";
                         // getParentStr leaves the node's code in ItemName. Prefixed with the tree
                         // name, it is both the server key and the start of the file name, giving
@@ -415,7 +421,7 @@ namespace NurEmrMaintain
                 {
                     relname = doc["Root"]["MetaData"].Attributes["RelName"].Value;
                 }
-                if (doc["Root"]["MetaData"].Attributes["ComFllag"] != null)
+                if (doc["Root"]["MetaData"].Attributes["ComFlag"] != null)
                 {
                     comfllag = doc["Root"]["MetaData"].Attributes["ComFlag"].Value;
                 }
@@ -463,10 +469,9 @@ namespace NurEmrMaintain
             {
                 string str = myfold.files[i]; string path = myfold.path;
                 str = path + "\\" + str;
-                // The item name comes from the text after the first hyphen in the full path, up to
-                // the next dot. "…\K01-Pain.xml" gives "Pain", provided no directory name contains
-                // a hyphen.
-                string[] s=str.Split('-');
+                // The item name comes from the file name after its first hyphen, up to the next
+                // dot: "K01-Pain.xml" gives "Pain", and "Pain.xml", with no hyphen, also "Pain".
+                string[] s = myfold.files[i].Split(new char[] { '-' }, 2);
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
                 doc.Load(str);
@@ -484,7 +489,7 @@ namespace NurEmrMaintain
                     lsRelName = doc["ROOT"].Attributes["RelName"].Value+i.ToString();
                     doc["ROOT"].Attributes["RelName"].Value=lsRelName;
                 }
-                string[] ss1 = s[1].Split('.');
+                string[] ss1 = s[s.Length - 1].Split('.');
                 ItemName = ss1[0];
                 ItemCode = lsRelName;
                 Node nowNode = tc.FocusNode;
@@ -510,11 +515,11 @@ namespace NurEmrMaintain
                 // beneath it.
                 tc.FocusNode = nowNode;
             }
-            // Only subfolders that themselves hold subfolders are descended into.
+            // Subfolders that hold files or subfolders are descended into.
             for (int i = 0; i < myfold.folders.Length; i++)
             {
                 newItem("fold", tc, 3, doc);
-                if (myfold.folders[i].folders.Length > 0)
+                if (myfold.folders[i].files.Length > 0 || myfold.folders[i].folders.Length > 0)
                 {
                     ImprotFoldFile(myfold.folders[i], tc);
                 }
@@ -548,6 +553,7 @@ namespace NurEmrMaintain
             loOpenFile.Filter = "txt files (*.xml)|";
             loOpenFile.FilterIndex = 2;
             loOpenFile.RestoreDirectory = true;
+            ItemName = "";
             getParentStr(tc.FocusNode);
             string code = tc.Name + ItemName;
             if (loOpenFile.ShowDialog() == DialogResult.OK)
@@ -838,8 +844,9 @@ namespace NurEmrMaintain
             if (tc.FocusNode.Key.ToString().IndexOf("fold") != -1)
             {
                 Node nd = tc.FocusNode;
-                // A folder is exported only if its first child is an item node.
-                if (nd.Nodes[0].Key.ToString().Substring(0, 3) != "itm")
+                // A folder is exported only if its first child is an item node; an empty folder
+                // exports nothing.
+                if (nd.Nodes.Count == 0 || nd.Nodes[0].Key.ToString().Substring(0, 3) != "itm")
                 {
                     return;
                 }

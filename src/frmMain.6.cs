@@ -125,11 +125,11 @@ namespace NurEmrMaintain
             frmMain.ItemCode = "";
             for (int i = 0; i < myfold.folders.Length; i++)
             {
-                // NodH maps a folder name to the tree node it was imported under. The first visit
+                // NodH maps a folder's path to the tree node it was imported under. The first visit
                 // records the current focus, and later visits jump back to it so that sibling
-                // subfolders attach to the same parent. The map is keyed by name only, so two
-                // folders with the same name share one entry.
-                string ab = this.getitmname(myfold.path);
+                // subfolders attach to the same parent. The full path keeps two folders of the
+                // same name under different parents apart.
+                string ab = myfold.path;
                 if (this.NodH.Contains(ab))
                 {
                     tc.FocusNode = (Crownwood.DotNetMagic.Controls.Node)this.NodH[ab];
@@ -349,14 +349,13 @@ namespace NurEmrMaintain
                 string xx = myfold.files[i];
                 string ppath = myfold.path;
                 xx = ppath + "\\" + xx;
-                // The title is taken from the text between the first and second hyphen of the full
-                // path, up to a dot. A path without a hyphen throws here. For example,
-                // "D:\t\a-Care.xml" gives "Care".
-                string[] ghs = xx.Split('-');
+                // The title is taken from the file name after its first hyphen, up to a dot. For
+                // example, "a-Care.xml" gives "Care", and "Care.xml", with no hyphen, also "Care".
+                string[] ghs = myfold.files[i].Split(new char[] { '-' }, 2);
                 XmlDocument xmddoc = new XmlDocument();
                 xmddoc.Load(xx);
                 Crownwood.DotNetMagic.Controls.Node currNode = tc.FocusNode;
-                string[] strarr = ghs[1].Split('.');
+                string[] strarr = ghs[ghs.Length - 1].Split('.');
                 frmMain.ItemName = strarr[0];
                 newItem("itm", tc, 6, xmldocR);
                 // ItemName is cleared before getParentStr, which builds the code from the focus
@@ -624,11 +623,11 @@ namespace NurEmrMaintain
                         code = code.Substring(0, lenn);
                         //版本
                         lenn = code.LastIndexOf("ver");
-                        string axmver = code.Substring(lenn);
                         // A version node is appended on every call without looking for an existing
                         // one. Its date comes from verdateha and is empty when there is none.
                         if (lenn > -1)
                         {
+                            string axmver = code.Substring(lenn);
                             XmlNode newver = xmldocR.CreateElement("", axmver, "");
                             XmlAttribute vertitle = xmldocR.CreateAttribute("Title");
                             vertitle.Value = desc;
@@ -668,9 +667,9 @@ namespace NurEmrMaintain
                         code = code.Substring(0, lenn);
                         //版本
                         lenn = code.LastIndexOf("ver");
-                        string axmver = code.Substring(lenn);
                         if (lenn > -1)
                         {
+                            string axmver = code.Substring(lenn);
                             XmlNode newver = xmldocR.CreateElement("", axmver, "");
                             XmlAttribute vertitle = xmldocR.CreateAttribute("Title");
                             vertitle.Value = desc;
@@ -711,9 +710,9 @@ namespace NurEmrMaintain
                     code = code.Substring(0, lenn);
                     //版本
                     lenn = code.LastIndexOf("ver");
-                    string axmver = code.Substring(lenn);
                     if (lenn > -1)
                     {
+                        string axmver = code.Substring(lenn);
                         XmlNode newver = xmldocR.CreateElement("", axmver, "");
                         XmlAttribute vertitle = xmldocR.CreateAttribute("Title");
                         vertitle.Value = desc;
@@ -1018,10 +1017,10 @@ namespace NurEmrMaintain
                 {
                     tree.Nodes.Clear();
                     i = 0;
-                    xmdoc.LoadXml(xmlstr);
-                    this.addnod(this.xmdoc["ROOT"]["NOD"], tree);
+                    xmprndoc.LoadXml(xmlstr);
+                    this.addnod(this.xmprndoc["ROOT"]["NOD"], tree);
                     tree.Expand();
-                    if (xmdoc["ROOT"]["NOD"].ChildNodes.Count > 0)
+                    if (xmprndoc["ROOT"]["NOD"].ChildNodes.Count > 0)
                     {
                         try
                         {

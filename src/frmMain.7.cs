@@ -389,7 +389,7 @@ namespace NurEmrMaintain
                             System.Xml.XmlDocument xmldocC = new System.Xml.XmlDocument();
                             xmldocC.LoadXml(Ssql);
 
-                            if (xmldocC["ROOT"]["NOD"].ChildNodes.Count > 0)
+                            if (xmldocC["ROOT"]["NOD"].ChildNodes.Count > 0 || flag != "Y")
                             {
                                 string keyv = ItemName;
 
@@ -470,8 +470,8 @@ namespace NurEmrMaintain
                             }
                             else
                             {
-                                // A stream whose NOD has no children is removed from the tree
-                                // outright, without a Delflag.
+                                // On delete, a stream whose NOD has no children is removed from
+                                // the tree outright, without a Delflag.
                                 fcnul.RemoveChild(fcmm);
                             }
                         }
@@ -579,7 +579,10 @@ namespace NurEmrMaintain
                                 }
                                 catch (Exception ex)
                                 {
+                                    // A save that throws leaves the tree entry unflagged, as the
+                                    // stored template is.
                                     System.Windows.Forms.MessageBox.Show(ex.Message);
+                                    return;
                                 }
 
 
@@ -606,8 +609,8 @@ namespace NurEmrMaintain
 
                         }
                     }
-                    // The Delflag is written even when a save failed above, so the tree can show a
-                    // state the stream does not have.
+                    // The Delflag is written even when the server refused a save above, so the tree
+                    // can show a state the stream does not have.
                     if (fcmm != null)
                     {
                         if (fcmm.Attributes["Delflag"] == null)
@@ -741,7 +744,7 @@ namespace NurEmrMaintain
 
             string keyval = tc.FocusNode.Key.ToString();
             string parentval = "";
-            if (tc.FocusNode.ParentNodes != null)
+            if (tc.FocusNode.Parent != null)
             {
                 parentval = tc.FocusNode.Parent.Key.ToString();
             }
@@ -755,13 +758,17 @@ namespace NurEmrMaintain
                 parentval = tc.FocusNode.Parent.Parent.Key.ToString();
             }
            
-            delwinsubxml(parentval, keyval, xmldoc, dflag);
-
-
             // The save happens before the unlock so that no other client reads the tree before it
-            // is written.
-            DataComm.SaveEmrMian(winf, xmldoc.OuterXml);
-            NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "0");
+            // is written; the lock is released as well when the edit or the save throws.
+            try
+            {
+                delwinsubxml(parentval, keyval, xmldoc, dflag);
+                DataComm.SaveEmrMian(winf, xmldoc.OuterXml);
+            }
+            finally
+            {
+                NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "0");
+            }
 
             tc.Nodes.Clear();
 
@@ -952,19 +959,26 @@ namespace NurEmrMaintain
 
                 string keyval = tc.FocusNode.Key.ToString();
                 string parentval = "";
-                if (tc.FocusNode.ParentNodes != null)
+                if (tc.FocusNode.Parent != null)
                 {
                     parentval = tc.FocusNode.Parent.Key.ToString();
                 }
 
 
                 // Small records are always deleted with "Y". The record name is used as the key
-                // and the empty code field leaves the code blank.
-                Delsubxml(parentval, keyval, xmldoc, "Y");
+                // and the empty code field leaves the code blank. The lock is released even when
+                // the edit or the save throws.
+                try
+                {
+                    Delsubxml(parentval, keyval, xmldoc, "Y");
 
-                string SavePart = winf + "#*^#*^#*^" + cnname + "#*^#*^N";//脚本标识N
-                DataComm.SaveEmrSub(SavePart, xmldoc.OuterXml);
-                NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "0");
+                    string SavePart = winf + "#*^#*^#*^" + cnname + "#*^#*^N";//脚本标识N
+                    DataComm.SaveEmrSub(SavePart, xmldoc.OuterXml);
+                }
+                finally
+                {
+                    NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "0");
+                }
 
                 InitiTree2(cnname, xmldoc, keyval);
             }

@@ -28,9 +28,9 @@ namespace NurEmrMaintain
         {
             if (fcpar != "")
             {
-                // The ROOT/NOD check keeps ifhavenod from running on a document that has no
-                // top-level NOD element.
-                if (fcpar == "NOD" && xmldoc["ROOT"]["NOD"] != null)
+                // The ROOT and ROOT/NOD checks keep ifhavenod from running on a document that has
+                // no top-level NOD element, such as an empty one.
+                if (fcpar == "NOD" && xmldoc["ROOT"] != null && xmldoc["ROOT"]["NOD"] != null)
                 {
                     XmlNode nodfirst = ifhavenod(xmldoc, fcpar, fcname);
                     if (nodfirst != null)
@@ -154,20 +154,26 @@ namespace NurEmrMaintain
                 string delnodfoldname = "";
                 // A focused entry with no parent keeps delnodfoldname empty, and Delsubxml then
                 // does nothing.
-                if (tc.FocusNode.ParentNodes != null)
+                if (tc.FocusNode.Parent != null)
                 {
                     delnodfoldname = tc.FocusNode.Parent.Key.ToString();
                 }
 
-                // "N" clears the deleted flag. The same method with "Y" hides the entry again.
-                Delsubxml(delnodfoldname, delname, xmldoctmp, "N");
-                // Fields are joined with the "#*^" separator. The empty fields between separators
-                // hold their places, and the last field is the flag "N".
-                string savedatastr = focnodk + "#*^#*^#*^" + focnodname + "#*^#*^N";
-                DataComm.SaveEmrSub(savedatastr, xmldoctmp.OuterXml);
-                // The lock is released only after the save, so no other editor reads a
-                // half-written template.
-                NurEmrMaintainDAO.LockNurEmr(focnodk, "0");
+                try
+                {
+                    // "N" clears the deleted flag. The same method with "Y" hides the entry again.
+                    Delsubxml(delnodfoldname, delname, xmldoctmp, "N");
+                    // Fields are joined with the "#*^" separator. The empty fields between
+                    // separators hold their places, and the last field is the flag "N".
+                    string savedatastr = focnodk + "#*^#*^#*^" + focnodname + "#*^#*^N";
+                    DataComm.SaveEmrSub(savedatastr, xmldoctmp.OuterXml);
+                }
+                finally
+                {
+                    // The lock is released only after the save, so no other editor reads a
+                    // half-written template, and also when the edit or the save throws.
+                    NurEmrMaintainDAO.LockNurEmr(focnodk, "0");
+                }
 
                 InitiTree2(focnodname, xmldoctmp, delname);
             }

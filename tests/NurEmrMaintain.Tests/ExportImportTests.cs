@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.Xml;
 using Crownwood.DotNetMagic.Controls;
 using Crownwood.DotNetMagic.Docking;
+using Newtonsoft.Json.Linq;
 using NurEmrMaintain.DAO;
 using Xunit;
 
@@ -19,9 +20,11 @@ namespace NurEmrMaintain.Tests
         private readonly string dir = Path.Combine(Path.GetTempPath(), "ExportImport" + Guid.NewGuid().ToString("N"));
         // The screen catalogue as the test found it; put back afterwards for the other tests.
         private readonly string before = NurEmrMaintainDAO.GetGenStream("WinTmp");
+        private readonly HospitalServerFixture server;
 
-        public ExportImportTests()
+        public ExportImportTests(HospitalServerFixture server)
         {
+            this.server = server;
             Directory.CreateDirectory(dir);
         }
 
@@ -36,14 +39,14 @@ namespace NurEmrMaintain.Tests
             return (TreeControl)Ui.Get<WindowContent>(main, "wc").CurrentContent.Control;
         }
 
-        /// <summary>Adds a folder under the root of the screen catalogue, as 增加目录 does after its dialog.</summary>
-        private static Node AddFolder(frmMain main, string title)
+        /// <summary>Adds a folder under parent (the root of the screen catalogue by default), as 增加目录 does after its dialog.</summary>
+        private static Node AddFolder(frmMain main, string title, Node parent = null)
         {
             TreeControl tc = Tree(main);
-            tc.FocusNode = tc.Nodes[0];
+            tc.FocusNode = parent ?? tc.Nodes[0];
             frmMain.ItemName = title;
             Ui.Call(main, "newItem", "fold", tc, 3, main.xmdoc);
-            return tc.Nodes[0].LastNode;
+            return tc.FocusNode.LastNode;
         }
 
         /// <summary>Adds an item with its first version to folder and saves text as its content, as 增加子项 and the designer's 保存 do.</summary>
@@ -94,6 +97,8 @@ namespace NurEmrMaintain.Tests
             Node folder = AddFolder(main, "J11导出");
             string code1 = AddTemplate(main, folder, "体温单", "体温");
             string code2 = AddTemplate(main, folder, "血糖单", "血糖");
+            // An empty subfolder gives no file.
+            AddFolder(main, "J11空目录", folder);
 
             MenuOn(main, folder, "menuexport", Path.Combine(dir, "x"));
             string sub = Path.Combine(dir, "J11导出");
@@ -103,6 +108,12 @@ namespace NurEmrMaintain.Tests
 
             MenuOn(main, Child(folder, "血糖单").Nodes[0], "menuexport", Path.Combine(dir, "one"));
             Assert.Equal("血糖", LabelText(Path.Combine(dir, "one.xml")));
+
+            // A folder whose first child is an empty subfolder exports nothing.
+            Node other = AddFolder(main, "J11无模板");
+            AddFolder(main, "J11子目录", other);
+            Assert.Empty(MenuOn(main, other, "menuexport", Path.Combine(dir, "y")));
+            Assert.False(Directory.Exists(Path.Combine(dir, "J11无模板")));
             main.Dispose();
         }
 
@@ -130,10 +141,13 @@ namespace NurEmrMaintain.Tests
             string code = AddTemplate(main, folder, "入院评估", "旧");
             Node version = Child(folder, "入院评估").Nodes[0];
 
+            // The file's ComFlag goes to the server with the content.
             string good = Path.Combine(dir, "good.xml");
-            File.WriteAllText(good, string.Format(Screen, code, "新"));
+            File.WriteAllText(good, string.Format(Screen, code, "新").Replace("<MetaData ", "<MetaData ComFlag=\"Y\" "));
             Assert.Equal(new[] { "导入成功！" }, MenuOn(main, version, "menuimport", good));
             Assert.Contains("Text=\"新\"", NurEmrMaintainDAO.GetKStream(code));
+            JArray records = JArray.Parse(File.ReadAllText(Path.Combine(server.DataFolder, "subrecords.json")));
+            Assert.Equal("Y", (string)records.First(r => (string)r["Code"] == code)["ComFlag"]);
             Assert.EndsWith("-" + DateTime.Today.ToLongDateString(), version.Text);
 
             string print = Path.Combine(dir, "print.xml");
@@ -154,7 +168,11 @@ namespace NurEmrMaintain.Tests
             AddTemplate(main, folder, "护理记录", "神志");
             AddTemplate(main, folder, "跌倒评估", "步态");
             Ui.Run(() => Ui.Call(main, "Save"));
-            MenuOn(main, folder, "menuexport", Path.Combine(dir, "x"));
+            // The titles come from the file names, not from a hyphen in the folder's path.
+            string backup = Path.Combine(dir, "备份-1");
+            Directory.CreateDirectory(backup);
+            MenuOn(main, folder, "menuexport", Path.Combine(backup, "x"));
+            File.Copy(Directory.GetFiles(Path.Combine(backup, "J12往返"))[0], Path.Combine(backup, "J12往返", "入院须知.xml"));
 
             // 删除 marks the folder deleted; the files go back into a folder made with 增加目录.
             List<string> messages = MenuOn(main, folder, "menudelnod", null);
@@ -170,8 +188,8 @@ namespace NurEmrMaintain.Tests
                 return add != null;
             });
             Node target = Child(Tree(main).Nodes[0], "J12恢复");
-            MenuOn(main, target, "toolimportDir", Path.Combine(dir, "J12往返"));
-            Assert.Equal(new[] { "护理记录", "跌倒评估" }.OrderBy(s => s), target.Nodes.Cast<Node>().Select(n => n.Text).OrderBy(s => s));
+            MenuOn(main, target, "toolimportDir", Path.Combine(backup, "J12往返"));
+            Assert.Equal(new[] { "入院须知", "护理记录", "跌倒评估" }.OrderBy(s => s), target.Nodes.Cast<Node>().Select(n => n.Text).OrderBy(s => s));
 
             // The stored catalogue holds the new items, and double-clicking a version opens its content.
             Assert.Contains("Title=\"跌倒评估\"", NurEmrMaintainDAO.GetGenStream("WinTmp"));
@@ -221,6 +239,29 @@ namespace NurEmrMaintain.Tests
             Assert.Equal(version + "-" + DateTime.Today.ToLongDateString(), item.Nodes[0].Text);
             Assert.Contains("Title=\"J13恢复\"", NurEmrMaintainDAO.GetGenStream("WinTmp"));
             main.Dispose();
+        }
+
+        [Fact]
+        public void J13_APrintCatalogueIsRebuiltIntoThePrintDocumentLeavingTheScreenOne()
+        {
+            string print = NurEmrMaintainDAO.GetGenStream("PrnReport");
+            Assert.Equal("0", DataComm.SaveEmrSub("PrnReportver991itm99fold9NOD#*^#*^#*^J13打印单#*^#*^N", "<Root ShapePrn=\"Y\"><MetaData /></Root>"));
+            Assert.Equal("0", DataComm.SaveEmrMian("PrnReport", ""));
+            try
+            {
+                frmMain main = LoginTests.Login("admin", "1");
+                string screen = main.xmdoc.OuterXml;
+                Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "MenuDesignRep").PerformClick());
+                Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "打印模板ToolStripMenuItem").PerformClick());
+                Assert.Equal("J13打印单", Child(Child(Tree(main).Nodes[0], "fold9"), "J13打印单").Text);
+                Assert.Contains("Title=\"J13打印单\"", main.xmprndoc.OuterXml);
+                Assert.Equal(screen, main.xmdoc.OuterXml);
+                main.Dispose();
+            }
+            finally
+            {
+                DataComm.SaveEmrMian("PrnReport", print);
+            }
         }
     }
 }

@@ -175,6 +175,8 @@ namespace NurEmrMaintain.Tests
             string dir = Path.Combine(Path.GetTempPath(), "subtree-" + Guid.NewGuid().ToString("N"));
             string src = Path.Combine(dir, "导入");
             Directory.CreateDirectory(Path.Combine(src, "专科"));
+            Directory.CreateDirectory(Path.Combine(src, "甲", "共用", "子1"));
+            Directory.CreateDirectory(Path.Combine(src, "乙", "共用", "子2"));
             File.WriteAllText(Path.Combine(src, "a-血压.xml"), "<Root RelName=\"9Kn.NODfold1itm11\"><MetaData /><InstanceData>血压正常</InstanceData></Root>");
             File.WriteAllText(Path.Combine(src, ".xml"), "not xml");
             File.WriteAllText(Path.Combine(src, "专科", "b-疼痛.xml"), "<Root RelName=\"9Kn.NODfold2itm21\"><MetaData /><InstanceData>疼痛评分</InstanceData></Root>");
@@ -185,8 +187,11 @@ namespace NurEmrMaintain.Tests
             Open(main, "外科一病区知识库");
             TreeControl tc = SubTree(main);
             Assert.Empty(Menu(main, tc.Nodes[0], "toolStripMenuItem4", f => Ui.Choose(f, src)));
-            // The file named ".xml" is skipped; the subfolder keeps its own name.
-            Assert.Equal(4, tc.Nodes[0].Nodes.Count);
+            // The file named ".xml" is skipped; the subfolder keeps its own name, and folders of
+            // the same name under two parents keep their own subfolders.
+            Assert.Equal(6, tc.Nodes[0].Nodes.Count);
+            Assert.Equal("甲", Ui.Find(tc.Nodes, "子1").Parent.Parent.Text);
+            Assert.Equal("乙", Ui.Find(tc.Nodes, "子2").Parent.Parent.Text);
             Node fold = Ui.Find(tc.Nodes, "专科");
             Assert.Equal("b-疼痛", fold.Nodes[0].Text);
             Assert.Contains("疼痛评分", NurEmrMaintainDAO.GetZSKStream(fold.Nodes[0].Tooltip));
