@@ -437,11 +437,17 @@ namespace NurEmrMaintain
                     NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
                     return;
                 }
-                newItem("fold", tc, 3, tmpxdoc);
                 // Save first and release the lock after, so no one else can load the tree while it
-                // is only half written.
-                Saveml(tc.Name.ToString(), tmpxdoc.OuterXml);
-                NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                // is only half written; the lock is released as well when the edit or the save throws.
+                try
+                {
+                    newItem("fold", tc, 3, tmpxdoc);
+                    Saveml(tc.Name.ToString(), tmpxdoc.OuterXml);
+                }
+                finally
+                {
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                }
                 string ttname = "";
                 if (tc.Name == "WinTmp") { ttname = "界面模板"; }
                 if (tc.Name == "KnowledgeStock") { ttname = "知识库"; }
@@ -937,13 +943,20 @@ namespace NurEmrMaintain
                         sacnnod = findNodezsk(ifsub + "." + codename, xmdoc["ROOT"]);
                     } while (sacnnod != null);
                 }
-                makewsubxml((tc.FocusNode.Key).ToString(), ItemName, ifsub, codename, xmdoc, type, title, ref pname);
+                // The lock is released even when building the node or the save throws.
+                try
+                {
+                    makewsubxml((tc.FocusNode.Key).ToString(), ItemName, ifsub, codename, xmdoc, type, title, ref pname);
 
-                // The save key packs the sub-tree name, its title and a trailing "N", joined by
-                // the "#*^" separators in this exact layout.
-                string tmpifsub = ifsub + "#*^#*^#*^" + title + "#*^#*^N";
-                DataComm.SaveEmrSub(tmpifsub, xmdoc.OuterXml);
-                NurEmrMaintainDAO.LockNurEmr(ifsub, "0");
+                    // The save key packs the sub-tree name, its title and a trailing "N", joined by
+                    // the "#*^" separators in this exact layout.
+                    string tmpifsub = ifsub + "#*^#*^#*^" + title + "#*^#*^N";
+                    DataComm.SaveEmrSub(tmpifsub, xmdoc.OuterXml);
+                }
+                finally
+                {
+                    NurEmrMaintainDAO.LockNurEmr(ifsub, "0");
+                }
                 // Rebuild the tree from the document just saved. pname comes back from makewsubxml
                 // and is passed on as the node to find again.
                 InitiTree2(title, xmdoc, pname);
