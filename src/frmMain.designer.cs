@@ -233,7 +233,7 @@ namespace NurEmrMaintain
                 xmprndoc.LoadXml(data);
                 this.addnod(xmprndoc["ROOT"]["NOD"], tc);
                 tc.Expand();
-                if (this.xmdoc["ROOT"]["NOD"].ChildNodes.Count > 0)
+                if (this.xmprndoc["ROOT"]["NOD"].ChildNodes.Count > 0)
                 {
                     //保存程序XML数据
                     try
