@@ -281,15 +281,13 @@ namespace NurEmrMaintain
         //修改或插入文本、控件节点
         public static bool Save(XmlDocument xmdoc, XmlNode xmnod, int start, string changetyp, RichTextBox richTextBox1, XmlNode currnod, int PrePos, int AfterPos)
         {
-            bool flag = false;
             foreach (XmlNode xn in xmnod.ChildNodes)
             {
                 if (xn.Name == "Segment")
                 {
-                   flag = Save(xmdoc, xn, start, changetyp, richTextBox1, currnod, PrePos, AfterPos);
-                   if (flag)
+                   if (Save(xmdoc, xn, start, changetyp, richTextBox1, currnod, PrePos, AfterPos))
                    {
-                       return flag;
+                       return true;
                    }
                     continue;
                 }
@@ -306,8 +304,7 @@ namespace NurEmrMaintain
                         {
                             xmnod.InsertAfter(currnod.Clone(), xn);
                             InstanceStr = "";
-                            flag = true;
-                            return flag;
+                            return true;
                         }
                         else if (InstanceStr.Length == start)
                         {
@@ -317,8 +314,7 @@ namespace NurEmrMaintain
                                 nod.InnerText = "&KeyEnter;";
                                 xmnod.InsertAfter(nod, xn);
                                 InstanceStr = "";
-                                flag = true;
-                                return flag;
+                                return true;
                             }
                             if (changetyp == "KeySpace")
                             {
@@ -326,8 +322,7 @@ namespace NurEmrMaintain
                                 nod.InnerText = "&nbsp;";
                                 xmnod.InsertAfter(nod, xn);
                                 InstanceStr = "";
-                                flag = true;
-                                return flag;
+                                return true;
                             }
                         }
 
@@ -350,8 +345,7 @@ namespace NurEmrMaintain
                             str = s + en;
                             xn.Attributes["Value"].Value = str;
                             InstanceStr = "";
-                            flag = true;
-                            return flag;
+                            return true;
                         }
                         if (changetyp == "keydown" && InstanceStr.Length == start)
                         {
@@ -365,8 +359,7 @@ namespace NurEmrMaintain
                                     xnod1.InnerText = add_str;
                                     xmnod.InsertAfter(xnod1, xn);
                                     InstanceStr = "";
-                                    flag = true;
-                                    return flag;
+                                    return true;
                                 }
 
                         }
@@ -384,15 +377,13 @@ namespace NurEmrMaintain
                             xnod1.InnerText = add_str;
                             xmnod.InsertAfter(xnod1, xn);
                             InstanceStr = "";
-                            flag = true;
-                            return flag;
+                            return true;
                         }
                         if (changetyp == "drag" && InstanceStr.Length == start)
                         {
                             xmnod.InsertAfter(currnod.Clone(), xn);
                             InstanceStr = "";
-                            flag = true;
-                            return flag;
+                            return true;
                         }
                         else if (InstanceStr.Length == start)
                         {
@@ -402,8 +393,7 @@ namespace NurEmrMaintain
                                 nod.InnerText = "&KeyEnter;";
                                 xmnod.InsertAfter(nod, xn);
                                 InstanceStr = "";
-                                flag = true;
-                                return flag;
+                                return true;
                             }
                             if (changetyp == "KeySpace")
                             {
@@ -411,8 +401,7 @@ namespace NurEmrMaintain
                                 nod.InnerText = "&nbsp;";
                                 xmnod.InsertAfter(nod, xn);
                                 InstanceStr = "";
-                                flag = true;
-                                return flag;
+                                return true;
                             }
                         }
                         continue;
@@ -438,8 +427,7 @@ namespace NurEmrMaintain
                     // &KeyEnter; and &nbsp; markers in the stored text.
                     xn.InnerText = ReplaceStr(s1,false);
                     InstanceStr = "";
-                    flag = true;
-                    return flag;
+                    return true;
                 }
                 if (changetyp == "KeySpace" && InstanceStr.Length >= start)
                 {
@@ -452,8 +440,7 @@ namespace NurEmrMaintain
                     s1 = s + en;
                     xn.InnerText = ReplaceStr(s1,false);
                     InstanceStr = "";
-                    flag = true;
-                    return flag;
+                    return true;
                 }
                 if (changetyp == "keydown" && InstanceStr.Length >= start)
                 {
@@ -467,8 +454,7 @@ namespace NurEmrMaintain
                     s1 = s + en;
                     xn.InnerText = ReplaceStr(s1,false);
                     InstanceStr = "";
-                    flag = true;
-                    return flag;
+                    return true;
                 }
                 if (changetyp == "drag")
                 {
@@ -476,8 +462,7 @@ namespace NurEmrMaintain
                     {
                         xmnod.InsertAfter(currnod.Clone(), xn);
                         InstanceStr = "";
-                        flag = true;
-                        return flag;
+                        return true;
                     }
                     else if (InstanceStr.Length > start)
                     {
@@ -497,12 +482,11 @@ namespace NurEmrMaintain
                         xmnod.InsertAfter(xxnod3, xxnod2);
                         xmnod.RemoveChild(xn);
                         InstanceStr = "";
-                        flag = true;
-                        return flag;
+                        return true;
                     }
                 }
             }
-            return flag;
+            return false;
         }
 
         // richtextbox内容特殊符号不作替代
