@@ -165,13 +165,13 @@ namespace NurEmrMaintain
         //选中的位置范围同一元素内删除。
         public static void DelItmXml(XmlNode xmnod)
         {
-            string a;
-            string[] b;
+            string rem;
+            string[] parts;
             int ins;
             int len;
-            string s1;
-            string s2;
-            string s3;
+            string text;
+            string head;
+            string tail;
             foreach (XmlNode xn in xmnod.ChildNodes)
             {
                 if (xn.Name == "Segment")
@@ -191,28 +191,28 @@ namespace NurEmrMaintain
                     }
                     else
                     {
-                        a = xn.Attributes["Rem"].Value;
-                        b = a.Split('^');
+                        rem = xn.Attributes["Rem"].Value;
+                        parts = rem.Split('^');
                         // The marker parts are parsed with Convert.ToInt16, so a node longer than
                         // 32767 characters would overflow here.
-                        ins = Convert.ToInt16(b[0]);
-                        len = Convert.ToInt16(b[1]);
-                        s1 = ReplaceStr(xn.InnerText,true);
+                        ins = Convert.ToInt16(parts[0]);
+                        len = Convert.ToInt16(parts[1]);
+                        text = ReplaceStr(xn.InnerText,true);
                         // A leading 0 means the front of the node was selected: keep the text
                         // after the first len characters. Otherwise keep only the first ins
                         // characters.
                         if (ins == 0)
                         {
-                            s2 = s1.Substring(ins, len);
-                            s3 = s1.Substring(len);
-                            s2.Remove(0);
-                            xn.InnerText = ReplaceStr(s3,false);
+                            head = text.Substring(ins, len);
+                            tail = text.Substring(len);
+                            head.Remove(0);
+                            xn.InnerText = ReplaceStr(tail,false);
                         }
                         else
                         {
-                            s2 = s1.Substring(0, ins);
-                            s3 = s1.Substring(ins);
-                            xn.InnerText = ReplaceStr(s2,false);
+                            head = text.Substring(0, ins);
+                            tail = text.Substring(ins);
+                            xn.InnerText = ReplaceStr(head,false);
                         }
                         // The marker is cleared so that a later removal on the same document does
                         // not act on stale flags.
@@ -333,14 +333,14 @@ namespace NurEmrMaintain
 
                             // The typed text is the rich text box content between PrePos and
                             // AfterPos; it is spliced into the value at the cursor. Example: value
-                            // "12", field ending at offset 10, start 9: endlen 1, num 1, giving
+                            // "12", field ending at offset 10, start 9: endlen 1, insp 1, giving
                             // "1" + typed + "2".
                             string add_str = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
                             string str = xn.Attributes["Value"].Value;
                             int endlen = InstanceStr.Length - start;
-                            int num = str.Length - endlen;
-                            string s = str.Substring(0, num);
-                            string en = str.Substring(num, endlen);
+                            int insp = str.Length - endlen;
+                            string s = str.Substring(0, insp);
+                            string en = str.Substring(insp, endlen);
                             s = s.Insert(s.Length, add_str);
                             str = s + en;
                             xn.Attributes["Value"].Value = str;
@@ -1255,13 +1255,13 @@ namespace NurEmrMaintain
                 return;
             }
             // One line per child, in document order, including empty ones.
-            string[] theCDS = new string[xnod.ChildNodes.Count];
+            string[] lines = new string[xnod.ChildNodes.Count];
             foreach (XmlNode xn in xnod.ChildNodes)
             {
-                theCDS[index] = xn.InnerText;
+                lines[index] = xn.InnerText;
                 index++;
             }
-            txt.Lines = theCDS;
+            txt.Lines = lines;
         }
 
         public static bool RemoveItm(XmlDocument xmdoc, XmlNode xmnod, int start, string nodname, string typ, RichTextBox richTextBox1)
@@ -1291,11 +1291,11 @@ namespace NurEmrMaintain
                             {
                                 string str = xn.Attributes["Value"].InnerText;
                                 int endlen = InstanceStr.Length - start;
-                                int num = str.Length - endlen;
-                                string s = str.Substring(0, num);
-                                // Remove(num - 1) drops the last kept character.
-                                s = s.Remove(num - 1);
-                                string en = str.Substring(num, endlen);
+                                int insp = str.Length - endlen;
+                                string s = str.Substring(0, insp);
+                                // Remove(insp - 1) drops the last kept character.
+                                s = s.Remove(insp - 1);
+                                string en = str.Substring(insp, endlen);
                                 xn.Attributes["Value"].InnerText = s + en;
                                 if (xn.Attributes["Value"].InnerText == "")
                                 {
