@@ -205,7 +205,6 @@ namespace NurEmrMaintain
                         {
                             head = text.Substring(ins, len);
                             tail = text.Substring(len);
-                            head.Remove(0);
                             xn.InnerText = ReplaceStr(tail,false);
                         }
                         else
@@ -445,7 +444,6 @@ namespace NurEmrMaintain
                 if (changetyp == "keydown" && InstanceStr.Length >= start)
                 {
                     string add_str = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
-                    string curss = xn.InnerText;
                     int endlen = InstanceStr.Length - start;
                     int insp = s1.Length - endlen;
                     string s = s1.Substring(0, insp);
