@@ -251,9 +251,9 @@ namespace NurEmrMaintain
                     else
                     {
                         // Only untitled-value fields are matched, and the returned offset is the
-                        // field's start, taken before its "{Title}" text is added. GetFlag needs
-                        // CurrNod to be set, and to have a parent, beforehand.
-                        if (xn.Name == nodname && GetFlag(CurrNod, xn))
+                        // field's start, taken before its "{Title}" text is added. SameSegment
+                        // needs CurrNod to be set, and to have a parent, beforehand.
+                        if (xn.Name == nodname && SameSegment(CurrNod, xn))
                         {
                             index = InstanceStr.Length;
                             break;
@@ -643,10 +643,10 @@ namespace NurEmrMaintain
         }
 
         //选中的光标去节点处理
-        public static string ReplaceStr(string str, bool flag)
+        public static string ReplaceStr(string str, bool toShown)
         {
             string s = str;
-            if (flag == true)
+            if (toShown == true)
             {
                 s = s.Replace("&KeyEnter;", "\n");
                 s = s.Replace("&nbsp;", " ");
@@ -898,7 +898,7 @@ namespace NurEmrMaintain
         }
 
         //隐藏鼠标对象背景颜色恢复
-        public static void RefreshRich(XmlNode xmnod, int startpost, bool flag, RichTextBox richTextBox1)
+        public static void RefreshRich(XmlNode xmnod, int startpost, bool rangeOnly, RichTextBox richTextBox1)
         {
 
             int stindex = 0;
@@ -916,7 +916,7 @@ namespace NurEmrMaintain
             {
                 if (xn.Name == "Segment")
                 {
-                    RefreshRich(xn, startpost, flag, richTextBox1);
+                    RefreshRich(xn, startpost, rangeOnly, richTextBox1);
                     titleInd = InstanceStr.Length;
                     continue;
                 }
@@ -994,9 +994,9 @@ namespace NurEmrMaintain
                 }
                 s = ReplaceStr(xn.InnerText,true);
                 InstanceStr = InstanceStr + s;
-                // With flag false every text node is repainted white; with true only those between
-                // RefreshStPos and the cursor are.
-                if ((titleInd >= RefreshStPos && titleInd <= startpost) || flag == false)
+                // With rangeOnly false every text node is repainted white; with true only those
+                // between RefreshStPos and the cursor are.
+                if ((titleInd >= RefreshStPos && titleInd <= startpost) || rangeOnly == false)
                 {
                     richTextBox1.Select(titleInd, s.Length);
                     if (richTextBox1.SelectionBackColor != Color.White)
@@ -1162,7 +1162,7 @@ namespace NurEmrMaintain
         }
 
         //分发时生成节点写				
-        public static void InsertNode(XmlDocument xmdoc, XmlNode segnod, bool flag)
+        public static void InsertNode(XmlDocument xmdoc, XmlNode segnod, bool append)
         {
             if (xmdoc["Root"] == null)
             {
@@ -1177,7 +1177,7 @@ namespace NurEmrMaintain
 
             // true appends the node; false first clears all of InstanceData so the node becomes
             // its only child.
-            if (flag == true)
+            if (append == true)
             {//插入一个节点
                 xmdoc["Root"]["InstanceData"].AppendChild(segnod);
             }
@@ -1307,7 +1307,7 @@ namespace NurEmrMaintain
                     {
                         // Deleting a field rebuilds the box from the document and puts the caret
                         // where the field began.
-                        if (typ == "nod" && xn.Name == nodname && GetFlag(CurrNod, xn))
+                        if (typ == "nod" && xn.Name == nodname && SameSegment(CurrNod, xn))
                         {
                             xmnod.RemoveChild(xn);
                             sel_ins = InstanceStr.Length;
@@ -1386,8 +1386,8 @@ namespace NurEmrMaintain
         {
             InstanceStr = "";
             SetTxtStr(xmnod);
-            // Assigning Text clears all earlier coloring, so RefreshRich repaints with flag false
-            // and every text node turns white.
+            // Assigning Text clears all earlier coloring, so RefreshRich repaints with rangeOnly
+            // false and every text node turns white.
             richTextBox1.Text = ReplaceStr(InstanceStr,true) ;
             InstanceStr = "";
             richTextBox1.SelectionStart = start;
@@ -1422,7 +1422,7 @@ namespace NurEmrMaintain
                     if (xn.Attributes["Value"] != null)
                     {
                         InstanceStr = InstanceStr + xn.Attributes["Value"].InnerText;
-                        if ((currnod.Name == xn.Name) && GetFlag(currnod, xn))
+                        if ((currnod.Name == xn.Name) && SameSegment(currnod, xn))
                         {
                             // Text nodes are added raw here, so the offset is measured after
                             // turning markers into shown characters.
@@ -1441,22 +1441,22 @@ namespace NurEmrMaintain
         }
 
         //两节点是否是同一个节点
-        public static bool GetFlag(XmlNode CurrNod, XmlNode itm)
+        public static bool SameSegment(XmlNode currnod, XmlNode itm)
         {
-            bool flag = false;
-            if (CurrNod.ParentNode.Name == "Segment")
+            bool same = false;
+            if (currnod.ParentNode.Name == "Segment")
             {
-                if (itm.ParentNode.Name == "Segment" && CurrNod.ParentNode.Attributes["Title"].Value == itm.ParentNode.Attributes["Title"].Value)
+                if (itm.ParentNode.Name == "Segment" && currnod.ParentNode.Attributes["Title"].Value == itm.ParentNode.Attributes["Title"].Value)
                 {
-                    flag = true;
+                    same = true;
                 }
             }
             else
             {
-                flag = true;
+                same = true;
             }
 
-            return flag;
+            return same;
         }
 
         
