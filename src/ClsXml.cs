@@ -78,7 +78,7 @@ namespace NurEmrMaintain
         #endregion
         public static void RemoveSel(XmlDocument xmdoc, int start, string selecttext)
         {
-            string Str1 = "";
+            string shown = "";
             int end = start + selecttext.Length;
             RefreshStPos = start;
             foreach (XmlNode xnod in xmdoc["Root"]["InstanceData"].ChildNodes)
@@ -87,26 +87,26 @@ namespace NurEmrMaintain
                 {
                     if (xnod.Attributes["Value"] != null)
                     {
-                        Str1 += xnod.Attributes["Value"].InnerText;
+                        shown += xnod.Attributes["Value"].InnerText;
                         // Value text and {Title} placeholders count as one unit: the node is
                         // marked only when its last character lands inside (start, end]. Example:
                         // start 3, selection length 4, end 7; a node ending at offset 5 is marked,
                         // one ending at 8 is not.
-                        if (Str1.Length > start && Str1.Length <= end)
+                        if (shown.Length > start && shown.Length <= end)
                         {
-                            XmlAttribute kk = xmdoc.CreateAttribute("Rem");
-                            kk.Value = "Y";
-                            xnod.Attributes.Append(kk);
+                            XmlAttribute rem = xmdoc.CreateAttribute("Rem");
+                            rem.Value = "Y";
+                            xnod.Attributes.Append(rem);
                         }                        
                     }
                     else
                     {
-                        Str1 = Str1 + "{" + xnod.Attributes["Title"].InnerText + "}";
-                        if (Str1.Length > start && Str1.Length <= end)
+                        shown = shown + "{" + xnod.Attributes["Title"].InnerText + "}";
+                        if (shown.Length > start && shown.Length <= end)
                         {
-                            XmlAttribute kk = xmdoc.CreateAttribute("Rem");
-                            kk.Value = "Y";
-                            xnod.Attributes.Append(kk);
+                            XmlAttribute rem = xmdoc.CreateAttribute("Rem");
+                            rem.Value = "Y";
+                            xnod.Attributes.Append(rem);
                         }
                     }
                 }
@@ -116,19 +116,19 @@ namespace NurEmrMaintain
                     // swapped for "\n" before measuring, so each break counts as one character, as
                     // in the editor.
                     string nodstr = xnod.InnerText.Replace("&KeyEnter;", "\n");
-                    Str1 = Str1 + nodstr  ;
+                    shown = shown + nodstr  ;
                     int curlen = nodstr.Length ;
-                    int nowlen = Str1.Length ;
+                    int nowlen = shown.Length ;
                     // The selection lies wholly inside this free text, so the middle is cut out in
                     // place. Example: the node covers offsets 10..20 (curlen 10), start 12, end
-                    // 15; a2 is 2 and a1 is 5, keeping "xx" plus the last 5 characters.
+                    // 15; headLen is 2 and tailLen is 5, keeping "xx" plus the last 5 characters.
                     if (nowlen - curlen < start && nowlen > end )
                     {
-                        int a2 = start - (nowlen - curlen) ;
-                        int a1 = nowlen - end ;
-                        string s2 = nodstr.Substring(0, a2);
-                        string s1 = nodstr.Substring(curlen - a1);
-                        nodstr = s2 + s1;
+                        int headLen = start - (nowlen - curlen) ;
+                        int tailLen = nowlen - end ;
+                        string head = nodstr.Substring(0, headLen);
+                        string tail = nodstr.Substring(curlen - tailLen);
+                        nodstr = head + tail;
                         xnod.InnerText = nodstr.Replace("\n", "&KeyEnter;");
 
                     }
@@ -136,32 +136,32 @@ namespace NurEmrMaintain
                     {
                         // The selection ends inside this node but began in an earlier one. "0^n"
                         // tells DelItmXml to drop the first n characters.
-                        if (Str1.Length > end  && nowlen - curlen < end )
+                        if (shown.Length > end  && nowlen - curlen < end )
                         {
-                            int a3 = nowlen - end ;
-                            int ee = curlen - a3;
-                            XmlAttribute kk = xmdoc.CreateAttribute("Rem");
-                            kk.Value = "0^" + ee.ToString();
-                            xnod.Attributes.Append(kk);
+                            int tailLen = nowlen - end ;
+                            int cutLen = curlen - tailLen;
+                            XmlAttribute rem = xmdoc.CreateAttribute("Rem");
+                            rem.Value = "0^" + cutLen.ToString();
+                            xnod.Attributes.Append(rem);
                         }
-                        if (Str1.Length > start && Str1.Length <= end)
+                        if (shown.Length > start && shown.Length <= end)
                         {
                             // The selection starts inside this node and runs to or past its end.
                             // "k^m" keeps the first k characters; m characters are cut.
                             if (nowlen - curlen < start )
                             {
-                                int a3 = nowlen - start ;
-                                int ee = curlen - a3;
-                                XmlAttribute kk = xmdoc.CreateAttribute("Rem");
-                                kk.Value = ee.ToString() + "^" + a3.ToString();
-                                xnod.Attributes.Append(kk);
+                                int cutLen = nowlen - start ;
+                                int keepLen = curlen - cutLen;
+                                XmlAttribute rem = xmdoc.CreateAttribute("Rem");
+                                rem.Value = keepLen.ToString() + "^" + cutLen.ToString();
+                                xnod.Attributes.Append(rem);
  
                             }
                             else
                             {
-                                XmlAttribute kk = xmdoc.CreateAttribute("Rem");
-                                kk.Value = "Y";
-                                xnod.Attributes.Append(kk);
+                                XmlAttribute rem = xmdoc.CreateAttribute("Rem");
+                                rem.Value = "Y";
+                                xnod.Attributes.Append(rem);
                             }
                         }
                      }
@@ -191,30 +191,30 @@ namespace NurEmrMaintain
                     else
                     {
                         string remvalue = xnod.Attributes["Rem"].Value;
-                        string[] rem0;
-                        rem0 = remvalue.Split('^');
+                        string[] parts;
+                        parts = remvalue.Split('^');
 
                         // The "Rem" value always has two parts separated by "^". Convert.ToInt16
                         // throws once a count goes past 32767.
-                        int ln1 = Convert.ToInt16(rem0[0]);
-                        int ln2 = Convert.ToInt16(rem0[1]);
+                        int keepLen = Convert.ToInt16(parts[0]);
+                        int cutLen = Convert.ToInt16(parts[1]);
                         string nodstr = xnod.InnerText.Replace("&KeyEnter;", "\n");
-                        string pp1; string pp2;
-                        // A first part of 0 means "drop the head": only the text after ln2 is
-                        // kept. Any other value means "keep the head": the first ln1 characters
+                        string head; string tail;
+                        // A first part of 0 means "drop the head": only the text after cutLen is
+                        // kept. Any other value means "keep the head": the first keepLen characters
                         // stay.
-                        if (ln1 == 0)
+                        if (keepLen == 0)
                         {
-                            pp1 = nodstr.Substring(ln1, ln2);
-                            pp2 = nodstr.Substring(ln2);
-                            xnod.InnerText = pp2.Replace("\n", "&KeyEnter;");
+                            head = nodstr.Substring(keepLen, cutLen);
+                            tail = nodstr.Substring(cutLen);
+                            xnod.InnerText = tail.Replace("\n", "&KeyEnter;");
                             
                         }
                         else
                         {
-                            pp1 = nodstr.Substring(0, ln1);
-                            pp2 = nodstr.Substring(ln1);
-                            xnod.InnerText = pp1.Replace("\n", "&KeyEnter;");
+                            head = nodstr.Substring(0, keepLen);
+                            tail = nodstr.Substring(keepLen);
+                            xnod.InnerText = head.Replace("\n", "&KeyEnter;");
                         }               
                         // The mark is removed, so a later RemoveSel pass does not act on this node
                         // again.
@@ -231,7 +231,7 @@ namespace NurEmrMaintain
         /// </summary>
         public static int GetStrLen(XmlDocument xmdoc,int start, string nodname)
         {
-            string Str1 = "";
+            string shown = "";
             int retint = 0;
             foreach (XmlNode xnod in xmdoc["Root"]["InstanceData"].ChildNodes)
             {
@@ -239,25 +239,25 @@ namespace NurEmrMaintain
                 {
                     if (xnod.Attributes["Value"] != null)
                     {
-                        Str1 += xnod.Attributes["Value"].InnerText;
+                        shown += xnod.Attributes["Value"].InnerText;
                     }
                     else
                     {
                         if (xnod.Attributes["Title"].InnerText == nodname)
                         {
-                            retint = Str1.Length;
+                            retint = shown.Length;
                             break;
                         }
                         else
                         {
-                            Str1 = Str1 + "{" + xnod.Attributes["Title"].InnerText + "}";                        
+                            shown = shown + "{" + xnod.Attributes["Title"].InnerText + "}";                        
                         }
                     }
                 }
                 else
                 {
                     string nodstr = xnod.InnerText.Replace("&KeyEnter;", "\n");
-                    Str1 = Str1 + nodstr;
+                    shown = shown + nodstr;
                 } 
             }
             return retint;
@@ -286,7 +286,7 @@ namespace NurEmrMaintain
                 xmdoc["Root"].AppendChild(xsub);
             }
             #endregion
-            string Str1 = "";
+            string shown = "";
             #region xml 中无内容
             // With an empty document, the whole editor text becomes the single free-text node.
             if (xmdoc["Root"]["InstanceData"].ChildNodes.Count == 0)
@@ -339,36 +339,36 @@ namespace NurEmrMaintain
                 {
                     if (xnod.Attributes["Value"] != null)
                     {
-                        Str1 += xnod.Attributes["Value"].InnerText;
-                        if (changetyp == "drag" && Str1.Length == start)
+                        shown += xnod.Attributes["Value"].InnerText;
+                        if (changetyp == "drag" && shown.Length == start)
                         {
                             xmdoc["Root"]["InstanceData"].InsertAfter(currnod.Clone(), xnod);
                             return;
                         }
                         if (changetyp == "Value")
                         {
-                            // Splices the typed text into the filled value at the caret. c is the
-                            // number of value characters after the caret. Example: Str1 length 12,
-                            // start 10, value "abcde"; c is 2 and d is 3, giving "abc" + new +
-                            // "de". The field is the one GetString finds at the caret: one that
+                            // Splices the typed text into the filled value at the caret. tailLen is
+                            // the number of value characters after the caret. Example: shown length
+                            // 12, start 10, value "abcde"; tailLen is 2 and headLen is 3, giving "abc"
+                            // + new + "de". The field is the one GetString finds at the caret: one that
                             // ends there only when its name contains none of M, O, D.
-                            if (Str1.Length > start || (Str1.Length == start && xnod.Name.IndexOf("M") == -1 && xnod.Name.IndexOf("O") == -1 && xnod.Name.IndexOf("D") == -1))
+                            if (shown.Length > start || (shown.Length == start && xnod.Name.IndexOf("M") == -1 && xnod.Name.IndexOf("O") == -1 && xnod.Name.IndexOf("D") == -1))
                             {
                                 string newstr = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
-                                string g = xnod.Attributes["Value"].Value;
-                                int c = Str1.Length - start;
-                                int d = g.Length - c;
-                                string s1 = g.Substring(0, d);
-                                string s2 = g.Substring(d, c);
-                                s1 = s1.Insert(s1.Length, newstr);
-                                g = s1 + s2;
-                                xnod.Attributes["Value"].Value = g;
+                                string value = xnod.Attributes["Value"].Value;
+                                int tailLen = shown.Length - start;
+                                int headLen = value.Length - tailLen;
+                                string head = value.Substring(0, headLen);
+                                string tail = value.Substring(headLen, tailLen);
+                                head = head.Insert(head.Length, newstr);
+                                value = head + tail;
+                                xnod.Attributes["Value"].Value = value;
                                 return;
                             }
                         }
                         // Typing right after a filled field whose element name contains M, O or D
                         // goes into a new FreeText node after it, not into the field's value.
-                        if (changetyp == "keydown" && (Str1.Length == start
+                        if (changetyp == "keydown" && (shown.Length == start
                             && (xnod.Name.IndexOf("M") != -1 || xnod.Name.IndexOf("O") != -1 || xnod.Name.IndexOf("D") != -1)))
                         {
                             string newstr1 = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
@@ -380,8 +380,8 @@ namespace NurEmrMaintain
                      }
                     else
                     {
-                        Str1 = Str1 + "{" + xnod.Attributes["Title"].InnerText + "}";
-                        if (changetyp == "keydown" && Str1.Length == start)
+                        shown = shown + "{" + xnod.Attributes["Title"].InnerText + "}";
+                        if (changetyp == "keydown" && shown.Length == start)
                         {
                             string newstr1 = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
                             XmlNode xxfree = xmdoc.CreateElement("", "FreeText", "");
@@ -389,7 +389,7 @@ namespace NurEmrMaintain
                             xmdoc["Root"]["InstanceData"].InsertAfter(xxfree, xnod);
                             return;
                         }
-                        if (changetyp == "drag" && Str1.Length == start)
+                        if (changetyp == "drag" && shown.Length == start)
                         {
                             xmdoc["Root"]["InstanceData"].InsertAfter(currnod.Clone(),xnod);
                             return;
@@ -402,40 +402,40 @@ namespace NurEmrMaintain
                     // The running length uses "\n" per break, matching the editor. The stored text
                     // is converted back to "&KeyEnter;" before it is written.
                     string nodstr = xnod.InnerText.Replace("&KeyEnter;", "\n");
-                    Str1 = Str1 + nodstr;
+                    shown = shown + nodstr;
                     if (changetyp == "KeyEnter")
                     {
-                        if (Str1.Length >= start)
+                        if (shown.Length >= start)
                         {
                             string ss = "&KeyEnter;";
-                            int c = Str1.Length - start;
-                            int d = nodstr.Length - c;
-                            string s1 = nodstr.Substring(0, d);
-                            string s2 = nodstr.Substring(d, c);
-                            s1 = s1.Insert(s1.Length, ss);
-                            nodstr = s1 + s2;
+                            int tailLen = shown.Length - start;
+                            int headLen = nodstr.Length - tailLen;
+                            string head = nodstr.Substring(0, headLen);
+                            string tail = nodstr.Substring(headLen, tailLen);
+                            head = head.Insert(head.Length, ss);
+                            nodstr = head + tail;
                             xnod.InnerText = nodstr.Replace("\n", "&KeyEnter;");
                             return;
                         }
                     }
                     if (changetyp == "keydown")
                     {
-                        if (Str1.Length >= start)
+                        if (shown.Length >= start)
                         {
                             string newstr1 = richTextBox1.Text.Substring(PrePos, AfterPos - PrePos);
-                            int c = Str1.Length - start;
-                            int d = nodstr.Length - c;
-                            string s1 = nodstr.Substring(0, d);
-                            string s2 = nodstr.Substring(d, c);
-                            s1 = s1.Insert(s1.Length, newstr1);
-                            nodstr = s1 + s2;
+                            int tailLen = shown.Length - start;
+                            int headLen = nodstr.Length - tailLen;
+                            string head = nodstr.Substring(0, headLen);
+                            string tail = nodstr.Substring(headLen, tailLen);
+                            head = head.Insert(head.Length, newstr1);
+                            nodstr = head + tail;
                             xnod.InnerText = nodstr.Replace("\n", "&KeyEnter;");
                             return;
                         }
                     }
                     if (changetyp == "drag")
                     {
-                        if (Str1.Length == start)
+                        if (shown.Length == start)
                         {
                             xmdoc["Root"]["InstanceData"].InsertAfter(currnod.Clone(), xnod);
                             return;
@@ -444,24 +444,24 @@ namespace NurEmrMaintain
                         // A drop inside free text splits the node: head, dropped field, tail. The
                         // original node is removed last, and only after the three new nodes are
                         // linked after it.
-                        if (Str1.Length > start)
+                        if (shown.Length > start)
                         {
                             int curlen = nodstr.Length;
-                            // a1 is the caret offset inside this node. Example: the node covers
-                            // 5..12 and start is 8, so a1 is 3.
-                            int a1 = start - (Str1.Length - curlen);
-                            string s1 = nodstr.Substring(0, a1);
-                            string s2 = nodstr.Substring(a1, nodstr.Length - a1);
+                            // headLen is the caret offset inside this node. Example: the node
+                            // covers 5..12 and start is 8, so headLen is 3.
+                            int headLen = start - (shown.Length - curlen);
+                            string head = nodstr.Substring(0, headLen);
+                            string tail = nodstr.Substring(headLen, nodstr.Length - headLen);
 
                             XmlNode xfree1 = xmdoc.CreateElement("", "FreeText", "");
-                            xfree1.InnerText = s1.Replace("\n", "&KeyEnter;");
+                            xfree1.InnerText = head.Replace("\n", "&KeyEnter;");
                             xmdoc["Root"]["InstanceData"].InsertAfter(xfree1, xnod);
 
                             XmlNode currnod1 = currnod.Clone();
                             xmdoc["Root"]["InstanceData"].InsertAfter(currnod1, xfree1);
 
                             XmlNode xfree2 = xmdoc.CreateElement("", "FreeText", "");
-                            xfree2.InnerText = s2.Replace("\n", "&KeyEnter;");
+                            xfree2.InnerText = tail.Replace("\n", "&KeyEnter;");
                             xmdoc["Root"]["InstanceData"].InsertAfter(xfree2, currnod1);
 
                             xmdoc["Root"]["InstanceData"].RemoveChild(xnod);
@@ -482,7 +482,7 @@ namespace NurEmrMaintain
         {
             string OutputStr = "";
             if (start == 0) return "";
-            string Str1 = "";
+            string shown = "";
             CurrNod = null;
             foreach (XmlNode xn in xnod.ChildNodes)
             {
@@ -491,14 +491,14 @@ namespace NurEmrMaintain
                 {
                     if (xn.Attributes["Value"] != null)
                     {
-                        Str1 += xn.Attributes["Value"].InnerText;
-                        if (Str1.Length > start)
+                        shown += xn.Attributes["Value"].InnerText;
+                        if (shown.Length > start)
                         {
                             CurrNod = xn; return xn.Attributes["Title"].InnerText;
                         }
                         else
                         {
-                            if (Str1.Length == start && (xn.Name.IndexOf("M") == -1 && xn.Name.IndexOf("O") == -1 && xn.Name.IndexOf("D") == -1))
+                            if (shown.Length == start && (xn.Name.IndexOf("M") == -1 && xn.Name.IndexOf("O") == -1 && xn.Name.IndexOf("D") == -1))
                             {
                                 CurrNod = xn; return xn.Attributes["Title"].InnerText; 
                             }
@@ -506,14 +506,14 @@ namespace NurEmrMaintain
                     }
                     else
                     {
-                        Str1 = Str1 + "{" + xn.Attributes["Title"].InnerText + "}";
-                        if (Str1.Length > start)
+                        shown = shown + "{" + xn.Attributes["Title"].InnerText + "}";
+                        if (shown.Length > start)
                         {
                             CurrNod = xn; return xn.Attributes["Title"].InnerText;
                         }
                         else
                         {
-                            if (Str1.Length == start)
+                            if (shown.Length == start)
                             {
                                return "";
                             }
@@ -522,9 +522,9 @@ namespace NurEmrMaintain
                 }
                 else
                 {
-                    Str1 += xn.InnerText.Replace("&KeyEnter;", "\n");
-                    if (Str1.Length == start) { return ""; }
-                    if (Str1.Length > start) { return ""; }
+                    shown += xn.InnerText.Replace("&KeyEnter;", "\n");
+                    if (shown.Length == start) { return ""; }
+                    if (shown.Length > start) { return ""; }
                 }
             }
             return OutputStr;
@@ -537,31 +537,31 @@ namespace NurEmrMaintain
        {
             string OutputStr = "";
             if (start == 0) return "";
-            string Str1 = "";
+            string shown = "";
             foreach (XmlNode xn in xnod.ChildNodes)
             {
                 if (xn.Attributes["Title"] != null)
                 {
                     if (xn.Attributes["Value"] != null)
                     {
-                        Str1 += xn.Attributes["Value"].InnerText;
-                        if (Str1.Length >= start) { return xn.Attributes["Value"].InnerText; }
+                        shown += xn.Attributes["Value"].InnerText;
+                        if (shown.Length >= start) { return xn.Attributes["Value"].InnerText; }
                     }
                     else
                     {
-                        Str1 = Str1 + "{" + xn.Attributes["Title"].InnerText + "}";
-                        if (Str1.Length > start) { return "{" + xn.Attributes["Title"].InnerText + "}"; }
+                        shown = shown + "{" + xn.Attributes["Title"].InnerText + "}";
+                        if (shown.Length > start) { return "{" + xn.Attributes["Title"].InnerText + "}"; }
                         else
                         {
-                            if (Str1.Length == start) { return ""; }
+                            if (shown.Length == start) { return ""; }
                         }
                     }
                 }
                 else
                 {
-                    Str1 += xn.InnerText.Replace("&KeyEnter;", "\n");
-                    if (Str1.Length == start) { return ""; }
-                    if (Str1.Length > start) { return ""; }
+                    shown += xn.InnerText.Replace("&KeyEnter;", "\n");
+                    if (shown.Length == start) { return ""; }
+                    if (shown.Length > start) { return ""; }
                 }
             }
             return OutputStr;
@@ -919,28 +919,28 @@ namespace NurEmrMaintain
        /// </summary>
        public static void RemoveItmXml(XmlNode xmnod, int start, string nodname, string typ, RichTextBox richTextBox1)
        {
-           string Str1 = "";
+           string shown = "";
            foreach (XmlNode xnod in xmnod.ChildNodes)
            {
                if (xnod.Attributes["Title"] != null)
                {
                    if (xnod.Attributes["Value"] != null)
                    {
-                       Str1 += xnod.Attributes["Value"].InnerText;
+                       shown += xnod.Attributes["Value"].InnerText;
                        if (typ == "Value")
                        {
                            // Only a field whose value lies before the caret loses a character.
-                           if (Str1.Length >= start && Str1.Length - xnod.Attributes["Value"].InnerText.Length < start)
+                           if (shown.Length >= start && shown.Length - xnod.Attributes["Value"].InnerText.Length < start)
                            {
-                               string g = xnod.Attributes["Value"].InnerText;
-                               int c = Str1.Length - start;
-                               int d = g.Length - c;
-                               string s1 = g.Substring(0, d);
+                               string value = xnod.Attributes["Value"].InnerText;
+                               int tailLen = shown.Length - start;
+                               int headLen = value.Length - tailLen;
+                               string head = value.Substring(0, headLen);
                                // Removes the last character of the head, which is the character
                                // just before the caret.
-                               s1 = s1.Remove(d - 1);
-                               string s2 = g.Substring(d, c);
-                               xnod.Attributes["Value"].InnerText = s1 + s2;
+                               head = head.Remove(headLen - 1);
+                               string tail = value.Substring(headLen, tailLen);
+                               xnod.Attributes["Value"].InnerText = head + tail;
                                if (xnod.Attributes["Value"].InnerText == "")
                                {
                                    xmnod.RemoveChild(xnod);
@@ -959,25 +959,25 @@ namespace NurEmrMaintain
                                return;
                            }
                        }
-                       Str1 = Str1 + "{" + xnod.Attributes["Title"].InnerText + "}";
+                       shown = shown + "{" + xnod.Attributes["Title"].InnerText + "}";
                    }
                }
                else
                {
                    string nodstr = xnod.InnerText.Replace("&KeyEnter;", "\n");
-                   Str1 += nodstr;
+                   shown += nodstr;
                    if (typ == "free")
                    {
-                       if (Str1.Length >= start && Str1.Length - nodstr.Length < start)
+                       if (shown.Length >= start && shown.Length - nodstr.Length < start)
                        {
                            string e = richTextBox1.Text.Substring(start - 1, 1);
-                           string g = nodstr;
-                           int c = Str1.Length - start;
-                           int d = nodstr.Length - c;
-                           string s1 = g.Substring(0, d);
-                           s1 = s1.Remove(d - 1);
-                           string s2 = g.Substring(d, c);
-                           nodstr = s1 + s2;
+                           string text = nodstr;
+                           int tailLen = shown.Length - start;
+                           int headLen = nodstr.Length - tailLen;
+                           string head = text.Substring(0, headLen);
+                           head = head.Remove(headLen - 1);
+                           string tail = text.Substring(headLen, tailLen);
+                           nodstr = head + tail;
                            xnod.InnerText = nodstr.Replace("\n", "&KeyEnter;");
                            if (xnod.InnerText == "")
                            {
