@@ -19,7 +19,7 @@ namespace NurEmrMaintain
         public static Node GetNode(string nodname, Node treenods)
         {
             Node node = new Node();
-            bool flg = false;
+            bool found = false;
             if (treenods == null)
             {
                 return null;
@@ -29,10 +29,10 @@ namespace NurEmrMaintain
                 if (nod.Key.ToString() == nodname)
                 {
                     node = nod;
-                    flg = true;
+                    found = true;
                 }
             }
-            if (flg == false)
+            if (found == false)
             {
                 node = GetNode(nodname, treenods.Parent);
             }
@@ -46,7 +46,7 @@ namespace NurEmrMaintain
         public static TreeNode GetTreeNode(string nodname, TreeNode treenods)
         {
             TreeNode node = new TreeNode();
-            bool flg = false;
+            bool found = false;
             if (treenods == null)
             {
                 return null;
@@ -56,10 +56,10 @@ namespace NurEmrMaintain
                 if (nod.Name.ToString() == nodname)
                 {
                     node = nod;
-                    flg = true;
+                    found = true;
                 }
             }
-            if (flg == false)
+            if (found == false)
             {
                 node = GetTreeNode(nodname, treenods.Parent);
             }
@@ -106,8 +106,8 @@ namespace NurEmrMaintain
             // CurrNode is shared static state, and every added node is attached to whatever it
             // holds at that moment.
             CurrNode = new TreeNode(); //获取的修改过的根节点，用于循环加入子节点的父节点
-            TreeNode treenod1 = null;
-            TreeNode treenod2 = null;
+            TreeNode nextParent = null;
+            TreeNode headNode = null;
 
             #region 设置树 表头
             CurrNode.Name = titlecode;
@@ -118,12 +118,11 @@ namespace NurEmrMaintain
             #endregion
 
             //给树的父节点赋值
-            treenod2 = new TreeNode();
-            treenod2 = CurrNode;
+            headNode = CurrNode;
 
-            treenod1 = new TreeNode();            
+            nextParent = new TreeNode();            
             //递归子节点的所有值
-            AddTreeNod(rootnod, imageList, i, count,ref treenod1,treenod2, rootname, ht);
+            AddTreeNod(rootnod, imageList, i, count,ref nextParent,headNode, rootname, ht);
 
             // AddTreeNod counts on its own copy, so the nodes added are counted under the header.
             return tc.Nodes[0].GetNodeCount(true);
@@ -133,7 +132,7 @@ namespace NurEmrMaintain
         /// <summary>
         /// add nodes into the treeView
         /// </summary>
-        private static void AddTreeNod(XmlNode rootnod, ImageList imageList, int i, int count, ref TreeNode treenod1, TreeNode treeNodes, string rootname, Hashtable ht)
+        private static void AddTreeNod(XmlNode rootnod, ImageList imageList, int i, int count, ref TreeNode nextParent, TreeNode headNode, string rootname, Hashtable ht)
         {
             // Each child element must carry a Title attribute, or reading it throws.
             foreach (XmlNode nod in rootnod.ChildNodes)
@@ -161,11 +160,11 @@ namespace NurEmrMaintain
                         CurrNode = node;//记录当前节点
 
                         //递归小项
-                        AddTreeNod(nod, imageList, i, count, ref treenod1, treeNodes, rootname, ht);
+                        AddTreeNod(nod, imageList, i, count, ref nextParent, headNode, rootname, ht);
                         continue;
                     }
                 }
-                // After the last child, treenod1 is set to the node that later children should
+                // After the last child, nextParent is set to the node that later children should
                 // attach to. It is shared by reference, so a level whose last child is a subtree
                 // takes the node set at the end of that subtree.
                 if (rootnod.LastChild == nod)//递归到顶层的上一级时，若顶级节点已经为最后一个节点时
@@ -175,15 +174,15 @@ namespace NurEmrMaintain
 
                     if (parnod == rootname)
                     {
-                        treenod1 = treeNodes;
+                        nextParent = headNode;
                     }
                     else
                     {
                         //父节点取值是在打开文件已经修改好的treeView 获取其父级节点 
-                        treenod1 = GetTreeNode(parnod, CurrNode.Parent);
-                        if (treenod1 == null)
+                        nextParent = GetTreeNode(parnod, CurrNode.Parent);
+                        if (nextParent == null)
                         {
-                            treenod1 = treeNodes;
+                            nextParent = headNode;
                         }
 
                     }
@@ -194,14 +193,14 @@ namespace NurEmrMaintain
             // falls back to the header node when that parent is the root.
             if (count != 0)
             {
-                if (treenod1 != null && treenod1.Name.ToString() != rootname)
+                if (nextParent != null && nextParent.Name.ToString() != rootname)
                 {
-                    CurrNode = treenod1;
-                    treenod1.Expand();
+                    CurrNode = nextParent;
+                    nextParent.Expand();
                 }
                 else
                 {
-                    CurrNode = treeNodes;
+                    CurrNode = headNode;
                 }
                 count = 0;
             }
