@@ -950,23 +950,23 @@ namespace NurEmrMaintain
         public static string GetCacheData(string clsname, string mthname, object[] arr)
         {
             // Arguments are joined with '^' in their order; an empty one keeps its place.
-            string str1 ="";
-            string str2 ="";
+            string clsMth ="";
+            string parr ="";
             int i;
-            str1 = clsname + ":" + mthname;
+            clsMth = clsname + ":" + mthname;
             for (i = 0; i < arr.Length; i++)
             {
                 if (i == 0)
                 {
-                    str2 = arr[0].ToString();
+                    parr = arr[0].ToString();
                 }
                 else
                 {
-                    str2 = str2 + "^" + arr[i].ToString();
+                    parr = parr + "^" + arr[i].ToString();
                 }
 
             }
-            string ret =  DataComm.GetData(str1, str2, "^");
+            string ret =  DataComm.GetData(clsMth, parr, "^");
             
             return ret;
         }
@@ -1079,35 +1079,35 @@ namespace NurEmrMaintain
                 // reflection over all fields, including private ones.
                 if (fi.FieldType.Name == "TextBox")
                 {
-                    System.Windows.Forms.TextBox obj = (System.Windows.Forms.TextBox)o;
-                    obj.BorderStyle = BorderStyle.FixedSingle;
+                    System.Windows.Forms.TextBox textBox = (System.Windows.Forms.TextBox)o;
+                    textBox.BorderStyle = BorderStyle.FixedSingle;
                 }
                 if (fi.FieldType.Name == "ComboBox")
                 {
-                    System.Windows.Forms.ComboBox obj = (System.Windows.Forms.ComboBox)o;
-                    obj.Sorted = true;
+                    System.Windows.Forms.ComboBox comboBox = (System.Windows.Forms.ComboBox)o;
+                    comboBox.Sorted = true;
 
                 }
                 if (fi.FieldType.Name == "Button" ) 
                 {
-                    System.Windows.Forms.Button obj = (System.Windows.Forms.Button)o;
-                    obj.FlatStyle = FlatStyle.Popup;
+                    System.Windows.Forms.Button button = (System.Windows.Forms.Button)o;
+                    button.FlatStyle = FlatStyle.Popup;
                     // Buttons whose caption is "关闭" are disabled on every form styled this way.
-                    if (obj.Text == "关闭")
+                    if (button.Text == "关闭")
                     {
-                        obj.Enabled = false;
+                        button.Enabled = false;
 
                     }
                 }
                 if (fi.FieldType.Name == "GroupBox")
                 {
-                    System.Windows.Forms.GroupBox obj = (System.Windows.Forms.GroupBox)o;
-                    obj.BackColor = frm.BackColor;
+                    System.Windows.Forms.GroupBox groupBox = (System.Windows.Forms.GroupBox)o;
+                    groupBox.BackColor = frm.BackColor;
                 }
                 if (fi.FieldType.Name == "TabControl" && fi.FieldType.Namespace == "Crownwood.DotNetMagic.Controls")
                 {
-                    Crownwood.DotNetMagic.Controls.TabControl obj = (Crownwood.DotNetMagic.Controls.TabControl)o;
-                    foreach (Crownwood.DotNetMagic.Controls.TabPage otb in obj.TabPages)
+                    Crownwood.DotNetMagic.Controls.TabControl tabControl = (Crownwood.DotNetMagic.Controls.TabControl)o;
+                    foreach (Crownwood.DotNetMagic.Controls.TabPage otb in tabControl.TabPages)
                     {
                         otb.BackColor = frm.BackColor;
                     }
@@ -1118,9 +1118,9 @@ namespace NurEmrMaintain
                 // cast.
                 if (fi.FieldType.Name == "DataGrid" && fi.FieldType.Namespace != "SourceGrid")
                 {
-                    System.Windows.Forms.DataGrid obj = (System.Windows.Forms.DataGrid)o;
-                    obj.CaptionBackColor = frm.BackColor;
-                    obj.BorderStyle = BorderStyle.None;
+                    System.Windows.Forms.DataGrid dataGrid = (System.Windows.Forms.DataGrid)o;
+                    dataGrid.CaptionBackColor = frm.BackColor;
+                    dataGrid.BorderStyle = BorderStyle.None;
                 }
             }
         }
@@ -1142,39 +1142,39 @@ namespace NurEmrMaintain
                 string objname = fi.Name;
                 if (fi.FieldType.Name == "TextBox")
                 {
-                    System.Windows.Forms.TextBox obj = (System.Windows.Forms.TextBox)o;
-                    obj.BorderStyle = BorderStyle.FixedSingle;
+                    System.Windows.Forms.TextBox textBox = (System.Windows.Forms.TextBox)o;
+                    textBox.BorderStyle = BorderStyle.FixedSingle;
                 }
                 if (fi.FieldType.Name == "ComboBox")
                 {
-                    System.Windows.Forms.ComboBox obj = (System.Windows.Forms.ComboBox)o;
+                    System.Windows.Forms.ComboBox comboBox = (System.Windows.Forms.ComboBox)o;
                     // Same as formset except that a combo named "cmbdep" keeps its item order, and
                     // the button and group box steps run in a different order.
-                    if (obj.Name != "cmbdep")
+                    if (comboBox.Name != "cmbdep")
                     {
-                        obj.Sorted = true;
+                        comboBox.Sorted = true;
                     }
 
                 }
                 if (fi.FieldType.Name == "GroupBox")
                 {
-                    System.Windows.Forms.GroupBox obj = (System.Windows.Forms.GroupBox)o;
-                    obj.BackColor = frm.BackColor;
+                    System.Windows.Forms.GroupBox groupBox = (System.Windows.Forms.GroupBox)o;
+                    groupBox.BackColor = frm.BackColor;
                 }
                 if (fi.FieldType.Name == "Button")
                 {
-                    System.Windows.Forms.Button obj = (System.Windows.Forms.Button)o;
-                    obj.FlatStyle = FlatStyle.Popup;
-                    if (obj.Text == "关闭")
+                    System.Windows.Forms.Button button = (System.Windows.Forms.Button)o;
+                    button.FlatStyle = FlatStyle.Popup;
+                    if (button.Text == "关闭")
                     {
-                        obj.Enabled = false;
+                        button.Enabled = false;
 
                     }
                 }
                 if (fi.FieldType.Name == "TabControl" && fi.FieldType.Namespace == "Crownwood.DotNetMagic.Controls")
                 {
-                    Crownwood.DotNetMagic.Controls.TabControl obj = (Crownwood.DotNetMagic.Controls.TabControl)o;
-                    foreach (Crownwood.DotNetMagic.Controls.TabPage otb in obj.TabPages)
+                    Crownwood.DotNetMagic.Controls.TabControl tabControl = (Crownwood.DotNetMagic.Controls.TabControl)o;
+                    foreach (Crownwood.DotNetMagic.Controls.TabPage otb in tabControl.TabPages)
                     {
                         otb.BackColor = frm.BackColor;
                     }
@@ -1183,9 +1183,9 @@ namespace NurEmrMaintain
 
                 if (fi.FieldType.Name == "DataGrid" && fi.FieldType.Namespace != "SourceGrid")
                 {
-                    System.Windows.Forms.DataGrid obj = (System.Windows.Forms.DataGrid)o;
-                    obj.CaptionBackColor = frm.BackColor;
-                    obj.BorderStyle = BorderStyle.None;
+                    System.Windows.Forms.DataGrid dataGrid = (System.Windows.Forms.DataGrid)o;
+                    dataGrid.CaptionBackColor = frm.BackColor;
+                    dataGrid.BorderStyle = BorderStyle.None;
                 }
             }
         }
@@ -1215,28 +1215,28 @@ namespace NurEmrMaintain
                 { 
                     if(typ=="Button")
                     {
-                        System.Windows.Forms.Button carrd = (System.Windows.Forms.Button)obj;
-                        if(carrd.Name==fname)
+                        System.Windows.Forms.Button button = (System.Windows.Forms.Button)obj;
+                        if(button.Name==fname)
                             {
-                                carrd.Enabled=false;
+                                button.Enabled=false;
                             }
                         
                     }
                     if(typ=="ComboBox")
                     {
-                        System.Windows.Forms.ComboBox carrd = (System.Windows.Forms.ComboBox)obj;
-                            if(carrd.Name==fname)
+                        System.Windows.Forms.ComboBox comboBox = (System.Windows.Forms.ComboBox)obj;
+                            if(comboBox.Name==fname)
                             {
-                                carrd.Enabled=false;
+                                comboBox.Enabled=false;
                             }
                         
                     }
                     if(typ=="TextBox")
                     {
-                        System.Windows.Forms.TextBox carrd = (System.Windows.Forms.TextBox)obj;
-                        if(carrd.Name==fname)
+                        System.Windows.Forms.TextBox textBox = (System.Windows.Forms.TextBox)obj;
+                        if(textBox.Name==fname)
                             {
-                                carrd.Enabled=false;
+                                textBox.Enabled=false;
                             }
                         
                     }
@@ -1293,29 +1293,29 @@ namespace NurEmrMaintain
                 for (j = 0; j < strarr.GetLength(0) - 1; j++)
                 {
                     myRow = myTable.NewRow();
-                    string[] str1 = strarr[j].Split(splits[0]);
+                    string[] fields = strarr[j].Split(splits[0]);
                     // Each row's fields end with '^', so the trailing empty field is skipped.
                     // Field k maps to header astrarr[k+1] because index 0 of the header is the
                     // table name.
-                    for (k = 0; k < str1.GetLength(0) - 1; k++)
+                    for (k = 0; k < fields.GetLength(0) - 1; k++)
                     {
 
                         // A "Sel" column keeps only the check mark; any other value becomes an
                         // empty string.
                         if (astrarr[k + 1] == "Sel")
                         {
-                            if (str1[k] != "√")
+                            if (fields[k] != "√")
                             {
                                 myRow[astrarr[k + 1]] = "";
                             }
                             else
                             {
-                                myRow[astrarr[k + 1]] = str1[k];
+                                myRow[astrarr[k + 1]] = fields[k];
                             }
                         }
                         else
                         {
-                            myRow[astrarr[k + 1]] = str1[k];
+                            myRow[astrarr[k + 1]] = fields[k];
                         }
                     }
                     myTable.Rows.Add(myRow);
