@@ -1074,7 +1074,6 @@ namespace NurEmrMaintain
             foreach (System.Reflection.FieldInfo fi in fis)
             {
                 object o = fi.GetValue(frm);
-                string objname = fi.Name;
                 // Controls are matched by the field type's simple name and found through
                 // reflection over all fields, including private ones.
                 if (fi.FieldType.Name == "TextBox")
@@ -1139,7 +1138,6 @@ namespace NurEmrMaintain
             foreach (System.Reflection.FieldInfo fi in fis)
             {
                 object o = fi.GetValue(frm);
-                string objname = fi.Name;
                 if (fi.FieldType.Name == "TextBox")
                 {
                     System.Windows.Forms.TextBox textBox = (System.Windows.Forms.TextBox)o;
@@ -1264,7 +1262,6 @@ namespace NurEmrMaintain
             // names and rows. So a table chunk looks like "Name&Col1&Col2&$v1^v2^&v3^v4^&".
             string splits = "^!$&";
             string[] strTemp = str.Split(splits[1]);
-            string[] astr;
             string[] strarr;
             string[] astrarr;
             for (i = 0; i < strTemp.GetLength(0); i++)
