@@ -29,7 +29,7 @@ namespace NurEmrMaintain.DAO
             strs[2] = usercode;
             // This, GetWard, GetWardComm, getadminpass and logon use getDataComm; every other call
             // here uses getData. Keep a method on the same path when editing it.
-            return DataComm.getDataComm(crs, mth, strs); ;
+            return DataComm.getDataComm(crs, mth, strs);
         }
         /// <summary>
         /// 获取科室
@@ -42,7 +42,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetWard";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getDataComm(crs, mth, strs); ;
+            return DataComm.getDataComm(crs, mth, strs);
         }
         public static string GetWardComm(string type)
         {
@@ -50,7 +50,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetWardComm";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getDataComm(crs, mth, strs); ;
+            return DataComm.getDataComm(crs, mth, strs);
         }
         ///<summary>
         ///获取密码
@@ -62,7 +62,7 @@ namespace NurEmrMaintain.DAO
             string mth = "getadminpass";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getDataComm(crs, mth, strs); ;
+            return DataComm.getDataComm(crs, mth, strs);
         }
         ///<summary>
         ///登录
@@ -77,7 +77,7 @@ namespace NurEmrMaintain.DAO
             strs[0] = userName;
             strs[1] = password;
             strs[2] = type;
-            return DataComm.getDataComm(crs, mth, strs); ;
+            return DataComm.getDataComm(crs, mth, strs);
         }
         ///<summary>
         ///获取医院列表: Tables[0] with columns Code and Description
@@ -109,7 +109,7 @@ namespace NurEmrMaintain.DAO
             string mth = "getlockstate";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string LockNurEmr(string type, string state)
         {
@@ -118,7 +118,7 @@ namespace NurEmrMaintain.DAO
             string[] strs = new string[2];
             strs[0] = type;
             strs[1] = state;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
 
         ///<summary>
@@ -130,7 +130,7 @@ namespace NurEmrMaintain.DAO
             string mth = "isLockEmrSub";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         ///锁定编辑
@@ -145,7 +145,7 @@ namespace NurEmrMaintain.DAO
             strs[0] = code;
             strs[1] = ip;
             strs[2] = hander;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         ///释放编辑
@@ -156,7 +156,7 @@ namespace NurEmrMaintain.DAO
             string mth = "unLockEmrSub";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
 
         ///<summary>
@@ -168,7 +168,7 @@ namespace NurEmrMaintain.DAO
             string mth = "iffoldbacked";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string getbackfoldname(string code, string type)
         {
@@ -177,7 +177,7 @@ namespace NurEmrMaintain.DAO
             string[] strs = new string[2];
             strs[0] = code;
             strs[1] = type;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         ///查询
@@ -188,7 +188,7 @@ namespace NurEmrMaintain.DAO
             string mth = "getDatabytype";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         /// <summary>
         /// 获取关联文本
@@ -201,7 +201,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetRelPrnCode";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         /// <summary>
         /// 获取标签记录
@@ -216,7 +216,7 @@ namespace NurEmrMaintain.DAO
             string[] strs = new string[2];
             strs[0] = code;
             strs[1] = dep;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string SaveKn(string dep, string code, string flag)
         {
@@ -227,7 +227,7 @@ namespace NurEmrMaintain.DAO
             strs[0] = dep;
             strs[1] = code;
             strs[2] = flag;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string DelKn(string id)
         {
@@ -235,7 +235,7 @@ namespace NurEmrMaintain.DAO
             string mth = "DelKn";
             string[] strs = new string[1];
             strs[0] = id;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         //Nur.LANDARENNurseRecSet
         public static string getSet1(string KCode)
@@ -244,7 +244,7 @@ namespace NurEmrMaintain.DAO
             string mth = "getSet1";
             string[] strs = new string[1];
             strs[0] = KCode;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }       
         public static string RecSetSave(string parr)
         {
@@ -254,14 +254,14 @@ namespace NurEmrMaintain.DAO
             string mth = "Save";
             string[] strs = new string[1];
             strs[0] = parr;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string generatorJs(string code) {
             string crs = "web.DHCNUREMR";
             string mth = "generatorJs";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         
         }
         //NurEmr.KnowledgeLoc
@@ -276,7 +276,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetListLoc";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         ///获取科室
@@ -293,7 +293,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetGenStream";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         /// <summary>
         /// getdatastreamList
@@ -306,7 +306,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetKStream";
             string[] strs = new string[1];
             strs[0] = type;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string GetZSKStream(string treename)
         {
@@ -354,7 +354,7 @@ namespace NurEmrMaintain.DAO
             string mth = "getZSKId";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         ///查询编号是否已存在
@@ -367,7 +367,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetKCode";
             string[] strs = new string[1];
             strs[0] = parr;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
 
         ///<summary>
@@ -379,7 +379,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetRelName";
             string[] strs = new string[1];
             strs[0] = parr;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
 
         /// <summary>
@@ -393,7 +393,7 @@ namespace NurEmrMaintain.DAO
             string mth = "GetQueryHead";
             string[] strs = new string[1];
             strs[0] = parr;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         public static string getdata1(string cls,string mth, string parr)
         {
@@ -402,7 +402,7 @@ namespace NurEmrMaintain.DAO
             string crs = cls;         
             string[] strs = new string[1];
             strs[0] = parr;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         /// 保存 关联病种
@@ -416,7 +416,7 @@ namespace NurEmrMaintain.DAO
             string[] strs = new string[2];
             strs[0] = parr;
             strs[1] = id;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         /// 查询链接病种
@@ -427,7 +427,7 @@ namespace NurEmrMaintain.DAO
             string mth = "getlinkcode";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         }
         ///<summary>
         /// 设置删除标记
@@ -440,7 +440,7 @@ namespace NurEmrMaintain.DAO
             string mth = "Setdeleteflag";
             string[] strs = new string[1];
             strs[0] = code;
-            return DataComm.getData(crs, mth, strs); ;
+            return DataComm.getData(crs, mth, strs);
         } 
         
     }
