@@ -53,7 +53,7 @@ namespace NurEmrMaintain
             }
             foreach (TreeNode nod in treenods.Nodes)
             {
-                if (nod.Name.ToString() == nodname)
+                if (nod.Name == nodname)
                 {
                     node = nod;
                     found = true;
@@ -193,7 +193,7 @@ namespace NurEmrMaintain
             // falls back to the header node when that parent is the root.
             if (count != 0)
             {
-                if (nextParent != null && nextParent.Name.ToString() != rootname)
+                if (nextParent != null && nextParent.Name != rootname)
                 {
                     CurrNode = nextParent;
                     nextParent.Expand();
