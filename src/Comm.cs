@@ -190,17 +190,17 @@ namespace NurEmrMaintain
         }
 
         /// <summary>
-        /// Returns arr with the character at index replaced by flag. An out-of-range index returns
-        /// arr unchanged.
+        /// Returns arr with the character at index replaced by replacement. An out-of-range index
+        /// returns arr unchanged.
         /// </summary>
-        public string replstr(string arr, int index, string flag)
+        public string replstr(string arr, int index, string replacement)
         {
             string rets = "";
             for (int i = 0; i < arr.Length; i++)
             {
                 if (i == index)
                 {
-                    rets = rets + flag;
+                    rets = rets + replacement;
                 }
                 else
                 {
