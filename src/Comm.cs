@@ -90,8 +90,8 @@ namespace NurEmrMaintain
             // Removes from the end until empty, which leaves the combo with no items.
             while (com.Items.Count != 0)
             {
-                int num = com.Items.Count;
-                com.Items.RemoveAt(num - 1);
+                int count = com.Items.Count;
+                com.Items.RemoveAt(count - 1);
             }
         }
 
