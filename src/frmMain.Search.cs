@@ -10,7 +10,6 @@ using System.Xml;
 using NurEmrMaintain.DAO;
 
 using System.Collections.Generic;
-using System.Collections;
 using System.Web;
 using Newtonsoft.Json.Linq;
 
