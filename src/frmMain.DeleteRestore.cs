@@ -21,7 +21,7 @@ namespace NurEmrMaintain
         {
             // The restore rebuilds the knowledge-base tree only, so it refuses to run while
             // another tree is the active docked content.
-            if (wc.CurrentContent.Control.Name.ToString() != "KnowledgeStock")
+            if (wc.CurrentContent.Control.Name != "KnowledgeStock")
             {
                 MessageBox.Show("请切换到知识库界面点恢复！");
                 return;
@@ -282,7 +282,7 @@ namespace NurEmrMaintain
                             // This fills nodarr with a version key for every itm element in the
                             // document. The list is rebuilt here and not used further on this
                             // path.
-                            this.findnodarr((System.Xml.XmlNode)xmldoc);
+                            this.findnodarr(xmldoc);
 
                             if (fcnull != null)
                             {

@@ -29,7 +29,7 @@ namespace NurEmrMaintain
                     TreeControl tc = (TreeControl)ct.Control;
                     // Only the tree shown in the active tab is saved; every other docked content
                     // is skipped.
-                    if (wc.CurrentContent.Control.Name.ToString() == tc.Name.ToString())
+                    if (wc.CurrentContent.Control.Name == tc.Name)
                     {
                         XmlDocument doc1 = new XmlDocument();
                         if (!ht1.Contains(tc.Name))
@@ -334,7 +334,7 @@ namespace NurEmrMaintain
                                 string nodestr = "";
                                 for (int k = 0; k < str.Length; k++)
                                 {
-                                    string errstr = str[k].ToString();
+                                    string errstr = str[k];
                                     if (errstr != "")
                                     {
                                         if (errstr.Substring(0, 1) == "0")
@@ -921,7 +921,7 @@ namespace NurEmrMaintain
                         }
                         catch (Exception e2)
                         {
-                            MessageBox.Show(e2.Message.ToString());
+                            MessageBox.Show(e2.Message);
                         }
                     }
 
@@ -963,7 +963,7 @@ namespace NurEmrMaintain
                                 }
                                 catch (Exception e2)
                                 {
-                                    MessageBox.Show(e2.Message.ToString());
+                                    MessageBox.Show(e2.Message);
                                 }
                             }
 
@@ -1040,7 +1040,7 @@ namespace NurEmrMaintain
             }
             catch (Exception e1)
             {
-                MessageBox.Show(e1.Message.ToString());
+                MessageBox.Show(e1.Message);
             }
         }
         #endregion

@@ -115,7 +115,7 @@ namespace NurEmrMaintain
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message.ToString());
+                    MessageBox.Show(ex.Message);
                 }
                 tc.FocusNode = currNode;
             }
@@ -285,7 +285,7 @@ namespace NurEmrMaintain
                 }
                 catch (Exception ex)
                 {
-                    System.Windows.Forms.MessageBox.Show(ex.Message.ToString());
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
                 }
             }
         }
@@ -735,7 +735,7 @@ namespace NurEmrMaintain
         {
             // Restoring only works on the screen-template tree because the rebuilt XML is saved
             // under "WinTmp".
-            if (this.wc.CurrentContent.Control.Name.ToString() != "WinTmp")
+            if (this.wc.CurrentContent.Control.Name != "WinTmp")
             {
                 MessageBox.Show("请切换到界面模板恢复！");
                 return;
@@ -902,7 +902,7 @@ namespace NurEmrMaintain
         {
             // Same steps as the screen-template restore, applied to the print-template tree
             // "PrnReport".
-            if (this.wc.CurrentContent.Control.Name.ToString() != "PrnReport")
+            if (this.wc.CurrentContent.Control.Name != "PrnReport")
             {
                 MessageBox.Show("请切换到打印模板恢复！");
                 return;

@@ -201,7 +201,7 @@ namespace NurEmrMaintain
             {
                 if (itmnod.Name.IndexOf("itm") != -1 && itmnod.Attributes["Title"] != null && searchtext != "")
                 {
-                    string itmnam = itmnod.Attributes["Title"].Value.ToString();
+                    string itmnam = itmnod.Attributes["Title"].Value;
                     //搜索的是模板名称
                     if (itmnam.IndexOf(searchtext) > -1)
                     {
@@ -483,7 +483,7 @@ namespace NurEmrMaintain
             {
                 if (itmnod.Name.IndexOf("itm") != -1 && itmnod.Attributes["RelName"] != null && searchtext != "")
                 {
-                    string itmnam = itmnod.Attributes["RelName"].Value.ToString();
+                    string itmnam = itmnod.Attributes["RelName"].Value;
                 }
 
 
@@ -720,7 +720,7 @@ namespace NurEmrMaintain
                         float subtimes = sub / waitime;
                         if (locstate == "1" && subtimes > 0 && MessageBox.Show("已经等待" + sub + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
-                            NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                            NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                         }
                     }
                     while (locstate == "1");
@@ -738,13 +738,13 @@ namespace NurEmrMaintain
                     catch (Exception)
                     {
                         MessageBox.Show("获取：" + tc.Name + "模板信息出错");
-                        NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                        NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                         return;
                     }
 
                     // The lock is held only while reading, so building the tree afterwards does
                     // not block other editors.
-                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
 
 
                     string focnodeman = "";
@@ -792,7 +792,7 @@ namespace NurEmrMaintain
         {
             // Searches the knowledge base only. It refuses to run unless the KnowledgeStock tree
             // is the current tab.
-            if (wc.CurrentContent.Control.Name.ToString() != "KnowledgeStock")
+            if (wc.CurrentContent.Control.Name != "KnowledgeStock")
             {
                 MessageBox.Show("请打开知识库界面或切换到知识库界面再点击搜索！");
                 return;
@@ -818,7 +818,7 @@ namespace NurEmrMaintain
                     float subtimes = sub / waitime;
                     if (locstate == "1" && subtimes > 0 && MessageBox.Show("已经等待" + sub + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                     {
-                        NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                        NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                     }
                 }
                 while (locstate == "1");
@@ -834,11 +834,11 @@ namespace NurEmrMaintain
                 catch (Exception)
                 {
                     MessageBox.Show("获取：" + tc.Name + "模板信息出错");
-                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                     return;
                 }
 
-                NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
 
 
                 string focnodeman = "";
