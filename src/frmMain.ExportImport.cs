@@ -19,9 +19,9 @@ namespace NurEmrMaintain
         /// </summary>
         private void SaveNoText()
         {
-            // ht1 records each tree name once it has been handled, so a tree is never sent twice
-            // in the same pass.
-            Hashtable ht1 = new Hashtable();
+            // handledTrees records each tree name once it has been handled, so a tree is never
+            // sent twice in the same pass.
+            Hashtable handledTrees = new Hashtable();
             if (wc != null)
             {
                 foreach (Content ct in wc.Contents)
@@ -31,24 +31,24 @@ namespace NurEmrMaintain
                     // is skipped.
                     if (wc.CurrentContent.Control.Name == tc.Name)
                     {
-                        XmlDocument doc1 = new XmlDocument();
-                        if (!ht1.Contains(tc.Name))
+                        XmlDocument treeDoc = new XmlDocument();
+                        if (!handledTrees.Contains(tc.Name))
                         {
                             // Picks the document that belongs to this tree. Any other tree name
                             // keeps the new empty document, which LoadXml then fills.
                             if (tc.Name == "WinTmp")
                             {
-                                doc1 = xmdoc;
+                                treeDoc = xmdoc;
                             }
                             if (tc.Name == "PrnReport")
                             {
-                                doc1 = xmprndoc;
+                                treeDoc = xmprndoc;
                             }
                             if (tc.Name == "KnowledgeStock")
                             {
-                                doc1 = doc;
+                                treeDoc = doc;
                             }
-                            ht1.Add(tc.Name, "1");
+                            handledTrees.Add(tc.Name, "1");
                             string strxml = "";
                             if (strxml == "")
                             {
@@ -59,7 +59,7 @@ namespace NurEmrMaintain
                                 strxml = getStockXml(tc, "");
                                 // Reloads the tree's own document from the text just built, so it
                                 // matches what is sent to the server.
-                                doc1.LoadXml(strxml);
+                                treeDoc.LoadXml(strxml);
                             }
                             if (strxml != "")
                             {
@@ -98,16 +98,16 @@ namespace NurEmrMaintain
                                     {
                                         DataComm.SaveMainName(ct.Control.Name, "NAME", strname);
                                     }
-                                    string strname1 = "";
+                                    string strdate = "";
                                     foreach (DictionaryEntry d in verdateha)
                                     {
                                         string key = d.Key.ToString();
                                         string val = d.Value.ToString();
-                                        strname1 = strname1 + "|" + key + "^" + val;
+                                        strdate = strdate + "|" + key + "^" + val;
                                     }
-                                    if (strname1 != "")
+                                    if (strdate != "")
                                     {
-                                        DataComm.SaveMainName(ct.Control.Name, "DATE", strname1);
+                                        DataComm.SaveMainName(ct.Control.Name, "DATE", strdate);
                                     }
                                 }
 
@@ -330,11 +330,11 @@ namespace NurEmrMaintain
                                 // because XML names cannot start with a digit. For example,
                                 // "<0ab>" becomes "<aaab>". If the result still fails to parse,
                                 // the exception is not caught here.
-                                string[] str = strData.Split('<');
+                                string[] fragments = strData.Split('<');
                                 string nodestr = "";
-                                for (int k = 0; k < str.Length; k++)
+                                for (int k = 0; k < fragments.Length; k++)
                                 {
-                                    string errstr = str[k];
+                                    string errstr = fragments[k];
                                     if (errstr != "")
                                     {
                                         if (errstr.Substring(0, 1) == "0")
@@ -467,14 +467,14 @@ namespace NurEmrMaintain
             // walks the subfolders.
             for (int i = 0; i < myfold.files.Length; i++)
             {
-                string str = myfold.files[i]; string path = myfold.path;
-                str = path + "\\" + str;
+                string filepath = myfold.files[i]; string path = myfold.path;
+                filepath = path + "\\" + filepath;
                 // The item name comes from the file name after its first hyphen, up to the next
                 // dot: "K01-Pain.xml" gives "Pain", and "Pain.xml", with no hyphen, also "Pain".
-                string[] s = myfold.files[i].Split(new char[] { '-' }, 2);
+                string[] nameparts = myfold.files[i].Split(new char[] { '-' }, 2);
                 XmlDocument doc = new XmlDocument();
                 doc.XmlResolver = null;
-                doc.Load(str);
+                doc.Load(filepath);
                 string code, strxml, lsRelName, comfllag;
                 strxml = doc.OuterXml;
                 // Starts from whatever ItemName was left by the previous step; it is used only
@@ -489,8 +489,8 @@ namespace NurEmrMaintain
                     lsRelName = doc["ROOT"].Attributes["RelName"].Value+i.ToString();
                     doc["ROOT"].Attributes["RelName"].Value=lsRelName;
                 }
-                string[] ss1 = s[s.Length - 1].Split('.');
-                ItemName = ss1[0];
+                string[] titleparts = nameparts[nameparts.Length - 1].Split('.');
+                ItemName = titleparts[0];
                 ItemCode = lsRelName;
                 Node nowNode = tc.FocusNode;
                 // Adds the item node to the knowledge-base document, using ItemName and ItemCode
@@ -560,28 +560,28 @@ namespace NurEmrMaintain
             {
                 doc.Load(loOpenFile.FileName);
                 string strxml = doc.OuterXml;
-                string code1 = code;
+                string relcode = code;
                 string comfllag = "N";
                 if (doc["ROOT"].Attributes["RelName"] != null)
                 {
-                    code1 = doc["ROOT"].Attributes["RelName"].Value;
+                    relcode = doc["ROOT"].Attributes["RelName"].Value;
                 }
                 // The keyword check runs only when the file's RelName differs from the one already
                 // stored on the node, so re-importing the same item skips it.
-                if (code1 != tc.FocusNode.Tooltip)
+                if (relcode != tc.FocusNode.Tooltip)
                 {
                     string catstr=NurEmrMaintain.DAO.NurEmrMaintainDAO.GetGenStream("KnowledgeStock");
 
                     if (strxml != null)
                     {
-                        XmlDocument doc1 = new XmlDocument();
-                        doc1.LoadXml(catstr);
-                        string ss = "";
+                        XmlDocument catdoc = new XmlDocument();
+                        catdoc.LoadXml(catstr);
+                        string knowtitle = "";
                         // The last two characters are dropped before the lookup, so RelName must
                         // be at least two characters long. "K0101" is looked up as "K01".
-                        string treecode = code1.Substring(0, code1.Length - 2);
-                        ifhaveknow(doc1, ref treecode, ref ss);
-                        if (ss != "")//关键字存在
+                        string treecode = relcode.Substring(0, relcode.Length - 2);
+                        ifhaveknow(catdoc, ref treecode, ref knowtitle);
+                        if (knowtitle != "")//关键字存在
                         {
                             MessageBox.Show("关键字存在，不允许导入");
                             return;
@@ -590,10 +590,10 @@ namespace NurEmrMaintain
                 }
                 // The node's tooltip holds its RelName. ExportKnowledge later reads it as the
                 // lookup key.
-                tc.FocusNode.Tooltip = code1;
+                tc.FocusNode.Tooltip = relcode;
                 try
                 {
-                    string reqstr = code1 + "#*^#*^#*^" + tc.FocusNode.Text + "#*^" + code1 + "#*^" + comfllag;
+                    string reqstr = relcode + "#*^#*^#*^" + tc.FocusNode.Text + "#*^" + relcode + "#*^" + comfllag;
                     string result = DataComm.SaveEmrSub(reqstr, strxml);
                     if (result != "0")
                     {
@@ -603,7 +603,7 @@ namespace NurEmrMaintain
                     {
                         // The knowledge entry is created only after the server accepts the
                         // content.
-                        creatknow(tc.FocusNode.Text, code1);
+                        creatknow(tc.FocusNode.Text, relcode);
                     }
                 }
                 catch (Exception ee)
@@ -975,9 +975,9 @@ namespace NurEmrMaintain
         /// <summary>
         /// 导出目录
         /// </summary>
-        private void ExportFold(Node FF, string path, SaveFileDialog loSaveFile, string tcname, string ClsName)
+        private void ExportFold(Node foldnode, string path, SaveFileDialog loSaveFile, string tcname, string ClsName)
         {
-            Node nd = FF;
+            Node nd = foldnode;
             string pathnew = "";
             if (path != "")
             {
@@ -985,7 +985,7 @@ namespace NurEmrMaintain
             }
             // Records the directory created for each folder key, so a child folder is created
             // inside its parent's directory.
-            FileHt[FF.Key.ToString()] = path;
+            FileHt[foldnode.Key.ToString()] = path;
             foreach (Node n in nd.Nodes)
             {
                 // Folders recurse with their own directory. Everything else is written as
