@@ -22,37 +22,37 @@ namespace NurEmrMaintain
             // title and code to newItem1, so they are set before each node is created and cleared
             // after the file loop.
             Random rd = new Random();
-            string tp = wcsub.CurrentContent.Control.Name;
-            string ti = wcsub.CurrentContent.Control.Text;
+            string treecode = wcsub.CurrentContent.Control.Name;
+            string treetext = wcsub.CurrentContent.Control.Text;
             for (int i = 0; i < myfold.files.Length; i++)
             {
-                string xx = myfold.files[i];
+                string filepath = myfold.files[i];
                 // A file whose whole name is ".xml" is skipped. Any other name is loaded as XML,
                 // so a non-XML file stops the import with an exception.
-                if (xx == ".xml")
+                if (filepath == ".xml")
                 {
                     continue;
                 }
                 string ppath = myfold.path;
-                xx = ppath + "\\" + xx;
-                string[] ghs = xx.Split('-');
-                XmlDocument xmddoc = new XmlDocument();
-                xmddoc.Load(xx);
+                filepath = ppath + "\\" + filepath;
+                string[] hyphenparts = filepath.Split('-');
+                XmlDocument filedoc = new XmlDocument();
+                filedoc.Load(filepath);
                 string relcode = frmMain.ItemName;
-                if (xmddoc["Root"].Attributes["RelName"] != null)
+                if (filedoc["Root"].Attributes["RelName"] != null)
                 {
                     // The loop index is appended so that files in one folder sharing a RelName get
                     // distinct codes. For example, RelName "A.abc" at index 2 becomes "A.abc2".
-                    relcode = xmddoc["Root"].Attributes["RelName"].Value + i;
-                    xmddoc["Root"].Attributes["RelName"].Value = relcode;
+                    relcode = filedoc["Root"].Attributes["RelName"].Value + i;
+                    filedoc["Root"].Attributes["RelName"].Value = relcode;
                 }
                 // Only the part after the first dot is kept, and it is re-prefixed with the name
                 // of the current sub tree. For example, "Old.abc2" in tree "WinTmp" becomes
                 // "WinTmp.abc2", and anything after a second dot is dropped.
-                string[] s = relcode.Split('.');
-                if (s.Length > 1)
+                string[] codeparts = relcode.Split('.');
+                if (codeparts.Length > 1)
                 {
-                    relcode = tp + "." + s[1];
+                    relcode = treecode + "." + codeparts[1];
                 }
                 if (relcode != "")
                 {
@@ -77,31 +77,31 @@ namespace NurEmrMaintain
                 }
                 // The final code is written back into the document so that the stored XML carries
                 // the same RelName as the node tooltip and the server key.
-                if (xmddoc["Root"] != null)
+                if (filedoc["Root"] != null)
                 {
-                    if (xmddoc["Root"].Attributes["RelName"] != null)
+                    if (filedoc["Root"].Attributes["RelName"] != null)
                     {
-                        xmddoc["Root"].Attributes["RelName"].Value = relcode;
+                        filedoc["Root"].Attributes["RelName"].Value = relcode;
                     }
                     else
                     {
-                        XmlAttribute xml = xmddoc.CreateAttribute("RelName");
+                        XmlAttribute xml = filedoc.CreateAttribute("RelName");
                         xml.Value = relcode;
-                        xmddoc["Root"].Attributes.Append(xml);
+                        filedoc["Root"].Attributes.Append(xml);
                     }
                 }
-                string stream = xmddoc.OuterXml;
+                string stream = filedoc.OuterXml;
                 // The node title is the file name up to its first dot. For example, "Care.v1.xml"
                 // gives "Care".
-                string tmp = xx.Substring(xx.LastIndexOf("\\") + 1);
-                string[] strarr = tmp.Split('.');
-                string tii = strarr[0];
-                if (strarr[0].IndexOf("\\") > -1)
+                string filename = filepath.Substring(filepath.LastIndexOf("\\") + 1);
+                string[] dotparts = filename.Split('.');
+                string nodetitle = dotparts[0];
+                if (dotparts[0].IndexOf("\\") > -1)
                 {
-                    int index = strarr[0].LastIndexOf("\\") + 1;
-                    tii = strarr[0].Substring(index);
+                    int index = dotparts[0].LastIndexOf("\\") + 1;
+                    nodetitle = dotparts[0].Substring(index);
                 }
-                frmMain.ItemName = tii;
+                frmMain.ItemName = nodetitle;
                 frmMain.ItemCode = relcode;
                 // newItem1 moves the focus to the new node. The previous focus is restored
                 // afterwards so that the next file becomes a sibling rather than a child.
@@ -129,20 +129,20 @@ namespace NurEmrMaintain
                 // records the current focus, and later visits jump back to it so that sibling
                 // subfolders attach to the same parent. The full path keeps two folders of the
                 // same name under different parents apart.
-                string ab = myfold.path;
-                if (this.NodH.Contains(ab))
+                string folderpath = myfold.path;
+                if (this.NodH.Contains(folderpath))
                 {
-                    tc.FocusNode = (Crownwood.DotNetMagic.Controls.Node)this.NodH[ab];
+                    tc.FocusNode = (Crownwood.DotNetMagic.Controls.Node)this.NodH[folderpath];
                 }
                 else
                 {
-                    this.NodH[ab] = tc.FocusNode;
+                    this.NodH[folderpath] = tc.FocusNode;
                 }
                 frmMain.ItemName = this.getitmname(myfold.folders[i].path);
                 XmlDocument subdoc = new XmlDocument();
                 // The server tree is reloaded for every subfolder so that key collision checks in
                 // newItem1import see what has been saved so far.
-                string subrstream = NurEmrMaintainDAO.GetKStream(tp);
+                string subrstream = NurEmrMaintainDAO.GetKStream(treecode);
                 if (subrstream != "" && subrstream != null)
                 {
                     subdoc.LoadXml(subrstream);
@@ -165,52 +165,52 @@ namespace NurEmrMaintain
         /// plus one. For example, a parent "fold2" with 3 children gives "fold24". Under the "NOD"
         /// root the prefix is typ itself.
         /// </summary>
-        private void newItem1import(string typ, Crownwood.DotNetMagic.Controls.TreeControl tc, int imgindex, bool flag, XmlDocument subdoc)
+        private void newItem1import(string typ, Crownwood.DotNetMagic.Controls.TreeControl tc, int imgindex, bool withTreeName, XmlDocument subdoc)
         {
             Crownwood.DotNetMagic.Controls.Node newNode = new Crownwood.DotNetMagic.Controls.Node();
-            string ss = "";
+            string keyprefix = "";
             if (tc.FocusNode.Key.ToString() == "NOD")
             {
-                ss = typ;
+                keyprefix = typ;
             }
             else
             {
-                ss = tc.FocusNode.Key.ToString();
+                keyprefix = tc.FocusNode.Key.ToString();
             }
             // For items, "fold" in the inherited prefix is replaced by "itm", so "fold24" under
             // "fold2" would become "itm2…".
             if (typ == "itm")
             {
-                ss = ss.Replace("fold", "itm");
+                keyprefix = keyprefix.Replace("fold", "itm");
             }
-            string gs = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
+            string childno = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
 
-            string newKey = ss + gs;
+            string newKey = keyprefix + childno;
             //判断key是否存在 存在+1
-            XmlNode nd = findNode(ss + gs, subdoc["ROOT"]);
+            XmlNode existing = findNode(keyprefix + childno, subdoc["ROOT"]);
             // If the key already exists in the server tree, the number is incremented until a free
             // key is found. For example, if "fold24" is taken, "fold25" is tried next.
-            if (nd != null)
+            if (existing != null)
             {
-                XmlNode nd1 = null;
-                int num = Convert.ToInt32(gs);
+                XmlNode clash = null;
+                int nextno = Convert.ToInt32(childno);
                 do
                 {
-                    num++;
-                    newKey = ss + num;
-                    nd1 = findNode(newKey, subdoc["ROOT"]);
+                    nextno++;
+                    newKey = keyprefix + nextno;
+                    clash = findNode(newKey, subdoc["ROOT"]);
                 }
-                while (nd1 != null);
+                while (clash != null);
             }
             newNode.Key = newKey;
             newNode.Text = frmMain.ItemName;
-            // The tooltip holds the record code. When flag is set, it is prefixed with the tree
-            // name to link the node to a knowledge base.
+            // The tooltip holds the record code. When withTreeName is set, it is prefixed with the
+            // tree name to link the node to a knowledge base.
             if (ItemCode != "")
             {
                 newNode.Tooltip = ItemCode;
                 //绑定知识库时 树名+知识库名
-                if (flag == true)
+                if (withTreeName == true)
                 {
                     newNode.Tooltip = tc.Name + "." + ItemCode;
                 }
@@ -223,11 +223,11 @@ namespace NurEmrMaintain
         /// <summary>
         /// Returns the last path segment. A string with no separator is returned whole.
         /// </summary>
-        private string getitmname(string aa)
+        private string getitmname(string path)
         {
-            int index = aa.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
-            string temp = aa.Substring(index + 1);
-            return temp;
+            int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+            string name = path.Substring(index + 1);
+            return name;
         }
         /// <summary>
         /// NodH is cleared so that folder positions from an earlier import do not redirect this
@@ -240,15 +240,15 @@ namespace NurEmrMaintain
             FolderBrowserDialog fbd = new FolderBrowserDialog();
             if (fbd.ShowDialog() == DialogResult.OK)
             {
-                string cc = fbd.SelectedPath;
+                string path = fbd.SelectedPath;
                 MyFolder myfold = new MyFolder();
                 GetFile fs = new GetFile();
-                myfold = fs.GetList(cc);
-                int num = cc.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
+                myfold = fs.GetList(path);
+                int index = path.LastIndexOf(System.IO.Path.DirectorySeparatorChar);
                 // The name of the selected folder is passed on as root, so a nested folder with
                 // the same name is not given a separate node.
-                string sub = cc.Substring(num + 1);
-                ImprotFoldSubFile(myfold, treeSub, sub);
+                string rootname = path.Substring(index + 1);
+                ImprotFoldSubFile(myfold, treeSub, rootname);
             }
         }
         private void toolStripMenuItem1_Click_1(object sender, EventArgs e)
@@ -346,35 +346,35 @@ namespace NurEmrMaintain
             xmldocR.LoadXml(this.getStockXml(tc, ""));
             for (int i = 0; i < myfold.files.Length; i++)
             {
-                string xx = myfold.files[i];
+                string filepath = myfold.files[i];
                 string ppath = myfold.path;
-                xx = ppath + "\\" + xx;
+                filepath = ppath + "\\" + filepath;
                 // The title is taken from the file name after its first hyphen, up to a dot. For
                 // example, "a-Care.xml" gives "Care", and "Care.xml", with no hyphen, also "Care".
-                string[] ghs = myfold.files[i].Split(new char[] { '-' }, 2);
-                XmlDocument xmddoc = new XmlDocument();
-                xmddoc.Load(xx);
+                string[] hyphenparts = myfold.files[i].Split(new char[] { '-' }, 2);
+                XmlDocument filedoc = new XmlDocument();
+                filedoc.Load(filepath);
                 Crownwood.DotNetMagic.Controls.Node currNode = tc.FocusNode;
-                string[] strarr = ghs[ghs.Length - 1].Split('.');
-                frmMain.ItemName = strarr[0];
+                string[] dotparts = hyphenparts[hyphenparts.Length - 1].Split('.');
+                frmMain.ItemName = dotparts[0];
                 newItem("itm", tc, 6, xmldocR);
                 // ItemName is cleared before getParentStr, which builds the code from the focus
                 // node's parents.
                 frmMain.ItemName = "";
                 this.getParentStr(tc.FocusNode);
                 string relcode = tc.Name + frmMain.ItemName;
-                string stream = xmddoc.OuterXml;
+                string stream = filedoc.OuterXml;
                 //保存 
 
                 string relname = relcode;
-                string arc = "N";
-                if (xmddoc["Root"]["MetaData"].Attributes["RelName"] != null)
+                string comflag = "N";
+                if (filedoc["Root"]["MetaData"].Attributes["RelName"] != null)
                 {
-                    relname = xmddoc["Root"]["MetaData"].Attributes["RelName"].Value;
+                    relname = filedoc["Root"]["MetaData"].Attributes["RelName"].Value;
                 }
-                if (xmddoc["Root"]["MetaData"].Attributes["ComFlag"] != null)
+                if (filedoc["Root"]["MetaData"].Attributes["ComFlag"] != null)
                 {
-                    arc = xmddoc["Root"]["MetaData"].Attributes["ComFlag"].Value;
+                    comflag = filedoc["Root"]["MetaData"].Attributes["ComFlag"].Value;
                 }
                 try
                 {
@@ -382,11 +382,11 @@ namespace NurEmrMaintain
                     // The fields are joined by the "#*^" separator, and the second field is left
                     // empty. The server signals success with "0", and any other reply is shown as
                     // text.
-                    string para = relcode + "#*^#*^#*^" + tc.FocusNode.Parent.Text + "#*^" + relname + "#*^" + arc;
-                    string rtn = DataComm.SaveEmrSub(para, stream);
-                    if (rtn != "0")
+                    string para = relcode + "#*^#*^#*^" + tc.FocusNode.Parent.Text + "#*^" + relname + "#*^" + comflag;
+                    string result = DataComm.SaveEmrSub(para, stream);
+                    if (result != "0")
                     {
-                        MessageBox.Show(rtn);
+                        MessageBox.Show(result);
                     }
                 }
                 catch (Exception ex)
@@ -400,18 +400,18 @@ namespace NurEmrMaintain
             if (wc != null)
             {
 
-                string b = "";
-                if (b == "")
+                string treexml = "";
+                if (treexml == "")
                 {
                     // The tree is serialised once after all files are saved, loaded into the
                     // shared document and stored as the tree's template.
-                    b = this.getStockXml(tc, "");
-                    xmldocR.LoadXml(b);
+                    treexml = this.getStockXml(tc, "");
+                    xmldocR.LoadXml(treexml);
                 }
                 //保存模板
-                if (b != "")
+                if (treexml != "")
                 {
-                    NurEmrMaintainDAO.SaveEmrMian(tc.Name, b);
+                    NurEmrMaintainDAO.SaveEmrMian(tc.Name, treexml);
                 }
             }
 
@@ -420,19 +420,19 @@ namespace NurEmrMaintain
         private void toolimportDir_Click(object sender, EventArgs e)
         {
             //导入界面模板和打印模板
-            Crownwood.DotNetMagic.Controls.TreeControl TreeMulU = (Crownwood.DotNetMagic.Controls.TreeControl)this.wc.CurrentContent.Control;
+            Crownwood.DotNetMagic.Controls.TreeControl tree = (Crownwood.DotNetMagic.Controls.TreeControl)this.wc.CurrentContent.Control;
             // Directory import is only allowed when the focused node is a folder, that is, when
             // its key contains "fold".
-            if (TreeMulU.FocusNode.Key.ToString().IndexOf("fold") != -1)
+            if (tree.FocusNode.Key.ToString().IndexOf("fold") != -1)
             {
                 FolderBrowserDialog fbd = new FolderBrowserDialog();
                 if (fbd.ShowDialog() == DialogResult.OK)
                 {
-                    string cc = fbd.SelectedPath;
+                    string path = fbd.SelectedPath;
                     MyFolder myfold = new MyFolder();
                     GetFile fs = new GetFile();
-                    myfold = fs.GetList(cc);
-                    importfiles(myfold, TreeMulU);
+                    myfold = fs.GetList(path);
+                    importfiles(myfold, tree);
                 }
             }
         }
@@ -508,224 +508,224 @@ namespace NurEmrMaintain
 
                 // The root title depends on whether the code contains "Win" or "Prn". Otherwise it
                 // stays empty.
-                string titv = "";
+                string roottitle = "";
                 if (code.IndexOf("Win") > -1)
                 {
-                    titv = "界面模板";
+                    roottitle = "界面模板";
                 }
                 if (code.IndexOf("Prn") > -1)
                 {
-                    titv = "打印模板";
+                    roottitle = "打印模板";
                 }
-                xmltitle.Value = titv;
+                xmltitle.Value = roottitle;
                 xmlnode.Attributes.Append(xmltitle);
                 xmldocR["ROOT"].AppendChild(xmlnode);
             }
             code = code.Replace("NOD", "");
-            int lenn = code.LastIndexOf("fold");
-            string axm = code.Substring(lenn);
-            XmlNode foldxx = ClsXml.findNode(axm, xmldocR["ROOT"]["NOD"]);
+            int pos = code.LastIndexOf("fold");
+            string fold1key = code.Substring(pos);
+            XmlNode fold1node = ClsXml.findNode(fold1key, xmldocR["ROOT"]["NOD"]);
 
-            if (foldxx == null)
+            if (fold1node == null)
             {
-                XmlNode newfold = xmldocR.CreateElement("", axm, "");
-                XmlAttribute fnewtitle = xmldocR.CreateAttribute("Title");
+                XmlNode newfold1 = xmldocR.CreateElement("", fold1key, "");
+                XmlAttribute fold1title = xmldocR.CreateAttribute("Title");
                 // A folder title comes from foldnameha, which is filled from the server name list.
                 // A missing or empty name falls back to the key itself.
-                string tv = axm;
-                if (foldnameha.Contains(axm))
+                string title1 = fold1key;
+                if (foldnameha.Contains(fold1key))
                 {
-                    tv = foldnameha[axm].ToString();
+                    title1 = foldnameha[fold1key].ToString();
                 }
-                if (tv == "")
+                if (title1 == "")
                 {
-                    tv = axm;
+                    title1 = fold1key;
                 }
-                fnewtitle.Value = tv;
-                newfold.Attributes.Append(fnewtitle);
-                xmldocR["ROOT"]["NOD"].AppendChild(newfold);
+                fold1title.Value = title1;
+                newfold1.Attributes.Append(fold1title);
+                xmldocR["ROOT"]["NOD"].AppendChild(newfold1);
 
 
             }
             // The segment just handled is cut off so that the next LastIndexOf finds the parent
             // level.
-            code = code.Substring(0, lenn);
+            code = code.Substring(0, pos);
 
-            lenn = code.LastIndexOf("fold");
-            if (lenn > -1)
+            pos = code.LastIndexOf("fold");
+            if (pos > -1)
             {
-                string axmc = code.Substring(lenn);
-                XmlNode foldcxx = ClsXml.findNode(axmc, xmldocR["ROOT"]["NOD"][axm]);
+                string fold2key = code.Substring(pos);
+                XmlNode fold2node = ClsXml.findNode(fold2key, xmldocR["ROOT"]["NOD"][fold1key]);
 
-                if (foldcxx == null)
+                if (fold2node == null)
                 {
-                    XmlNode newfoldc = xmldocR.CreateElement("", axmc, "");
-                    XmlAttribute fctitle = xmldocR.CreateAttribute("Title");
-                    string tv2 = axmc;
-                    if (foldnameha.Contains(axmc))
+                    XmlNode newfold2 = xmldocR.CreateElement("", fold2key, "");
+                    XmlAttribute fold2title = xmldocR.CreateAttribute("Title");
+                    string title2 = fold2key;
+                    if (foldnameha.Contains(fold2key))
                     {
-                        tv2 = foldnameha[axmc].ToString();
+                        title2 = foldnameha[fold2key].ToString();
                     }
-                    if (tv2 == "")
+                    if (title2 == "")
                     {
-                        tv2 = axmc;
+                        title2 = fold2key;
                     }
-                    fctitle.Value = tv2;
-                    newfoldc.Attributes.Append(fctitle);
-                    xmldocR["ROOT"]["NOD"][axm].AppendChild(newfoldc);
+                    fold2title.Value = title2;
+                    newfold2.Attributes.Append(fold2title);
+                    xmldocR["ROOT"]["NOD"][fold1key].AppendChild(newfold2);
 
 
                 }
-                code = code.Substring(0, lenn);
-                lenn = code.LastIndexOf("fold");
-                if (lenn > -1)
+                code = code.Substring(0, pos);
+                pos = code.LastIndexOf("fold");
+                if (pos > -1)
                 {
-                    string axmm = code.Substring(lenn);
-                    XmlNode foldmxx = ClsXml.findNode(axmm, xmldocR["ROOT"]["NOD"][axm][axmc]);
-                    if (foldmxx == null)
+                    string fold3key = code.Substring(pos);
+                    XmlNode fold3node = ClsXml.findNode(fold3key, xmldocR["ROOT"]["NOD"][fold1key][fold2key]);
+                    if (fold3node == null)
                     {
-                        XmlNode newfoldm = xmldocR.CreateElement("", axmm, "");
-                        XmlAttribute fmtitle = xmldocR.CreateAttribute("Title");
-                        string tv3 = axmm;
-                        if (foldnameha.Contains(axmm))
+                        XmlNode newfold3 = xmldocR.CreateElement("", fold3key, "");
+                        XmlAttribute fold3title = xmldocR.CreateAttribute("Title");
+                        string title3 = fold3key;
+                        if (foldnameha.Contains(fold3key))
                         {
-                            tv3 = foldnameha[axmm].ToString();
+                            title3 = foldnameha[fold3key].ToString();
                         }
-                        if (tv3 == "")
+                        if (title3 == "")
                         {
-                            tv3 = axmm;
+                            title3 = fold3key;
                         }
-                        fmtitle.Value = tv3;
-                        newfoldm.Attributes.Append(fmtitle);
-                        xmldocR["ROOT"]["NOD"][axm][axmc].AppendChild(newfoldm);
+                        fold3title.Value = title3;
+                        newfold3.Attributes.Append(fold3title);
+                        xmldocR["ROOT"]["NOD"][fold1key][fold2key].AppendChild(newfold3);
                     }
                     //元素
-                    code = code.Substring(0, lenn);
-                    lenn = code.LastIndexOf("itm");
-                    if (lenn > -1)
+                    code = code.Substring(0, pos);
+                    pos = code.LastIndexOf("itm");
+                    if (pos > -1)
                     {
-                        string axmitm = code.Substring(lenn);
-                        XmlNode itmxx = ClsXml.findNode(axmitm, xmldocR["ROOT"]["NOD"][axm][axmc][axmm]);
-                        if (itmxx == null)
+                        string itmkey = code.Substring(pos);
+                        XmlNode itmnode = ClsXml.findNode(itmkey, xmldocR["ROOT"]["NOD"][fold1key][fold2key][fold3key]);
+                        if (itmnode == null)
                         {
-                            XmlNode newitm = xmldocR.CreateElement("", axmitm, "");
+                            XmlNode newitm = xmldocR.CreateElement("", itmkey, "");
                             XmlAttribute itmtitle = xmldocR.CreateAttribute("Title");
                             // The item's RelName is its own key segment, so the record code is not
                             // kept here.
                             itmtitle.Value = desc;
                             newitm.Attributes.Append(itmtitle);
-                            XmlAttribute fctitle = xmldocR.CreateAttribute("RelName");
-                            fctitle.Value = axmitm;
-                            newitm.Attributes.Append(fctitle);
-                            xmldocR["ROOT"]["NOD"][axm][axmc][axmm].AppendChild(newitm);
+                            XmlAttribute itmrel = xmldocR.CreateAttribute("RelName");
+                            itmrel.Value = itmkey;
+                            newitm.Attributes.Append(itmrel);
+                            xmldocR["ROOT"]["NOD"][fold1key][fold2key][fold3key].AppendChild(newitm);
 
                         }
-                        code = code.Substring(0, lenn);
+                        code = code.Substring(0, pos);
                         //版本
-                        lenn = code.LastIndexOf("ver");
+                        pos = code.LastIndexOf("ver");
                         // A version node is appended on every call without looking for an existing
                         // one. Its date comes from verdateha and is empty when there is none.
-                        if (lenn > -1)
+                        if (pos > -1)
                         {
-                            string axmver = code.Substring(lenn);
-                            XmlNode newver = xmldocR.CreateElement("", axmver, "");
+                            string verkey = code.Substring(pos);
+                            XmlNode newver = xmldocR.CreateElement("", verkey, "");
                             XmlAttribute vertitle = xmldocR.CreateAttribute("Title");
                             vertitle.Value = desc;
                             newver.Attributes.Append(vertitle);
                             XmlAttribute verdat = xmldocR.CreateAttribute("Date");
-                            string vtv = "";
-                            if (verdateha.Contains(axmver))
+                            string datestr = "";
+                            if (verdateha.Contains(verkey))
                             {
-                                vtv = verdateha[axmver].ToString();
+                                datestr = verdateha[verkey].ToString();
                             }
-                            verdat.Value = vtv;
+                            verdat.Value = datestr;
                             newver.Attributes.Append(verdat);
-                            xmldocR["ROOT"]["NOD"][axm][axmc][axmm][axmitm].AppendChild(newver);
+                            xmldocR["ROOT"]["NOD"][fold1key][fold2key][fold3key][itmkey].AppendChild(newver);
                         }
                     }
                 }
                 else
                 {
                     //元素
-                    lenn = code.LastIndexOf("itm");
-                    if (lenn > -1)
+                    pos = code.LastIndexOf("itm");
+                    if (pos > -1)
                     {
-                        string axmitm = code.Substring(lenn);
-                        XmlNode itmxx = ClsXml.findNode(axmitm, xmldocR["ROOT"]["NOD"][axm][axmc]);
-                        if (itmxx == null)
+                        string itmkey = code.Substring(pos);
+                        XmlNode itmnode = ClsXml.findNode(itmkey, xmldocR["ROOT"]["NOD"][fold1key][fold2key]);
+                        if (itmnode == null)
                         {
-                            XmlNode newitm = xmldocR.CreateElement("", axmitm, "");
+                            XmlNode newitm = xmldocR.CreateElement("", itmkey, "");
                             XmlAttribute itmtitle = xmldocR.CreateAttribute("Title");
                             itmtitle.Value = desc;
                             newitm.Attributes.Append(itmtitle);
-                            XmlAttribute fctitle = xmldocR.CreateAttribute("RelName");
-                            fctitle.Value = axmitm;
-                            newitm.Attributes.Append(fctitle);
-                            xmldocR["ROOT"]["NOD"][axm][axmc].AppendChild(newitm);
+                            XmlAttribute itmrel = xmldocR.CreateAttribute("RelName");
+                            itmrel.Value = itmkey;
+                            newitm.Attributes.Append(itmrel);
+                            xmldocR["ROOT"]["NOD"][fold1key][fold2key].AppendChild(newitm);
 
                         }
-                        code = code.Substring(0, lenn);
+                        code = code.Substring(0, pos);
                         //版本
-                        lenn = code.LastIndexOf("ver");
-                        if (lenn > -1)
+                        pos = code.LastIndexOf("ver");
+                        if (pos > -1)
                         {
-                            string axmver = code.Substring(lenn);
-                            XmlNode newver = xmldocR.CreateElement("", axmver, "");
+                            string verkey = code.Substring(pos);
+                            XmlNode newver = xmldocR.CreateElement("", verkey, "");
                             XmlAttribute vertitle = xmldocR.CreateAttribute("Title");
                             vertitle.Value = desc;
                             newver.Attributes.Append(vertitle);
                             XmlAttribute verdat = xmldocR.CreateAttribute("Date");
-                            string vtv = "";
-                            if (verdateha.Contains(axmver))
+                            string datestr = "";
+                            if (verdateha.Contains(verkey))
                             {
-                                vtv = verdateha[axmver].ToString();
+                                datestr = verdateha[verkey].ToString();
                             }
-                            verdat.Value = vtv;
+                            verdat.Value = datestr;
                             newver.Attributes.Append(verdat);
-                            xmldocR["ROOT"]["NOD"][axm][axmc][axmitm].AppendChild(newver);
+                            xmldocR["ROOT"]["NOD"][fold1key][fold2key][itmkey].AppendChild(newver);
                         }
                     }
                 }
             }
             else
             {
-                lenn = code.LastIndexOf("itm");
-                if (lenn > -1)
+                pos = code.LastIndexOf("itm");
+                if (pos > -1)
                 {
-                    string axmitm = code.Substring(lenn);
-                    XmlNode itmxx = ClsXml.findNode(axmitm, xmldocR["ROOT"]["NOD"][axm]);
-                    if (itmxx == null)
+                    string itmkey = code.Substring(pos);
+                    XmlNode itmnode = ClsXml.findNode(itmkey, xmldocR["ROOT"]["NOD"][fold1key]);
+                    if (itmnode == null)
                     {
-                        XmlNode newitm = xmldocR.CreateElement("", axmitm, "");
+                        XmlNode newitm = xmldocR.CreateElement("", itmkey, "");
                         XmlAttribute itmtitle = xmldocR.CreateAttribute("Title");
                         itmtitle.Value = desc;
                         newitm.Attributes.Append(itmtitle);
 
-                        XmlAttribute fctitle = xmldocR.CreateAttribute("RelName");
-                        fctitle.Value = axmitm;
-                        newitm.Attributes.Append(fctitle);
-                        xmldocR["ROOT"]["NOD"][axm].AppendChild(newitm);
+                        XmlAttribute itmrel = xmldocR.CreateAttribute("RelName");
+                        itmrel.Value = itmkey;
+                        newitm.Attributes.Append(itmrel);
+                        xmldocR["ROOT"]["NOD"][fold1key].AppendChild(newitm);
                     }
 
-                    code = code.Substring(0, lenn);
+                    code = code.Substring(0, pos);
                     //版本
-                    lenn = code.LastIndexOf("ver");
-                    if (lenn > -1)
+                    pos = code.LastIndexOf("ver");
+                    if (pos > -1)
                     {
-                        string axmver = code.Substring(lenn);
-                        XmlNode newver = xmldocR.CreateElement("", axmver, "");
+                        string verkey = code.Substring(pos);
+                        XmlNode newver = xmldocR.CreateElement("", verkey, "");
                         XmlAttribute vertitle = xmldocR.CreateAttribute("Title");
                         vertitle.Value = desc;
                         newver.Attributes.Append(vertitle);
                         XmlAttribute verdat = xmldocR.CreateAttribute("Date");
-                        string vtv = "";
-                        if (verdateha.Contains(axmver))
+                        string datestr = "";
+                        if (verdateha.Contains(verkey))
                         {
-                            vtv = verdateha[axmver].ToString();
+                            datestr = verdateha[verkey].ToString();
                         }
-                        verdat.Value = vtv;
+                        verdat.Value = datestr;
                         newver.Attributes.Append(verdat);
-                        xmldocR["ROOT"]["NOD"][axm][axmitm].AppendChild(newver);
+                        xmldocR["ROOT"]["NOD"][fold1key][itmkey].AppendChild(newver);
                     }
                 }
             }
@@ -751,22 +751,22 @@ namespace NurEmrMaintain
             // The reply is a list of "code^name" entries separated by "|". Empty entries and
             // entries without "^" are skipped, and only the first name for a code is kept. The map
             // is only cleared when the reply is non-empty, so otherwise earlier names remain.
-            string wns = NurEmrMaintainDAO.getbackfoldname("WinTmp", "NAME");
-            if (wns != "" && wns != null)
+            string foldnamestr = NurEmrMaintainDAO.getbackfoldname("WinTmp", "NAME");
+            if (foldnamestr != "" && foldnamestr != null)
             {
                 foldnameha.Clear();
-                string[] wnsarr = wns.Split('|');
-                for (int i = 0; i < wnsarr.Length; i++)
+                string[] foldnamearr = foldnamestr.Split('|');
+                for (int i = 0; i < foldnamearr.Length; i++)
                 {
-                    if (wnsarr[i] == "")
+                    if (foldnamearr[i] == "")
                     {
                         continue;
                     }
-                    string[] wnarr = wnsarr[i].Split('^');
-                    if (wnarr.Length > 1)
+                    string[] pair = foldnamearr[i].Split('^');
+                    if (pair.Length > 1)
                     {
-                        string treecode = wnarr[0];
-                        string treetext = wnarr[1];
+                        string treecode = pair[0];
+                        string treetext = pair[1];
                         if (!foldnameha.Contains(treecode))
                         {
                             foldnameha.Add(treecode, treetext);
@@ -776,22 +776,22 @@ namespace NurEmrMaintain
                 }
             }
             // Version dates use the same "version^date|" format and rules as the folder names.
-            string wds = NurEmrMaintainDAO.getbackfoldname("WinTmp", "DATE");
-            if (wds != "" && wds != null)
+            string verdatestr = NurEmrMaintainDAO.getbackfoldname("WinTmp", "DATE");
+            if (verdatestr != "" && verdatestr != null)
             {
                 verdateha.Clear();
-                string[] wdsarr = wds.Split('|');
-                for (int i = 0; i < wdsarr.Length; i++)
+                string[] verdatearr = verdatestr.Split('|');
+                for (int i = 0; i < verdatearr.Length; i++)
                 {
-                    if (wdsarr[i] == "")
+                    if (verdatearr[i] == "")
                     {
                         continue;
                     }
-                    string[] wnarr = wdsarr[i].Split('^');
-                    if (wnarr.Length > 1)
+                    string[] pair = verdatearr[i].Split('^');
+                    if (pair.Length > 1)
                     {
-                        string version = wnarr[0];
-                        string vdate = wnarr[1];
+                        string version = pair[0];
+                        string vdate = pair[1];
                         if (!verdateha.Contains(version))
                         {
                             verdateha.Add(version, vdate);
@@ -808,12 +808,12 @@ namespace NurEmrMaintain
                 {
                     continue;
                 }
-                string[] ch = arr[i].Split('^');
-                if (ch.Length > 1)
+                string[] rec = arr[i].Split('^');
+                if (rec.Length > 1)
                 {
-                    string ss = ch[0];
-                    string dd = ch[1];
-                    makexml(ss, dd, xmldocR);
+                    string reccode = rec[0];
+                    string recdesc = rec[1];
+                    makexml(reccode, recdesc, xmldocR);
                 }
             }
             try
@@ -915,22 +915,22 @@ namespace NurEmrMaintain
             //重新建树，不能在原来的模板文件里做字段调整
             XmlDocument xmldocR = new XmlDocument();
 
-            string wns = NurEmrMaintainDAO.getbackfoldname("PrnReport", "NAME");
-            if (wns != "" && wns != null)
+            string foldnamestr = NurEmrMaintainDAO.getbackfoldname("PrnReport", "NAME");
+            if (foldnamestr != "" && foldnamestr != null)
             {
                 foldnameha.Clear();
-                string[] wnsarr = wns.Split('|');
-                for (int i = 0; i < wnsarr.Length; i++)
+                string[] foldnamearr = foldnamestr.Split('|');
+                for (int i = 0; i < foldnamearr.Length; i++)
                 {
-                    if (wnsarr[i] == "")
+                    if (foldnamearr[i] == "")
                     {
                         continue;
                     }
-                    string[] wnarr = wnsarr[i].Split('^');
-                    if (wnarr.Length > 1)
+                    string[] pair = foldnamearr[i].Split('^');
+                    if (pair.Length > 1)
                     {
-                        string treecode = wnarr[0];
-                        string treetext = wnarr[1];
+                        string treecode = pair[0];
+                        string treetext = pair[1];
                         if (!foldnameha.Contains(treecode))
                         {
                             foldnameha.Add(treecode, treetext);
@@ -939,22 +939,22 @@ namespace NurEmrMaintain
 
                 }
             }
-            string wds = NurEmrMaintainDAO.getbackfoldname("PrnReport", "DATE");
-            if (wds != "" && wds != null)
+            string verdatestr = NurEmrMaintainDAO.getbackfoldname("PrnReport", "DATE");
+            if (verdatestr != "" && verdatestr != null)
             {
                 verdateha.Clear();
-                string[] wdsarr = wds.Split('|');
-                for (int i = 0; i < wdsarr.Length; i++)
+                string[] verdatearr = verdatestr.Split('|');
+                for (int i = 0; i < verdatearr.Length; i++)
                 {
-                    if (wdsarr[i] == "")
+                    if (verdatearr[i] == "")
                     {
                         continue;
                     }
-                    string[] wnarr = wdsarr[i].Split('^');
-                    if (wnarr.Length > 1)
+                    string[] pair = verdatearr[i].Split('^');
+                    if (pair.Length > 1)
                     {
-                        string version = wnarr[0];
-                        string vdate = wnarr[1];
+                        string version = pair[0];
+                        string vdate = pair[1];
                         if (!verdateha.Contains(version))
                         {
                             verdateha.Add(version, vdate);
@@ -970,12 +970,12 @@ namespace NurEmrMaintain
                 {
                     continue;
                 }
-                string[] ch = arr[i].Split('^');
-                if (ch.Length > 1)
+                string[] rec = arr[i].Split('^');
+                if (rec.Length > 1)
                 {
-                    string ss = ch[0];
-                    string dd = ch[1];
-                    makexml(ss, dd, xmldocR);
+                    string reccode = rec[0];
+                    string recdesc = rec[1];
+                    makexml(reccode, recdesc, xmldocR);
                 }
             }
             try
