@@ -50,14 +50,14 @@ namespace NurEmrMaintain
                 {
                     if (arr[i] != "")
                     {
-                        string[] arr2 = arr[i].Split('^');
-                        if (arr2.Length > 1)
+                        string[] pair = arr[i].Split('^');
+                        if (pair.Length > 1)
                         {
-                            string key = arr2[0];
-                            string tmparr = arr2[1];
+                            string key = pair[0];
+                            string val = pair[1];
 
                             if (!foldnameha.Contains(key))
-                                foldnameha.Add(key, tmparr);
+                                foldnameha.Add(key, val);
                         }
                     }
                 }
@@ -77,14 +77,14 @@ namespace NurEmrMaintain
                 {
                     if (arr[i] != "")
                     {
-                        string[] arr2 = arr[i].Split('^');
-                        if (arr2.Length > 1)
+                        string[] pair = arr[i].Split('^');
+                        if (pair.Length > 1)
                         {
-                            string key = arr2[0];
-                            string tmparr = arr2[1];
+                            string key = pair[0];
+                            string val = pair[1];
 
                             if (!verdateha.Contains(key))
-                                verdateha.Add(key, tmparr);
+                                verdateha.Add(key, val);
                         }
                     }
                 }
@@ -95,17 +95,17 @@ namespace NurEmrMaintain
 
 
 
-            var xmlstr = NurEmrMaintainDAO.getDatabytype("Kn");
-            var arrrr = xmlstr.Split('|');
-            for (int i = 0; i < arrrr.Length; i++)
+            var recordstr = NurEmrMaintainDAO.getDatabytype("Kn");
+            var records = recordstr.Split('|');
+            for (int i = 0; i < records.Length; i++)
             {
-                if (arrrr[i] != "")
+                if (records[i] != "")
                 {
-                    var itmarr = arrrr[i].Split('^');
-                    if (itmarr.Length > 1)
+                    var rec = records[i].Split('^');
+                    if (rec.Length > 1)
                     {
-                        string code = itmarr[0];
-                        string name = itmarr[1];
+                        string code = rec[0];
+                        string name = rec[1];
                         makeknowxml(code, name, xmldoc, i + 1);
                     }
                 }
@@ -118,10 +118,10 @@ namespace NurEmrMaintain
                 DataComm.SaveEmrMian("KnowledgeStock", xmldoc.OuterXml);
                 知识库ToolStripMenuItem.Enabled = false;
               
-                   string xmlstr2 = "";
+                   string xmlstr = "";
                    try
                    {
-                       xmlstr2 = NurEmrMaintainDAO.GetGenStream("KnowledgeStock");
+                       xmlstr = NurEmrMaintainDAO.GetGenStream("KnowledgeStock");
                    }
                    catch (Exception ex)
                    {
@@ -131,12 +131,12 @@ namespace NurEmrMaintain
 
                    // A null stream ends the restore after the save, with the menu item left
                    // disabled. An empty stream re-enables it so the restore can be tried again.
-                   if (xmlstr2 == null)
+                   if (xmlstr == null)
                    {
                        return;
                    }
 
-                if (xmlstr2 == "")
+                if (xmlstr == "")
                 {
                     知识库ToolStripMenuItem.Enabled = true;
                 }
@@ -145,7 +145,7 @@ namespace NurEmrMaintain
 
                 // When nothing is stored, only the placeholder root is shown, and only if the tree
                 // is still empty. This avoids adding a second root.
-                if (xmlstr2 == "")
+                if (xmlstr == "")
                 {
 
                     if (tc.Nodes.Count == 0)
@@ -160,7 +160,7 @@ namespace NurEmrMaintain
                     // ToolStripSave.
                     tc.Nodes.Clear();
                     i = 0;
-                    xmdoc.LoadXml(xmlstr2);
+                    xmdoc.LoadXml(xmlstr);
 
                     addnod(xmdoc["ROOT"]["NOD"], tc);
 
@@ -190,7 +190,7 @@ namespace NurEmrMaintain
                 {
                     errorflag = 1;
                     ToolStripSave.Enabled = false;
-                    System.Windows.Forms.MessageBox.Show(ex.Message + " xmlstr:" + xmlstr2);
+                    System.Windows.Forms.MessageBox.Show(ex.Message + " xmlstr:" + xmlstr);
                 }
 
             }
@@ -215,26 +215,26 @@ namespace NurEmrMaintain
             }
             if (xmldocR["ROOT"]["NOD"] == null)
             {
-                XmlNode innernode = xmldocR.CreateElement("", "NOD", "");
+                XmlNode nodnode = xmldocR.CreateElement("", "NOD", "");
 
                 XmlAttribute nodtitle = xmldocR.CreateAttribute("Title");
                 nodtitle.Value = "知识库";
-                innernode.Attributes.Append(nodtitle);
-                xmldocR["ROOT"].AppendChild(innernode);
+                nodnode.Attributes.Append(nodtitle);
+                xmldocR["ROOT"].AppendChild(nodnode);
             }
 
-            XmlNode fnd = xmldocR.CreateElement("", "itm"+index, "");
+            XmlNode itmnode = xmldocR.CreateElement("", "itm"+index, "");
 
 
-                XmlAttribute tit = xmldocR.CreateAttribute("Title");
-                tit.Value = name;
-                fnd.Attributes.Append(tit);
+                XmlAttribute itmtitle = xmldocR.CreateAttribute("Title");
+                itmtitle.Value = name;
+                itmnode.Attributes.Append(itmtitle);
 
-                XmlAttribute rel = xmldocR.CreateAttribute("RelName");
-                rel.Value = code;
-                fnd.Attributes.Append(rel);
+                XmlAttribute itmrel = xmldocR.CreateAttribute("RelName");
+                itmrel.Value = code;
+                itmnode.Attributes.Append(itmrel);
 
-                xmldocR["ROOT"]["NOD"].AppendChild(fnd);
+                xmldocR["ROOT"]["NOD"].AppendChild(itmnode);
             
         }
 
@@ -258,9 +258,9 @@ namespace NurEmrMaintain
                     {
                         // ifhavenod returns null when fcname is not a direct child of ROOT/NOD.
                         // The ChildNodes read right below assumes a match was found.
-                        XmlNode fcnull = ifhavenod(xmldoc, fcpar, fcname);
-                        XmlNode fcnul = findNode(fcpar, xmldoc["ROOT"]);
-                        if (fcnull.ChildNodes.Count == 0)
+                        XmlNode fcnode = ifhavenod(xmldoc, fcpar, fcname);
+                        XmlNode fcparnode = findNode(fcpar, xmldoc["ROOT"]);
+                        if (fcnode.ChildNodes.Count == 0)
                         {
                             // A childless node directly under the root is physically removed on
                             // delete after confirmation. If the user cancels, the method still
@@ -269,12 +269,12 @@ namespace NurEmrMaintain
                             {
                                 if (MessageBox.Show("该节点没有子节点将直接删除不可恢复，确定删除？", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                                 {
-                                    fcnul.RemoveChild(fcnull);
+                                    fcparnode.RemoveChild(fcnode);
                                 }
                                 return;
                             }
                             else
-                                fcnull.Attributes["Delflag"].Value = flag;
+                                fcnode.Attributes["Delflag"].Value = flag;
                         }
                         else
                         {
@@ -284,19 +284,19 @@ namespace NurEmrMaintain
                             // path.
                             this.findnodarr(xmldoc);
 
-                            if (fcnull != null)
+                            if (fcnode != null)
                             {
 
 
-                                if (fcnull.Attributes["Delflag"] == null)
+                                if (fcnode.Attributes["Delflag"] == null)
                                 {
                                     XmlAttribute newAttribute = xmldoc.CreateAttribute("Delflag");
                                     newAttribute.Value = flag;
-                                    fcnull.Attributes.Append(newAttribute);
+                                    fcnode.Attributes.Append(newAttribute);
                                 }
                                 else
                                 {
-                                    fcnull.Attributes["Delflag"].Value = flag;
+                                    fcnode.Attributes["Delflag"].Value = flag;
                                 }
                             }
                         }
@@ -306,11 +306,11 @@ namespace NurEmrMaintain
                 }
                 if (fcpar.IndexOf("itm") > -1)
                 {
-                    XmlNode fcnul = findNode(fcpar, xmldoc["ROOT"]);
-                    XmlNode fcmm = findNode(fcname, fcnul);
-                    if (fcmm != null)
+                    XmlNode fcparnode = findNode(fcpar, xmldoc["ROOT"]);
+                    XmlNode fcnode = findNode(fcname, fcparnode);
+                    if (fcnode != null)
                     {
-                        fcnul.RemoveChild(fcmm);
+                        fcparnode.RemoveChild(fcnode);
                     }
 
 
@@ -318,8 +318,8 @@ namespace NurEmrMaintain
 
                 if (fcpar.IndexOf("fold") > -1)
                 {
-                    XmlNode fcnul = findNode(fcpar, xmldoc["ROOT"]);
-                    XmlNode fcmm = findNode(fcname, fcnul);
+                    XmlNode fcparnode = findNode(fcpar, xmldoc["ROOT"]);
+                    XmlNode fcnode = findNode(fcname, fcparnode);
 
 
                     nodarr = new ArrayList();
@@ -352,31 +352,31 @@ namespace NurEmrMaintain
                         // No knowledge-base stream for this key means there is only the tree
                         // entry. An empty fold is removed after confirmation. Everything else is
                         // only flagged with Delflag.
-                        String Ssql = DataComm.GetstreamData(keyn, "web.LANDARENNurEmrMainComm:GetKStream");
-                        if (Ssql == null)
+                        String streamstr = DataComm.GetstreamData(keyn, "web.LANDARENNurEmrMainComm:GetKStream");
+                        if (streamstr == null)
                         {
 
                             //如果该节点下没有子节点则直接删除（目前只有该情况才能恢复删除）否则只修改D
-                            if (flag == "Y" && fcmm.Name.IndexOf("fold") > -1 && fcmm.ChildNodes.Count == 0)
+                            if (flag == "Y" && fcnode.Name.IndexOf("fold") > -1 && fcnode.ChildNodes.Count == 0)
                             {
                                 if (MessageBox.Show("该空节点将直接删除不可恢复，确定删除？", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                                 {
                                     // If the user cancels the removal, control falls through and
                                     // the node is flagged as deleted instead.
-                                    if (fcmm != null)
-                                        fcnul.RemoveChild(fcmm);
+                                    if (fcnode != null)
+                                        fcparnode.RemoveChild(fcnode);
                                     return;
                                 }
                             }
-                            if (fcmm.Attributes["Delflag"] == null)
+                            if (fcnode.Attributes["Delflag"] == null)
                             {
                                 XmlAttribute newAttribute = xmldoc.CreateAttribute("Delflag");
                                 newAttribute.Value = flag;
-                                fcmm.Attributes.Append(newAttribute);
+                                fcnode.Attributes.Append(newAttribute);
                             }
                             else
                             {
-                                fcmm.Attributes["Delflag"].Value = flag;
+                                fcnode.Attributes["Delflag"].Value = flag;
                             }
                             return;
                         }
@@ -384,10 +384,10 @@ namespace NurEmrMaintain
 
                         // An empty stream string skips both the rename and the flag, so nothing
                         // changes for this node.
-                        if (Ssql != "")
+                        if (streamstr != "")
                         {
                             System.Xml.XmlDocument xmldocC = new System.Xml.XmlDocument();
-                            xmldocC.LoadXml(Ssql);
+                            xmldocC.LoadXml(streamstr);
 
                             if (xmldocC["ROOT"]["NOD"].ChildNodes.Count > 0 || flag != "Y")
                             {
@@ -399,7 +399,7 @@ namespace NurEmrMaintain
                                 }
                                 string tmpkey = keyv;
                                 string encod = keyv;
-                                string En = xmldocC["ROOT"]["NOD"].Attributes["Title"].Value;
+                                string nodtitle = xmldocC["ROOT"]["NOD"].Attributes["Title"].Value;
 
                                 // Delete is done by appending "&delete" to RelName and Title in
                                 // both the stream and the tree node. This frees the original key.
@@ -409,11 +409,11 @@ namespace NurEmrMaintain
                                     if (xmldocC["ROOT"].Attributes["RelName"] != null)
                                     {
                                         xmldocC["ROOT"].Attributes["RelName"].Value = keyv + "&delete";
-                                        fcmm.Attributes["RelName"].Value = fcmm.Attributes["RelName"].Value + "&delete";
+                                        fcnode.Attributes["RelName"].Value = fcnode.Attributes["RelName"].Value + "&delete";
                                     }
-                                    xmldocC["ROOT"]["NOD"].Attributes["Title"].Value = En + "&delete";
-                                    fcmm.Attributes["Title"].Value = fcmm.Attributes["Title"].Value + "&delete";
-                                    En = En + "&delete";
+                                    xmldocC["ROOT"]["NOD"].Attributes["Title"].Value = nodtitle + "&delete";
+                                    fcnode.Attributes["Title"].Value = fcnode.Attributes["Title"].Value + "&delete";
+                                    nodtitle = nodtitle + "&delete";
                                     encod = encod + "&delete";
                                 }
                                 else if (keyv.IndexOf("&delete") > -1)
@@ -429,26 +429,26 @@ namespace NurEmrMaintain
 
 
                                     xmldocC["ROOT"].Attributes["RelName"].Value = keyv.Replace("&delete", "");
-                                    fcmm.Attributes["RelName"].Value = fcmm.Attributes["RelName"].Value.Replace("&delete", "");
-                                    fcmm.Attributes["Title"].Value = fcmm.Attributes["Title"].Value.Replace("&delete", "");
-                                    xmldocC["ROOT"]["NOD"].Attributes["Title"].Value = En.Replace("&delete", "");
+                                    fcnode.Attributes["RelName"].Value = fcnode.Attributes["RelName"].Value.Replace("&delete", "");
+                                    fcnode.Attributes["Title"].Value = fcnode.Attributes["Title"].Value.Replace("&delete", "");
+                                    xmldocC["ROOT"]["NOD"].Attributes["Title"].Value = nodtitle.Replace("&delete", "");
                                     tmpkey = keyv.Replace("&delete", "");
-                                    En = En.Replace("&delete", "");
+                                    nodtitle = nodtitle.Replace("&delete", "");
                                     encod = encod.Replace("&delete", "");
                                 }
 
 
-                                if (fcmm != null)
+                                if (fcnode != null)
                                 {
-                                    if (fcmm.Attributes["Delflag"] == null)
+                                    if (fcnode.Attributes["Delflag"] == null)
                                     {
                                         XmlAttribute newAttribute = xmldoc.CreateAttribute("Delflag");
                                         newAttribute.Value = flag;
-                                        fcmm.Attributes.Append(newAttribute);
+                                        fcnode.Attributes.Append(newAttribute);
                                     }
                                     else
                                     {
-                                        fcmm.Attributes["Delflag"].Value = flag;
+                                        fcnode.Attributes["Delflag"].Value = flag;
                                     }
                                 }
 
@@ -458,7 +458,7 @@ namespace NurEmrMaintain
                                     // key#*^#*^#*^title#*^code#*^flag. The empty fields between
                                     // the separators keep the field positions fixed, and the
                                     // trailing "N" is the script flag.
-                                    string SavePart = tmpkey + "#*^#*^#*^" + En + "#*^" + encod + "#*^N";//脚本标识N
+                                    string SavePart = tmpkey + "#*^#*^#*^" + nodtitle + "#*^" + encod + "#*^N";//脚本标识N
                                     DataComm.SaveEmrSub(SavePart, xmldocC.OuterXml);
 
                                 }
@@ -472,7 +472,7 @@ namespace NurEmrMaintain
                             {
                                 // On delete, a stream whose NOD has no children is removed from
                                 // the tree outright, without a Delflag.
-                                fcnul.RemoveChild(fcmm);
+                                fcparnode.RemoveChild(fcnode);
                             }
                         }
 
@@ -489,22 +489,22 @@ namespace NurEmrMaintain
                         string keyt = nodarr[i].ToString();
 
 
-                        String Ssql = DataComm.GetstreamData(keyt, "web.LANDARENNurEmrMainComm:GetKStream");
+                        String streamstr = DataComm.GetstreamData(keyt, "web.LANDARENNurEmrMainComm:GetKStream");
                         // When a template has no stream, the tree entry is removed and the method
                         // returns immediately. Later keys in nodarr are not processed.
-                        if (Ssql == null)
+                        if (streamstr == null)
                         {
-                            Ssql = "";
-                            if (fcmm != null)
-                                fcnul.RemoveChild(fcmm);
+                            streamstr = "";
+                            if (fcnode != null)
+                                fcparnode.RemoveChild(fcnode);
                             return;
                         }
 
-                        if (Ssql != "")
+                        if (streamstr != "")
                         {
 
                             System.Xml.XmlDocument xmldocC = new System.Xml.XmlDocument();
-                            xmldocC.LoadXml(Ssql);
+                            xmldocC.LoadXml(streamstr);
 
                             // Template streams use the Root/MetaData casing. The rename only
                             // happens when MetaData carries a RelName. Without one, a delete falls
@@ -529,8 +529,8 @@ namespace NurEmrMaintain
                                         {
                                             encod += keyn;
                                             xmldocC["Root"]["MetaData"].Attributes["RelName"].Value = encod;
-                                            if (fcmm != null)
-                                                fcnul.RemoveChild(fcmm);
+                                            if (fcnode != null)
+                                                fcparnode.RemoveChild(fcnode);
                                         }
                                         else
                                         {
@@ -597,8 +597,8 @@ namespace NurEmrMaintain
                                
                                 if (MessageBox.Show("该模板关键字为空将直接删除不可恢复，确定删除？", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                                 {
-                                    if (fcmm != null)
-                                        fcnul.RemoveChild(fcmm);
+                                    if (fcnode != null)
+                                        fcparnode.RemoveChild(fcnode);
                                 }
 
 
@@ -611,17 +611,17 @@ namespace NurEmrMaintain
                     }
                     // The Delflag is written even when the server refused a save above, so the tree
                     // can show a state the stream does not have.
-                    if (fcmm != null)
+                    if (fcnode != null)
                     {
-                        if (fcmm.Attributes["Delflag"] == null)
+                        if (fcnode.Attributes["Delflag"] == null)
                         {
                             XmlAttribute newAttribute = xmldoc.CreateAttribute("Delflag");
                             newAttribute.Value = flag;
-                            fcmm.Attributes.Append(newAttribute);
+                            fcnode.Attributes.Append(newAttribute);
                         }
                         else
                         {
-                            fcmm.Attributes["Delflag"].Value = flag;
+                            fcnode.Attributes["Delflag"].Value = flag;
                         }
                     }
 
@@ -693,25 +693,25 @@ namespace NurEmrMaintain
             string cnname = wc.CurrentContent.Control.Text;
             System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
 
-            DateTime dd = DateTime.Now;
+            DateTime startdate = DateTime.Now;
             // Time is counted in seconds since midnight. For example, 09:30:15 gives 34215.
-            float time1 = dd.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-            string isopen = "1";
+            float starttime = startdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+            string lockstate = "1";
             do
             {
-                isopen = NurEmrMaintainDAO.getlockstate(winf);
-                DateTime dd2 = DateTime.Now;
-                float time2 = dd2.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                float sss = time2 - time1;
+                lockstate = NurEmrMaintainDAO.getlockstate(winf);
+                DateTime nowdate = DateTime.Now;
+                float nowtime = nowdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                float waited = nowtime - starttime;
                 // Convert.ToInt32 rounds, so the force-unlock prompt appears once about half of
                 // waitime has passed. With waitime 10, it first shows at 5 seconds. It then asks
                 // again on every poll while the lock stays held.
-                int endflagtmp = Convert.ToInt32(sss / waitime);
+                int periods = Convert.ToInt32(waited / waitime);
 
 
-                if (isopen == "1" && endflagtmp > 0)
+                if (lockstate == "1" && periods > 0)
                 {
-                    if (MessageBox.Show("已经等待" + sss + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                    if (MessageBox.Show("已经等待" + waited + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                     {
                         // Forcing the lock only clears it. The next poll sees "0", which ends the
                         // loop, and the lock is then taken again below.
@@ -719,12 +719,12 @@ namespace NurEmrMaintain
                     }
                 }
 
-            } while (isopen == "1");
+            } while (lockstate == "1");
 
             NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "1");
 
 
-            String ik = tc.FocusNode.Key.ToString(); ;
+            String ik = tc.FocusNode.Key.ToString();
             try
             {
 
@@ -910,35 +910,35 @@ namespace NurEmrMaintain
                 string cnname = wcsub.CurrentContent.Control.Text;
                 System.Xml.XmlDocument xmldoc = new System.Xml.XmlDocument();
 
-                DateTime dd = DateTime.Now;
-                float time1 = dd.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                string isopen = "1";
+                DateTime startdate = DateTime.Now;
+                float starttime = startdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                string lockstate = "1";
                 // This uses the same wait, force-unlock and lock protocol as deletecomm, applied
                 // to the small-record tree.
                 do
                 {
-                    isopen = NurEmrMaintainDAO.getlockstate(winf);
-                    DateTime dd2 = DateTime.Now;
-                    float time2 = dd2.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    float sss = time2 - time1;
-                    int endflagtmp = Convert.ToInt32(sss / waitime);
+                    lockstate = NurEmrMaintainDAO.getlockstate(winf);
+                    DateTime nowdate = DateTime.Now;
+                    float nowtime = nowdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    float waited = nowtime - starttime;
+                    int periods = Convert.ToInt32(waited / waitime);
 
 
-                    if (isopen == "1" && endflagtmp > 0)
+                    if (lockstate == "1" && periods > 0)
                     {
-                        if (MessageBox.Show("已经等待" + sss + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                        if (MessageBox.Show("已经等待" + waited + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
                             NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "0");
                         }
                     }
 
-                } while (isopen == "1");
+                } while (lockstate == "1");
 
                 NurEmrMaintain.DAO.NurEmrMaintainDAO.LockNurEmr(winf, "1");
 
 
 
-                String ik = tc.FocusNode.Key.ToString(); ;
+                String ik = tc.FocusNode.Key.ToString();
                 try
                 {
                   
