@@ -31,19 +31,19 @@ namespace NurEmrMaintain
                 // no top-level NOD element, such as an empty one.
                 if (fcpar == "NOD" && xmldoc["ROOT"] != null && xmldoc["ROOT"]["NOD"] != null)
                 {
-                    XmlNode nodfirst = ifhavenod(xmldoc, fcpar, fcname);
-                    if (nodfirst != null)
+                    XmlNode fcnode = ifhavenod(xmldoc, fcpar, fcname);
+                    if (fcnode != null)
                     {
-                        if (nodfirst.Attributes["Delflag"] == null)
+                        if (fcnode.Attributes["Delflag"] == null)
                         {
-                            XmlAttribute xa;
-                            xa = xmldoc.CreateAttribute("Delflag");
-                            xa.Value = flag;
-                            nodfirst.Attributes.Append(xa);
+                            XmlAttribute newAttribute;
+                            newAttribute = xmldoc.CreateAttribute("Delflag");
+                            newAttribute.Value = flag;
+                            fcnode.Attributes.Append(newAttribute);
                         }
                         else
                         {
-                            nodfirst.Attributes["Delflag"].Value = flag;
+                            fcnode.Attributes["Delflag"].Value = flag;
                         }
                     }
                 }
@@ -53,22 +53,22 @@ namespace NurEmrMaintain
                     // The parent folder is looked up first, and then only that subtree is searched
                     // for fcname. An entry with the same name in another folder is therefore left
                     // untouched.
-                    XmlNode nodfold = findNode(fcpar, xmldoc["ROOT"]);
-                    XmlNode nodname = findNode(fcname, nodfold);
+                    XmlNode fcparnode = findNode(fcpar, xmldoc["ROOT"]);
+                    XmlNode fcnode = findNode(fcname, fcparnode);
                     // If no entry is found, the document is left unchanged, and the caller still
                     // saves it as it is.
-                    if (nodname != null)
+                    if (fcnode != null)
                     {
-                        if (nodname.Attributes["Delflag"] == null)
+                        if (fcnode.Attributes["Delflag"] == null)
                         {
-                            XmlAttribute xa;
-                            xa = xmldoc.CreateAttribute("Delflag");
-                            xa.Value = flag;
-                            nodname.Attributes.Append(xa);
+                            XmlAttribute newAttribute;
+                            newAttribute = xmldoc.CreateAttribute("Delflag");
+                            newAttribute.Value = flag;
+                            fcnode.Attributes.Append(newAttribute);
                         }
                         else
                         {
-                            nodname.Attributes["Delflag"].Value = flag;
+                            fcnode.Attributes["Delflag"].Value = flag;
                         }
                     }
                 }
@@ -81,9 +81,9 @@ namespace NurEmrMaintain
         /// </summary>
         private void 显示删除记录ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string focnodek = wcsub.CurrentContent.Control.Name;
-            string focnodname = wcsub.CurrentContent.Control.Text;
-            InitiTreewithdel(focnodek, focnodname);
+            string treecode = wcsub.CurrentContent.Control.Name;
+            string treetext = wcsub.CurrentContent.Control.Text;
+            InitiTreewithdel(treecode, treetext);
         }
 
         /// <summary>
@@ -96,56 +96,56 @@ namespace NurEmrMaintain
             if (MessageBox.Show("确定恢复?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
             {
                 TreeControl tc = (Crownwood.DotNetMagic.Controls.TreeControl)(this.wcsub.CurrentContent.Control);
-                string focnodk = wcsub.CurrentContent.Control.Name;
-                string focnodname = wcsub.CurrentContent.Control.Text;
+                string treecode = wcsub.CurrentContent.Control.Name;
+                string treetext = wcsub.CurrentContent.Control.Text;
                 XmlDocument xmldoctmp = new XmlDocument();
-                DateTime dateold = DateTime.Now;
+                DateTime startdate = DateTime.Now;
                 // Seconds since midnight, e.g. 10:05:30 gives 36000 + 300 + 30 = 36330. Only the
                 // time of day is used, so a wait that runs past midnight gives a negative
                 // difference.
-                float timeold = dateold.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                float starttime = startdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
 
                 string locstate = "1";
                 // Polls until the lock state is no longer "1". It runs at least once, so the state
                 // is always read fresh from the store.
                 do
                 {
-                    locstate = NurEmrMaintainDAO.getlockstate(focnodk);
-                    DateTime dateold1 = DateTime.Now;
-                    float time1 = dateold1.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    float sub = time1 - timeold;
+                    locstate = NurEmrMaintainDAO.getlockstate(treecode);
+                    DateTime nowdate = DateTime.Now;
+                    float nowtime = nowdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    float waited = nowtime - starttime;
                     // The force-unlock prompt is offered only once the whole number of waitime
                     // periods, rounded by Convert.ToInt32, reaches 1. With waitime 10, a 4 s wait
                     // rounds to 0 and gives no prompt, while 6 s rounds to 1 and gives one.
-                    int subtimes = Convert.ToInt32(sub / waitime);
-                    if (locstate == "1" && subtimes > 0 && MessageBox.Show("已经等待" + sub + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                    int periods = Convert.ToInt32(waited / waitime);
+                    if (locstate == "1" && periods > 0 && MessageBox.Show("已经等待" + waited + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                     {
                         // Forcing the state to "0" lets the next poll end the loop. This client
                         // then takes the lock below.
-                        NurEmrMaintainDAO.LockNurEmr(focnodk, "0");
+                        NurEmrMaintainDAO.LockNurEmr(treecode, "0");
                     }
                 }
                 while (locstate == "1");
                 // The lock is taken only after the loop, so between the last read and this write
                 // another client can also see "0".
-                NurEmrMaintainDAO.LockNurEmr(focnodk, "1");
+                NurEmrMaintainDAO.LockNurEmr(treecode, "1");
                 string key = tc.FocusNode.Key.ToString();
                 try
                 {
-                    string datatmp = NurEmrMaintainDAO.GetKStream(focnodk);
+                    string streamstr = NurEmrMaintainDAO.GetKStream(treecode);
                     // An empty or null stream leaves xmldoctmp empty, and Delsubxml then finds no
                     // ROOT and changes nothing.
-                    if (datatmp != "" && datatmp != null)
+                    if (streamstr != "" && streamstr != null)
                     {
-                        xmldoctmp.LoadXml(datatmp);
+                        xmldoctmp.LoadXml(streamstr);
                     }
                 }
                 catch (Exception)
                 {
-                    MessageBox.Show("获取：" + focnodname + "(" + focnodk + ")" + "模板信息出错");
+                    MessageBox.Show("获取：" + treetext + "(" + treecode + ")" + "模板信息出错");
                     // The lock is released on a load failure so that the early return does not
                     // leave it held.
-                    NurEmrMaintainDAO.LockNurEmr(focnodk, "0");
+                    NurEmrMaintainDAO.LockNurEmr(treecode, "0");
                     return;
                 }
 
@@ -164,17 +164,17 @@ namespace NurEmrMaintain
                     Delsubxml(delnodfoldname, delname, xmldoctmp, "N");
                     // Fields are joined with the "#*^" separator. The empty fields between
                     // separators hold their places, and the last field is the flag "N".
-                    string savedatastr = focnodk + "#*^#*^#*^" + focnodname + "#*^#*^N";
+                    string savedatastr = treecode + "#*^#*^#*^" + treetext + "#*^#*^N";
                     DataComm.SaveEmrSub(savedatastr, xmldoctmp.OuterXml);
                 }
                 finally
                 {
                     // The lock is released only after the save, so no other editor reads a
                     // half-written template, and also when the edit or the save throws.
-                    NurEmrMaintainDAO.LockNurEmr(focnodk, "0");
+                    NurEmrMaintainDAO.LockNurEmr(treecode, "0");
                 }
 
-                InitiTree2(focnodname, xmldoctmp, delname);
+                InitiTree2(treetext, xmldoctmp, delname);
             }
         }
 
@@ -183,10 +183,10 @@ namespace NurEmrMaintain
         {
             TreeControl tc = (Crownwood.DotNetMagic.Controls.TreeControl)(this.wcsub.CurrentContent.Control);
 
-            string focnodk = wcsub.CurrentContent.Control.Name;
-            string focnodname = wcsub.CurrentContent.Control.Text;
+            string treecode = wcsub.CurrentContent.Control.Name;
+            string treetext = wcsub.CurrentContent.Control.Text;
             // "Y" is passed through to InitiTreeExp for the reload of the current tree.
-            InitiTreeExp(focnodk, focnodname, "Y");
+            InitiTreeExp(treecode, treetext, "Y");
         }
         #region 知识库搜索方法开始
         /// <summary>
@@ -205,16 +205,16 @@ namespace NurEmrMaintain
                     //搜索的是模板名称
                     if (itmnam.IndexOf(searchtext) > -1)
                     {
-                        XmlNode itmnod1 = itmnod.ParentNode;
+                        XmlNode ancestor = itmnod.ParentNode;
                         // Climbs up to the nearest NOD ancestor. A matching itm that has no NOD
                         // above it would walk past the document root.
-                        for (itmnod1 = itmnod.ParentNode; itmnod1.Name != "NOD"; itmnod1 = itmnod1.ParentNode)
+                        for (ancestor = itmnod.ParentNode; ancestor.Name != "NOD"; ancestor = ancestor.ParentNode)
                         {
                             // Each folder name is added only once, however many matches sit under
                             // it.
-                            if (!expandstr.Contains(itmnod1.Name))
+                            if (!expandstr.Contains(ancestor.Name))
                             {
-                                expandstr.Add(itmnod1.Name);//将要展开的名字加到集合里面。
+                                expandstr.Add(ancestor.Name);//将要展开的名字加到集合里面。
                             }
                         }
 
@@ -239,24 +239,24 @@ namespace NurEmrMaintain
                     // The relation lookup key is the current tree name followed by the parent path
                     // that getxmlParentStr built.
                     string[] parameters = { cunconname + ItemName };
-                    string nurem = DataComm.getData(nurEmrDll, nurEmrFun, parameters);
+                    string relname = DataComm.getData(nurEmrDll, nurEmrFun, parameters);
 
                     // A plain substring test, so a short keyword also matches inside longer
                     // related names.
-                    if (searchid != "" & nurem.IndexOf(searchid) > -1)
+                    if (searchid != "" & relname.IndexOf(searchid) > -1)
                     {
-                        for (XmlNode itmnod1 = itmnod.ParentNode; itmnod1.Name != "NOD"; itmnod1 = itmnod1.ParentNode)
+                        for (XmlNode ancestor = itmnod.ParentNode; ancestor.Name != "NOD"; ancestor = ancestor.ParentNode)
                         {
                             // The check looks in expandstr while the add goes to expandid, so a
                             // folder already expanded for a title match is not added again.
-                            if (!expandstr.Contains(itmnod1.Name))
+                            if (!expandstr.Contains(ancestor.Name))
                             {
-                                expandid.Add(itmnod1.Name);
+                                expandid.Add(ancestor.Name);
                             }
                         }
                         if (!expandemrcode.Contains(itmnod.Name))
                         {
-                            expandemrcode.Add(itmnod.Name, nurem);
+                            expandemrcode.Add(itmnod.Name, relname);
                         }
                     }
                 }
@@ -706,19 +706,19 @@ namespace NurEmrMaintain
                         xmldocwc = doc;
                     }
 
-                    DateTime dateold = DateTime.Now;
-                    // Same lock wait as in the restore handler. Here subtimes is not rounded, so
+                    DateTime startdate = DateTime.Now;
+                    // Same lock wait as in the restore handler. Here periods is not rounded, so
                     // the force-unlock prompt can appear after any positive number of seconds.
-                    float timeold = dateold.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    float starttime = startdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
                     string locstate = "1";
                     do
                     {
                         locstate = NurEmrMaintainDAO.getlockstate(tc.Name);
-                        DateTime dateold1 = DateTime.Now;
-                        float time1 = dateold1.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                        float sub = time1 - timeold;
-                        float subtimes = sub / waitime;
-                        if (locstate == "1" && subtimes > 0 && MessageBox.Show("已经等待" + sub + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                        DateTime nowdate = DateTime.Now;
+                        float nowtime = nowdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                        float waited = nowtime - starttime;
+                        float periods = waited / waitime;
+                        if (locstate == "1" && periods > 0 && MessageBox.Show("已经等待" + waited + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
                             NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                         }
@@ -747,13 +747,13 @@ namespace NurEmrMaintain
                     NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
 
 
-                    string focnodeman = "";
+                    string roottitle = "";
                     if (tc.Name == "WinTmp")
-                        focnodeman = "界面模板";
+                        roottitle = "界面模板";
                     if (tc.Name == "KnowledgeStock")
-                        focnodeman = "知识库";
+                        roottitle = "知识库";
                     if (tc.Name == "PrnReport")
-                        focnodeman = "打印模板";
+                        roottitle = "打印模板";
 
                     // cunconname is set before the search starts, because getallexpandnodname uses
                     // it as the prefix for keyword lookups.
@@ -761,7 +761,7 @@ namespace NurEmrMaintain
                     tc.Nodes.Clear();
                     Node node = new Node();
                     node.Key = "NOD";
-                    node.Text = focnodeman;
+                    node.Text = roottitle;
                     node.Image = imageList.Images[3];
                     node.ImageIndex = 3;
                     // i must be 0 so that addnodsearch resets the match collections and attaches
@@ -806,17 +806,17 @@ namespace NurEmrMaintain
                     xmldocwc = doc;
                 }
 
-                DateTime dateold = DateTime.Now;
-                float timeold = dateold.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                DateTime startdate = DateTime.Now;
+                float starttime = startdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
                 string locstate = "1";
                 do
                 {
                     locstate = NurEmrMaintainDAO.getlockstate(tc.Name);
-                    DateTime dateold1 = DateTime.Now;
-                    float time1 = dateold1.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    float sub = time1 - timeold;
-                    float subtimes = sub / waitime;
-                    if (locstate == "1" && subtimes > 0 && MessageBox.Show("已经等待" + sub + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                    DateTime nowdate = DateTime.Now;
+                    float nowtime = nowdate.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    float waited = nowtime - starttime;
+                    float periods = waited / waitime;
+                    if (locstate == "1" && periods > 0 && MessageBox.Show("已经等待" + waited + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                     {
                         NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                     }
@@ -841,9 +841,9 @@ namespace NurEmrMaintain
                 NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
 
 
-                string focnodeman = "";
+                string roottitle = "";
                 if (tc.Name == "KnowledgeStock")
-                    focnodeman = "知识库";
+                    roottitle = "知识库";
 
                 cunconname = tc.Name;
                 //将树上指定的节点删除
@@ -852,7 +852,7 @@ namespace NurEmrMaintain
                 // node left over from an earlier search would otherwise be reused as the root.
                 CurrNode = new Node();
                 CurrNode.Key = "NOD";
-                CurrNode.Text = focnodeman;
+                CurrNode.Text = roottitle;
                 CurrNode.Image = imageList.Images[3];
                 CurrNode.ImageIndex = 3;
                 i = 0;
@@ -872,7 +872,7 @@ namespace NurEmrMaintain
         /// </summary>
         private void 关联医嘱项ToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            LinkARCItmast lnskframe = new LinkARCItmast();
+            LinkARCItmast linkform = new LinkARCItmast();
             TreeControl tc = (Crownwood.DotNetMagic.Controls.TreeControl)(this.wcsub.CurrentContent.Control);
             TreeControl tcm = (Crownwood.DotNetMagic.Controls.TreeControl)(this.wc.CurrentContent.Control);
             string focnodek = tcm.Name;
@@ -880,12 +880,12 @@ namespace NurEmrMaintain
             string itemtxt = wcsub.CurrentContent.Control.Text;
             // A tree node must be focused. FocusNode is read without a null check.
             string foccode = tc.FocusNode.Tooltip;
-            lnskframe.rootnod = doc;
-            lnskframe.foccode = foccode;
-            lnskframe.focname = tc.FocusNode.Text;
-            lnskframe.ItemName = itemname;
-            lnskframe.ItemText = itemtxt;
-            lnskframe.Show();
+            linkform.rootnod = doc;
+            linkform.foccode = foccode;
+            linkform.focname = tc.FocusNode.Text;
+            linkform.ItemName = itemname;
+            linkform.ItemText = itemtxt;
+            linkform.Show();
         }
         #endregion
 
