@@ -652,12 +652,12 @@ namespace NurEmrMaintain
             frm.Location = new Point(0, 0);
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                frmdesignRep frm1 = new frmdesignRep();
+                frmdesignRep repform = new frmdesignRep();
                 // The print template is read into a designer that is not shown, the chosen screen
                 // template is added to its links, and it is saved.
-                frm1.ItmName = prncode;
-                frm1.ItmText = tc.FocusNode.Text;
-                frm1.LinkWinTmp();
+                repform.ItmName = prncode;
+                repform.ItmText = tc.FocusNode.Text;
+                repform.LinkWinTmp();
             }
         }
 
@@ -757,13 +757,13 @@ namespace NurEmrMaintain
                 return;
             }
             DesignForm.ConDesign cd = frm.conDesign2;
-            frmSetSize frm1 = new frmSetSize();
+            frmSetSize sizeform = new frmSetSize();
             // frmSetSize passes sizes through static fields. They are seeded with the current size
             // and read back only on OK.
             frmSetSize.W = cd.Width;
             frmSetSize.H = cd.Height;
-            Comm.formset(frm1);
-            if (frm1.ShowDialog() == DialogResult.OK)
+            Comm.formset(sizeform);
+            if (sizeform.ShowDialog() == DialogResult.OK)
             {
                 cd.Size = new Size(frmSetSize.W, frmSetSize.H);
             }
@@ -805,13 +805,13 @@ namespace NurEmrMaintain
                 // values is created. After that, every existing BackColor element is overwritten.
                 if (nodelist.Count == 0)
                 {
-                    XmlElement e1 = doc.CreateElement("BackColor");
-                    e1.SetAttribute("val", c.Name);
-                    e1.SetAttribute("R", c.R.ToString());
-                    e1.SetAttribute("A", c.A.ToString());
-                    e1.SetAttribute("G", c.G.ToString());
-                    e1.SetAttribute("B", c.B.ToString());
-                    node.AppendChild(e1);
+                    XmlElement colornode = doc.CreateElement("BackColor");
+                    colornode.SetAttribute("val", c.Name);
+                    colornode.SetAttribute("R", c.R.ToString());
+                    colornode.SetAttribute("A", c.A.ToString());
+                    colornode.SetAttribute("G", c.G.ToString());
+                    colornode.SetAttribute("B", c.B.ToString());
+                    node.AppendChild(colornode);
                     doc.Save(Comm.CurrPath + "\\NurEmrapp.xml");
                     return;
                 }

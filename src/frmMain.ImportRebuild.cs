@@ -292,10 +292,10 @@ namespace NurEmrMaintain
 
         private void menuRelLoc_Click(object sender, EventArgs e)
         {
-            frmLocKnow frmItm = new frmLocKnow();
+            frmLocKnow frm = new frmLocKnow();
             Crownwood.DotNetMagic.Controls.TreeControl tc = (Crownwood.DotNetMagic.Controls.TreeControl)this.wc.CurrentContent.Control;
-            frmItm.title = tc.FocusNode.Text;
-            frmItm.KCode = tc.FocusNode.Tooltip;
+            frm.title = tc.FocusNode.Text;
+            frm.KCode = tc.FocusNode.Tooltip;
             //非系统管理员只能绑定本科室知识库
             if (frmLog.LogoUser != "admin")
             {
@@ -308,13 +308,13 @@ namespace NurEmrMaintain
                 
              }
             // A node without a tooltip falls back to its key as the knowledge base code.
-            if (frmItm.KCode == "")
+            if (frm.KCode == "")
             {
-                frmItm.KCode = tc.FocusNode.Key.ToString();
+                frm.KCode = tc.FocusNode.Key.ToString();
             
             }
-            Comm.formset(frmItm);
-            frmItm.ShowDialog();
+            Comm.formset(frm);
+            frm.ShowDialog();
         }
         private void menuknowdepSet_Click(object sender, EventArgs e)
         {
