@@ -35,13 +35,6 @@ namespace NurEmrMaintain
         private WindowContent wcReport;
 		private int count;
 		private int i;
-		private byte[] slot1;
-		private byte[] slot2;
-		private bool allowContextMenu;
-		private bool customContextMenu;
-		private bool captionBars;
-		private bool closeButtons;
-		private int ignoreClose;
 
 		string IPText = "";
 
@@ -81,11 +74,6 @@ namespace NurEmrMaintain
 		public frmMain()
 		{
 			InitializeComponent();
-			allowContextMenu = true;
-			customContextMenu = false;
-			captionBars = true;
-			closeButtons = true;
-			ignoreClose = 0;
 			dockingManager = new DockingManager(toolStripContainer1.ContentPanel, VisualStyle.IDE2005);
 		}
 		
