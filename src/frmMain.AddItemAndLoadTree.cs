@@ -323,7 +323,7 @@ namespace NurEmrMaintain
 
 				}
 				}
-				catch(Exception err)
+				catch(Exception)
 				{
 					MessageBox.Show("获取："+tc.Name+"模板信息出错");
 					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
@@ -522,10 +522,8 @@ namespace NurEmrMaintain
 				bfdoc = new XmlDocument();
 				bfdoc.XmlResolver = null;
 				bfdoc.LoadXml(strxml);
-					// nodeexiste is not used afterwards; only the reload of bfdoc matters here.
-					Node nodeexiste = tc.FocusNode;
 				}
-				catch(Exception err)
+				catch(Exception)
 				{
 					MessageBox.Show("获取："+tc.Name+"模板信息出错");
 					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");

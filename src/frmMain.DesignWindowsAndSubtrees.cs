@@ -429,7 +429,7 @@ namespace NurEmrMaintain
                     tmpxdoc = new XmlDocument();
                     tmpxdoc.LoadXml(tmpxml);
                 }
-                catch (Exception ee)
+                catch (Exception)
                 {
                     System.Windows.Forms.MessageBox.Show("获取：" + tc.Name + "模板信息出错");
                     // Every early exit after the lock is taken must release it, or other users
@@ -888,7 +888,7 @@ namespace NurEmrMaintain
                         }
                     }
                 }
-                catch (Exception ee)
+                catch (Exception)
                 {
                     System.Windows.Forms.MessageBox.Show("获取：" + title + "(" + ifsub + ")" + "模板信息出错");
                     NurEmrMaintainDAO.LockNurEmr(ifsub, "0");
