@@ -41,7 +41,7 @@ namespace NurEmrMaintain
 				if (childfc != null)
 				{
 					XmlNode childfcnext = null;
-					int tempcount = Convert.ToInt32(count);
+					int tempcount = count;
 					do
 					{
 						tempcount=tempcount+1;
@@ -86,7 +86,7 @@ namespace NurEmrMaintain
 				if (childfc != null)
 				{
 					XmlNode childfcnext = null;
-					int tempcount = Convert.ToInt32(count2);
+					int tempcount = count2;
 					do
 					{
 						tempcount=tempcount+1;
@@ -670,7 +670,7 @@ namespace NurEmrMaintain
 						tempNode.ImageIndex = 6;
 						if (nod.Attributes["RelName"] != null)
 						{
-							tempNode.Tooltip = nod.Attributes["RelName"].Value as string;
+							tempNode.Tooltip = nod.Attributes["RelName"].Value;
 						}
 						if (nod.Attributes["Delflag"] != null)
 						{
@@ -700,7 +700,7 @@ namespace NurEmrMaintain
 						tempNode.Image = imageList.Images[0];
 						tempNode.ImageIndex = 0;
 					}
-					CurrNode.Nodes.Add((Node)tempNode);
+					CurrNode.Nodes.Add(tempNode);
 					i++;
 					// Only the first node added attaches CurrNode to the control, and it is also
 					// remembered as the root node treeNodes.
@@ -837,7 +837,7 @@ namespace NurEmrMaintain
 						tempNode.ImageIndex = 6;
 						if (nod.Attributes["RelName"] != null)
 						{
-							tempNode.Tooltip = nod.Attributes["RelName"].Value as string;
+							tempNode.Tooltip = nod.Attributes["RelName"].Value;
 						}
 						if (nod.Attributes["Delflag"] != null)
 						{
@@ -892,7 +892,7 @@ namespace NurEmrMaintain
 						tempNode.Image = imageList.Images[0];
 						tempNode.ImageIndex = 0;
 					}
-					CurrNode.Nodes.Add((Node)tempNode);
+					CurrNode.Nodes.Add(tempNode);
 					i++;
 					if (i == 1)
 					{

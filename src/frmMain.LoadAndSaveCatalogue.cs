@@ -146,7 +146,7 @@ namespace NurEmrMaintain
                 // element from the caller attaches at the right depth.
                 if (count != 0)
                 {
-                    if (treenod1 != null && ((string)treenod1.Key).ToString() != "ROOT")
+                    if (treenod1 != null && treenod1.Key.ToString() != "ROOT")
                         CurrNode = treenod1;
                     else
                         CurrNode = treeNodes;
@@ -344,7 +344,7 @@ namespace NurEmrMaintain
 
                 if (count != 0)
                 {
-                    if (treenod1 != null && ((string)treenod1.Key).ToString() != "ROOT")
+                    if (treenod1 != null && treenod1.Key.ToString() != "ROOT")
                         CurrNode = treenod1;
                     else
                         CurrNode = treeNodes;
@@ -368,10 +368,10 @@ namespace NurEmrMaintain
             string focus1 ="";
             // A focus on the root node "NOD" means the new key starts from the type name itself,
             // so first-level entries get keys like "fold1" and "fold2".
-            if (((string)tc.FocusNode.Key).ToString()=="NOD")//如果焦点在根节点，则项添加根节点
+            if (tc.FocusNode.Key.ToString()=="NOD")//如果焦点在根节点，则项添加根节点
                 focus1=typ;
             else
-                focus1 = ((string)tc.FocusNode.Key).ToString();
+                focus1 = tc.FocusNode.Key.ToString();
 
                // The type prefix is swapped in the parent key, so every child key begins with its
                // parent's key. For example, an item under "fold2" gets a key starting "itm2", and
@@ -386,7 +386,7 @@ namespace NurEmrMaintain
                 focus1 = focus1.Replace("itm", "ver");
             }
 
-            XmlNode xmnod = findNode(((string)tc.FocusNode.Key).ToString(), xmdoc["ROOT"]);
+            XmlNode xmnod = findNode(tc.FocusNode.Key.ToString(), xmdoc["ROOT"]);
 
             // The child number is one past the larger of the tree's child count and the XML's
             // child count. Hidden or deleted children still use up their numbers this way. For
@@ -418,7 +418,7 @@ namespace NurEmrMaintain
             itm.Text = ItemName;
             // In the knowledge base the tooltip holds the item code, and ExportXmlwithdel writes
             // the tooltip back as RelName. The other catalogues show the key instead.
-            if (((TreeControl)tc).Name == "KnowledgeStock")
+            if (tc.Name == "KnowledgeStock")
             {
                 itm.Tooltip = ItemCode;
             }
@@ -431,7 +431,7 @@ namespace NurEmrMaintain
                 // The version text keeps "-" followed by the date. ExportXmlwithdel splits the
                 // text on '-' and reads the part after the first dash as the Date attribute, so
                 // this dash must stay.
-                itm.Text = ItemName + Convert.ToString(xml1) + "-" + System.DateTime.Today.ToLongDateString();
+                itm.Text = ItemName + xml1 + "-" + System.DateTime.Today.ToLongDateString();
             }
             itm.Image = imageList.Images[imgindex];
             itm.ImageIndex = imgindex;
@@ -478,7 +478,7 @@ namespace NurEmrMaintain
                 xmnod.AppendChild(xmlnew);
                 itm.Select();
 
-                if (((TreeControl)tc).Name == "KnowledgeStock")
+                if (tc.Name == "KnowledgeStock")
                 {
                     xmln = xmdoc.CreateAttribute("RelName");
                     xmln.Value = ItemCode;
@@ -507,10 +507,10 @@ namespace NurEmrMaintain
             Node itm = new Node();
             //添加目录任意节点：folder
             string focus1 = "";
-            if (((string)tc.FocusNode.Key).ToString() == "NOD")//如果焦点在根节点，则项添加根节点
+            if (tc.FocusNode.Key.ToString() == "NOD")//如果焦点在根节点，则项添加根节点
                 focus1 = typ;
             else
-                focus1 = ((string)tc.FocusNode.Key).ToString();
+                focus1 = tc.FocusNode.Key.ToString();
 
             if (typ == "itm")
             {
@@ -522,7 +522,7 @@ namespace NurEmrMaintain
             }
 
             string xml1 = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
-            XmlNode xmnod = findNode(((string)tc.FocusNode.Key).ToString(), xmdoc["ROOT"]);
+            XmlNode xmnod = findNode(tc.FocusNode.Key.ToString(), xmdoc["ROOT"]);
             if (xmnod != null)
             {
                 if(xmnod.ChildNodes.Count>tc.FocusNode.Nodes.Count)
@@ -543,13 +543,13 @@ namespace NurEmrMaintain
             }
             itm.Key = key2;
             itm.Text = ItemName;
-            if (((TreeControl)tc).Name == "KnowledgeStock")
+            if (tc.Name == "KnowledgeStock")
             {
                 itm.Tooltip = ItemCode;
             }
             if (typ == "ver")
             {
-                itm.Text = ItemName + Convert.ToString(xml1) + "-" + System.DateTime.Today.ToLongDateString();
+                itm.Text = ItemName + xml1 + "-" + System.DateTime.Today.ToLongDateString();
             }
             itm.Image = imageList.Images[imgindex];
             itm.ImageIndex = imgindex;
@@ -596,7 +596,7 @@ namespace NurEmrMaintain
                 xmnod.AppendChild(xmlnew);
                 itm.Select();
 
-                if (((TreeControl)tc).Name == "KnowledgeStock")
+                if (tc.Name == "KnowledgeStock")
                 {
                     xmln = xmdoc.CreateAttribute("RelName");
                     xmln.Value = ItemCode;
