@@ -266,32 +266,32 @@ namespace NurEmrMaintain
 			if (result == DialogResult.OK)
 			{
 				//锁定为自动加点
-				float tempcurrtime;
-				float temfinishtime;
+				float nowTime;
+				float elapsed;
                 // Times are seconds since midnight and are compared as differences.
-                float empstartTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second);
-                string lockTime = "1";
+                float startTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second);
+                string lockState = "1";
                 
                 do
                 {
-                    lockTime = NurEmrMaintainDAO.getlockstate(tc.Name);
-                    tempcurrtime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    temfinishtime =  tempcurrtime -empstartTime;
+                    lockState = NurEmrMaintainDAO.getlockstate(tc.Name);
+                    nowTime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    elapsed =  nowTime -startTime;
                     // Convert.ToInt32 rounds, so the force-unlock prompt can appear once about
                     // half of waitime has passed. Example: waitime 30, 16 s waited → 0.53 → 1 →
                     // prompt; 15 s → 0.5 → 0 (rounds to even) → no prompt.
-                    int temper = Convert.ToInt32(temfinishtime / waitime);
+                    int waitRatio = Convert.ToInt32(elapsed / waitime);
                     // The loop polls until the server reports the tree unlocked. Forcing the
                     // unlock sets the state to "0", so the next poll ends the wait.
-                    if (lockTime == "1" && temper > 0)
+                    if (lockState == "1" && waitRatio > 0)
                     {
-                        if (MessageBox.Show("已经等待" + temfinishtime + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                        if (MessageBox.Show("已经等待" + elapsed + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
 							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
 							lockcode(tc.Name);
 						}
 					}
-				} while (lockTime == "1" );
+				} while (lockState == "1" );
 				//在写入数据库前，先从数据库可以找到
                 NurEmrMaintainDAO.LockNurEmr(tc.Name, "1");
 				string focusstr = tc.FocusNode.Key.ToString(); 
@@ -491,26 +491,26 @@ namespace NurEmrMaintain
 			{
 				//只有写入数据库的信息
 				//锁定为自动加点
-                float tempcurrtime;
-                float temfinishtime;
-                float empstartTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second); 
-                string lockTime = "1";
+                float nowTime;
+                float elapsed;
+                float startTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second); 
+                string lockState = "1";
 
                 do
                 {
-                    lockTime = NurEmrMaintainDAO.getlockstate(tc.Name);
-                    tempcurrtime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    temfinishtime = tempcurrtime - empstartTime;
-                    int temper = Convert.ToInt32(temfinishtime / waitime);
-                    if (lockTime == "1" && temper > 0 )
+                    lockState = NurEmrMaintainDAO.getlockstate(tc.Name);
+                    nowTime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    elapsed = nowTime - startTime;
+                    int waitRatio = Convert.ToInt32(elapsed / waitime);
+                    if (lockState == "1" && waitRatio > 0 )
                     {
-                        if (MessageBox.Show("已经等待" + temfinishtime + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                        if (MessageBox.Show("已经等待" + elapsed + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
 							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
 							lockcode(tc.Name);
 						}
 					}
-				} while (lockTime == "1");
+				} while (lockState == "1");
 				//在写入数据库前，先从数据库可以找到
                 NurEmrMaintainDAO.LockNurEmr(tc.Name, "1");
 				string focusstr = tc.FocusNode.Key.ToString();

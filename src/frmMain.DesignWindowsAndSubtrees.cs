@@ -384,7 +384,7 @@ namespace NurEmrMaintain
                 float seconds;
                 float seconds1;
                 float seconds2;
-                float sj3;
+                float waitRatio;
                 DateTime dt = System.DateTime.Now;
                 // This is seconds since midnight, built from hour, minute and second, so only
                 // whole seconds count toward the wait.
@@ -399,11 +399,11 @@ namespace NurEmrMaintain
                     seconds1 = dt1.Hour * 3600 + System.DateTime.Now.Minute * 60 + System.DateTime.Now.Second;
 
                     seconds2 = seconds1 - seconds;
-                    // Since this is a float division, sj3 is above zero once any whole second has
-                    // passed, assuming waitime is positive. From then on the prompt can come up on
-                    // every poll.
-                    sj3 = seconds2 / waitime;
-                    if (state == "1" && sj3 > 0)
+                    // Since this is a float division, waitRatio is above zero once any whole second
+                    // has passed, assuming waitime is positive. From then on the prompt can come up
+                    // on every poll.
+                    waitRatio = seconds2 / waitime;
+                    if (state == "1" && waitRatio > 0)
                     {
                         if (System.Windows.Forms.MessageBox.Show("已经等待" + seconds2 + "秒，是否强制解锁?",
                                "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question,
@@ -422,7 +422,7 @@ namespace NurEmrMaintain
 
                 // Keep the focused key so addnod2 can find that node again after the tree is
                 // rebuilt.
-                String sttime = tc.FocusNode.Key.ToString();
+                String focusstr = tc.FocusNode.Key.ToString();
                 try
                 {
                     string tmpxml = NurEmrMaintainDAO.GetGenStream(tc.Name);
@@ -462,7 +462,7 @@ namespace NurEmrMaintain
                 CurrNode.Image = imageList.Images[3];
                 CurrNode.ImageIndex = 3;
                 i = 0;
-                addnod2(tmpxdoc["ROOT"]["NOD"], tc, ref sttime);
+                addnod2(tmpxdoc["ROOT"]["NOD"], tc, ref focusstr);
 
                 tc.Expand();
             }
@@ -839,7 +839,7 @@ namespace NurEmrMaintain
                 float seconds;
                 float seconds1;
                 float seconds2;
-                int sj4;
+                int waitRatio;
                 DateTime dt = System.DateTime.Now;
                 seconds = dt.Hour * 3600 + System.DateTime.Now.Minute * 60 + System.DateTime.Now.Second;
                 string state = "1";
@@ -854,8 +854,8 @@ namespace NurEmrMaintain
                     // even one. So the prompt only comes once the wait reaches a little over half
                     // of waitime. For example, with waitime 10, 5 seconds gives 0.5, which rounds
                     // to 0, and 6 seconds gives 1.
-                    sj4 = Convert.ToInt32(seconds2 / waitime);
-                    if (state == "1" && sj4 > 0)
+                    waitRatio = Convert.ToInt32(seconds2 / waitime);
+                    if (state == "1" && waitRatio > 0)
                     {
                         if (System.Windows.Forms.MessageBox.Show("已经等待" + seconds2 + "秒，是否强制解锁?",
                                "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question,
@@ -869,7 +869,6 @@ namespace NurEmrMaintain
                 // The lock name here is the Name of the current sub-tree control, so each
                 // knowledge sub-tree is locked on its own.
                 NurEmrMaintainDAO.LockNurEmr(ifsub, "1");
-                String sttime = (tc.FocusNode.Key).ToString();
                 try
                 {
                     string tmpxml = NurEmrMaintainDAO.GetKStream(ifsub);
