@@ -365,13 +365,13 @@ namespace NurEmrMaintain
         {
             //添加目录任意节点：folder
             Node itm = new Node();
-            string focus1 ="";
+            string keyprefix ="";
             // A focus on the root node "NOD" means the new key starts from the type name itself,
             // so first-level entries get keys like "fold1" and "fold2".
             if (tc.FocusNode.Key.ToString()=="NOD")//如果焦点在根节点，则项添加根节点
-                focus1=typ;
+                keyprefix=typ;
             else
-                focus1 = tc.FocusNode.Key.ToString();
+                keyprefix = tc.FocusNode.Key.ToString();
 
                // The type prefix is swapped in the parent key, so every child key begins with its
                // parent's key. For example, an item under "fold2" gets a key starting "itm2", and
@@ -379,11 +379,11 @@ namespace NurEmrMaintain
                // logic in addnod2 depend on this prefix chain.
                if (typ == "itm")
             {
-                focus1 = focus1.Replace("fold", "itm");
+                keyprefix = keyprefix.Replace("fold", "itm");
             }
             if (typ == "ver")
             {
-                focus1 = focus1.Replace("itm", "ver");
+                keyprefix = keyprefix.Replace("itm", "ver");
             }
 
             XmlNode xmnod = findNode(tc.FocusNode.Key.ToString(), xmdoc["ROOT"]);
@@ -392,29 +392,29 @@ namespace NurEmrMaintain
             // child count. Hidden or deleted children still use up their numbers this way. For
             // example, 2 visible children and 3 XML children under "fold1" give "itm14" for a new
             // item.
-            string xml1 = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
+            string childno = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
             if (xmnod != null)
             {
                 if (xmnod.ChildNodes.Count > tc.FocusNode.Nodes.Count)
-                    xml1 = Convert.ToString(xmnod.ChildNodes.Count + 1);
+                    childno = Convert.ToString(xmnod.ChildNodes.Count + 1);
             }
-            string key2 = focus1 + xml1;
-            XmlNode xml = findNode(focus1 + xml1, xmdoc["ROOT"]);
+            string newkey = keyprefix + childno;
+            XmlNode samenod = findNode(keyprefix + childno, xmdoc["ROOT"]);
             // If that key is already used anywhere in the document, the number keeps going up
             // until findNode finds no match. This keeps keys unique across the whole catalogue,
             // not just among siblings.
-            if (xml != null)//如果该键值已经存在就找出能添加的键值
+            if (samenod != null)//如果该键值已经存在就找出能添加的键值
             {
-                XmlNode xml2 = null;
-                int i = Convert.ToInt32(xml1);
+                XmlNode nextnod = null;
+                int i = Convert.ToInt32(childno);
                 do
                 {
                     i = i + 1;
-                    key2 = focus1 + i;
-                    xml2 = findNode(key2, xmdoc["ROOT"]);
-                } while (xml2 != null);
+                    newkey = keyprefix + i;
+                    nextnod = findNode(newkey, xmdoc["ROOT"]);
+                } while (nextnod != null);
             }
-            itm.Key = key2;
+            itm.Key = newkey;
             itm.Text = ItemName;
             // In the knowledge base the tooltip holds the item code, and ExportXmlwithdel writes
             // the tooltip back as RelName. The other catalogues show the key instead.
@@ -431,7 +431,7 @@ namespace NurEmrMaintain
                 // The version text keeps "-" followed by the date. ExportXmlwithdel splits the
                 // text on '-' and reads the part after the first dash as the Date attribute, so
                 // this dash must stay.
-                itm.Text = ItemName + xml1 + "-" + System.DateTime.Today.ToLongDateString();
+                itm.Text = ItemName + childno + "-" + System.DateTime.Today.ToLongDateString();
             }
             itm.Image = imageList.Images[imgindex];
             itm.ImageIndex = imgindex;
@@ -506,42 +506,42 @@ namespace NurEmrMaintain
         {
             Node itm = new Node();
             //添加目录任意节点：folder
-            string focus1 = "";
+            string keyprefix = "";
             if (tc.FocusNode.Key.ToString() == "NOD")//如果焦点在根节点，则项添加根节点
-                focus1 = typ;
+                keyprefix = typ;
             else
-                focus1 = tc.FocusNode.Key.ToString();
+                keyprefix = tc.FocusNode.Key.ToString();
 
             if (typ == "itm")
             {
-                focus1 = focus1.Replace("fold", "itm");
+                keyprefix = keyprefix.Replace("fold", "itm");
             }
             if (typ == "ver")
             {
-                focus1 = focus1.Replace("itm", "ver");
+                keyprefix = keyprefix.Replace("itm", "ver");
             }
 
-            string xml1 = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
+            string childno = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
             XmlNode xmnod = findNode(tc.FocusNode.Key.ToString(), xmdoc["ROOT"]);
             if (xmnod != null)
             {
                 if(xmnod.ChildNodes.Count>tc.FocusNode.Nodes.Count)
-                xml1 = Convert.ToString(xmnod.ChildNodes.Count + 1);
+                childno = Convert.ToString(xmnod.ChildNodes.Count + 1);
             }
-            string key2 = focus1 + xml1;
-            XmlNode xml = findNode(focus1 + xml1, xmdoc["ROOT"]);
-            if (xml != null)//如果该键值已经存在就找出能添加的键值
+            string newkey = keyprefix + childno;
+            XmlNode samenod = findNode(keyprefix + childno, xmdoc["ROOT"]);
+            if (samenod != null)//如果该键值已经存在就找出能添加的键值
             {
-                XmlNode xml2 = null;
-                int i = Convert.ToInt32(xml1);
+                XmlNode nextnod = null;
+                int i = Convert.ToInt32(childno);
                 do
                 {
                     i = i + 1;
-                    key2 = focus1 + i;
-                    xml2 = findNode(key2, xmdoc["ROOT"]);
-                } while (xml2 != null);
+                    newkey = keyprefix + i;
+                    nextnod = findNode(newkey, xmdoc["ROOT"]);
+                } while (nextnod != null);
             }
-            itm.Key = key2;
+            itm.Key = newkey;
             itm.Text = ItemName;
             if (tc.Name == "KnowledgeStock")
             {
@@ -549,7 +549,7 @@ namespace NurEmrMaintain
             }
             if (typ == "ver")
             {
-                itm.Text = ItemName + xml1 + "-" + System.DateTime.Today.ToLongDateString();
+                itm.Text = ItemName + childno + "-" + System.DateTime.Today.ToLongDateString();
             }
             itm.Image = imageList.Images[imgindex];
             itm.ImageIndex = imgindex;
@@ -627,17 +627,17 @@ namespace NurEmrMaintain
             XmlNode nod = null;
             if (xnod == null) { return nod; }
 
-            foreach (XmlNode xml1 in xnod.ChildNodes)
+            foreach (XmlNode child in xnod.ChildNodes)
             {
                 if (nod != null) { return nod; }
-                if (xml1.Name == nodname)
+                if (child.Name == nodname)
                 {
-                    nod = xml1;
+                    nod = child;
                     return nod;
                 }
-                if (xml1.ChildNodes.Count != 0)
+                if (child.ChildNodes.Count != 0)
                 {
-                    nod = findNode(nodname, xml1);
+                    nod = findNode(nodname, child);
                 }
             }
             return nod;
