@@ -212,7 +212,7 @@ namespace NurEmrMaintain
 					// When focus lands on a version node ("ver"), its content is opened.
 					if (tc.FocusNode.Key.ToString().IndexOf("ver") > -1)
 					{
-						createNew20140520(tc);
+						createNewAndSave(tc);
 						
 					}
 				}
@@ -475,7 +475,7 @@ namespace NurEmrMaintain
 				tc.Expand();
 				if (tc.FocusNode.Key.ToString().IndexOf("ver") > -1)
 				{
-					createNew20140520(tc);
+					createNewAndSave(tc);
 					
 				}
 				return;
@@ -610,7 +610,7 @@ namespace NurEmrMaintain
 				tc.Expand();
 				if (tc.FocusNode.Key.ToString().IndexOf("ver") > -1)
 				{
-					createNew20140520(tc);
+					createNewAndSave(tc);
 					
 				}
 				return;

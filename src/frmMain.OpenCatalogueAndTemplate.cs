@@ -728,7 +728,7 @@ namespace NurEmrMaintain
             ct.BringToFront();
 
         }
-        private void createNew20140520(TreeControl trecon)
+        private void createNewAndSave(TreeControl trecon)
         {
 
             if (trecon.Name == "PrnReport")
