@@ -35,7 +35,7 @@ namespace NurEmrMaintain
             {
                 this.知识库ToolStripMenuItem.Enabled = false;
             }
-            int nincon = 0;
+            int treeShown = 0;
             //Cashe界面有多个顶级节点，可能会有重复，遍历后，添加
             if (this.wc.Contents.Count > 0)
             {
@@ -47,7 +47,7 @@ namespace NurEmrMaintain
                         TreeControl tcc = (TreeControl)ct.Control;
                         if (tcc.Nodes.Count > 0)
                         {
-                            nincon = 1;
+                            treeShown = 1;
                             break;
                         }
                         tcc.ContextMenuStrip = this.contextMenuStrip1;
@@ -71,7 +71,7 @@ namespace NurEmrMaintain
                         }
                     }
                 }
-                if (nincon == 0)
+                if (treeShown == 0)
                 {
                     this._existformbycode.Remove("KnowledgeStock");
                     Content ct = CreateTreeControlContent("KnowledgeStock", "知识库");
@@ -153,7 +153,7 @@ namespace NurEmrMaintain
             {
                 this.打印模板ToolStripMenuItem.Enabled = true;
             }
-            int nincon = 0;
+            int treeShown = 0;
             if (this.wc.Contents.Count > 0)
             {
                 foreach (Content ct in this.wc.Contents)
@@ -164,7 +164,7 @@ namespace NurEmrMaintain
                         TreeControl tcc = (TreeControl)ct.Control;
                         if (tcc.Nodes.Count > 0)
                         {
-                            nincon = 1;
+                            treeShown = 1;
                             break;
                         }
                         tcc.ContextMenuStrip = this.contextMenuStrip1;
@@ -185,7 +185,7 @@ namespace NurEmrMaintain
                         }
                     }
                 }
-                if (nincon == 0)
+                if (treeShown == 0)
                 {
                     this._existformbycode.Remove("PrnReport");
                     Content ct = CreateTreeControlContent("PrnReport", "打印模版");
@@ -519,14 +519,14 @@ namespace NurEmrMaintain
 
                         Comm.formset1(frm);
                         string RelName = "";
-                        string ss = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
-                        if (ss == null) ss = "";
-                        if (ss != "")
+                        string xmlstr = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
+                        if (xmlstr == null) xmlstr = "";
+                        if (xmlstr != "")
                         {
                             try
                             {
                                 System.Xml.XmlDocument metadoc = new System.Xml.XmlDocument();
-                                metadoc.LoadXml(ss);
+                                metadoc.LoadXml(xmlstr);
                                 if (metadoc["Root"]["MetaData"].Attributes["RelName"] != null)
                                 {
                                     RelName = metadoc["Root"]["MetaData"].Attributes["RelName"].Value;
@@ -566,14 +566,14 @@ namespace NurEmrMaintain
                 frm.KCode = ItemCode;
                 frm.ItmName = "WinTmp" + ItemName;
                 frm.ItmText = trecon.FocusNode.Parent.Text;
-                string ss = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
-                if (ss == null) ss = "";
-                if (ss != "")
+                string xmlstr = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
+                if (xmlstr == null) xmlstr = "";
+                if (xmlstr != "")
                 {
                     try
                     {
                         System.Xml.XmlDocument metadoc = new System.Xml.XmlDocument();
-                        metadoc.LoadXml(ss);
+                        metadoc.LoadXml(xmlstr);
                         if (metadoc["Root"]["MetaData"].Attributes["RelName"] != null)
                         {
                             ItemCode = metadoc["Root"]["MetaData"].Attributes["RelName"].Value;
@@ -755,14 +755,14 @@ namespace NurEmrMaintain
                 Comm.formset1(frm);
 
                 string RelName = "";
-                string ss = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
-                if (ss == null) ss = "";
-                if (ss != "")
+                string xmlstr = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
+                if (xmlstr == null) xmlstr = "";
+                if (xmlstr != "")
                 {
                     try
                     {
                         System.Xml.XmlDocument metadoc = new System.Xml.XmlDocument();
-                        metadoc.LoadXml(ss);
+                        metadoc.LoadXml(xmlstr);
                         if (metadoc["Root"]["MetaData"].Attributes["RelName"] != null)
                         {
                             RelName = metadoc["Root"]["MetaData"].Attributes["RelName"].Value;

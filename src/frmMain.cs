@@ -661,10 +661,10 @@ namespace NurEmrMaintain
             {
                 this.界面模板ToolStripMenuItem.Enabled = false;
             }
-            // x becomes 1 when an existing template tab already has nodes, and in that case the
-            // tree is left as is. A tab that is found but empty is loaded in place and the method
+            // treeShown becomes 1 when an existing template tab already has nodes, and in that case
+            // the tree is left as is. A tab that is found but empty is loaded in place and the method
             // returns, so the rebuild below runs only when no template tab is found.
-            int x = 0;
+            int treeShown = 0;
             if (wc.Contents.Count > 0)
             {
                 foreach (Content c in wc.Contents)
@@ -674,7 +674,7 @@ namespace NurEmrMaintain
                         TreeControl tc1 = (TreeControl)c.Control;
                         if (tc1.Nodes.Count > 0)
                         {
-                            x = 1;
+                            treeShown = 1;
                             break;
                         }
                         tc1.ContextMenuStrip = this.contextMenuStrip1;
@@ -695,7 +695,7 @@ namespace NurEmrMaintain
                         return;
                     }
                 }
-                if (x == 0)
+                if (treeShown == 0)
                 {
                     // The name is removed first because CreateTreeControlContent returns null for
                     // names already recorded.
