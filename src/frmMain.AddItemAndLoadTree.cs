@@ -95,8 +95,7 @@ namespace NurEmrMaintain
 					} while (childfcnext != null);
 				}
 
-				string itmS = nexstring;
-				itmSaaa = itmS;
+				itmSaaa = nexstring;
 				// Children of the top "NOD" node would be named "NOD1", "NOD2"…; this turns them
 				// into "fold1", "fold2"…. Deeper names such as "fold1" + 2 = "fold12" keep their
 				// prefix.
@@ -707,7 +706,6 @@ namespace NurEmrMaintain
 					if (i == 1)
 					{
 						tc.Nodes.Add(CurrNode);
-						treeNodes = new Node();
 						treeNodes = CurrNode;
 						treenod1 = new Node();
 						
@@ -897,7 +895,6 @@ namespace NurEmrMaintain
 					if (i == 1)
 					{
 						tc.Nodes.Add(CurrNode);
-						treeNodes = new Node();
 						treeNodes = CurrNode;
 						treenod1 = new Node();
 						

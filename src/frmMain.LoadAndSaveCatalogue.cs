@@ -111,7 +111,6 @@ namespace NurEmrMaintain
                     if (i == 1)//增加第一层节点专用
                     {
                         tc.Nodes.Add(CurrNode);
-                        treeNodes = new Node();
                         treeNodes = CurrNode;
                         treenod1 = new Node();
                     }
@@ -314,7 +313,6 @@ namespace NurEmrMaintain
                     if (i == 1)//增加第一层节点专用
                     {
                         tc.Nodes.Add(CurrNode);
-                        treeNodes = new Node();
                         treeNodes = CurrNode;
                         treenod1 = new Node();
 
@@ -821,8 +819,7 @@ namespace NurEmrMaintain
             this.WindowState = FormWindowState.Maximized;
 
             //数据状态
-            string webserviceUrl="";
-            webserviceUrl = frmLog.webserviceUrl;
+            string webserviceUrl = frmLog.webserviceUrl;
 
             Comm.DocServComm.Url = webserviceUrl;
            
@@ -848,8 +845,6 @@ namespace NurEmrMaintain
             恢复目录ToolStripMenuItem.Enabled = false;
             menuRelWin.Enabled = false;
             menuaddnod.Enabled = false;
-            menuaddnod.Enabled = false;
-            toolimportDir.Enabled = false;
             menuimport.Enabled = false;
             menuexport.Enabled = false;
         }

@@ -475,7 +475,6 @@ namespace NurEmrMaintain
             {
                 this.menusubnod.Enabled = false;
                 this.menufoldproperty.Enabled = false;
-                this.menufoldproperty.Enabled = false;
                 this.menuRelWin.Enabled = false;
                 this.menuRelLoc.Enabled = false;
                 this.toolimportDir.Enabled = false;
@@ -495,7 +494,7 @@ namespace NurEmrMaintain
             }
             catch (Exception err)
             {
-                MessageBox.Show(err.Message.ToString());
+                MessageBox.Show(err.Message);
             }
         }
         private void createNew(TreeControl trecon)
@@ -912,8 +911,6 @@ namespace NurEmrMaintain
         }
         private bool SearchTree(string treename)
         {
-            bool ret = false;
-
             foreach (Content ct in this.wcsub.Contents)
             {
 
@@ -922,12 +919,11 @@ namespace NurEmrMaintain
                 {
 
                     ct.BringToFront();
-                    ret = true;
-                    return ret;
+                    return true;
 
                 }
             }
-            return ret;
+            return false;
         }
          private string GetTreeData(string treename, string clsstr)
         {

@@ -757,8 +757,7 @@ namespace NurEmrMaintain
             {
                 if (c.Name == treename)
                 {
-                    TreeControl imc = (TreeControl)c;
-                    return imc;
+                    return (TreeControl)c;
                 }
             }
             return null;
