@@ -162,8 +162,6 @@ namespace NurEmrMaintain
 				}
                 frmknowitm frm = new frmknowitm ();
 				Comm.formset(frm);
-				XmlDocument xmldoc=new XmlDocument();
-				xmldoc = this.doc;
 				
 				frm.username = frmLog.LogoUser;
 				frm.locid = frmLog.LogoLoc;

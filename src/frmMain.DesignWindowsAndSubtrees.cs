@@ -58,16 +58,6 @@ namespace NurEmrMaintain
 			// creates it, and the ones after join it.
 			dockingManager.AddContentWithState(c, State.DockLeft);
 
-            if (wform != null)
-            {
-                int TempControlCount = wform.Controls.Count;
-                Control ctl;
-                for (int iCtl = 0; iCtl < TempControlCount; ++iCtl)
-                {
-                    ctl = wform.Controls[iCtl];
-                }
-            }
-
 			if (wform != null && wform.CurrentContent != null)
 			{
                 if (_existformbycode.Contains(ItemName))
@@ -262,12 +252,6 @@ namespace NurEmrMaintain
             c.Tag = frmi.ItmName;
             if (wsubitm != null && wsubitm.CurrentContent != null)
             {
-                int TempControlCount = wsubitm.Contents.Count;
-                Content cc;
-                for (int iCtl = 0; iCtl < TempControlCount; ++iCtl)
-                {
-                    cc = dockingManager.Contents[iCtl];
-                }
                 // If the item already shown has the same name as the new one, return without
                 // adding a second tab.
                 if ((wsubitm.CurrentContent.Tag).ToString() == (c.Tag).ToString())

@@ -676,17 +676,9 @@ namespace NurEmrMaintain
                 }
             }
 
-            int j;
              if (wform != null)
              {
                  wform = null;
-                 if (_exampleForms.Count > 0)
-                 {
-                     for (j = 0; j < _exampleForms.Count; j++)
-                     {
-                         object frm = _exampleForms[j];
-                     }
-                 }
              }
             //如果已经被打开则不再让其打开
              if (ItemName != "")
@@ -969,7 +961,6 @@ namespace NurEmrMaintain
                      this.dockingManager.AddContentWithState(ct, State.DockLeft);
                      if (this.wform != null && wform.CurrentContent != null)
                      {
-                         _existformbycode.Contains(ItemName);
                          this.dockingManager.AddContentToWindowContent(ct, this.wform);
                          this._existformbycode.Add(name);
                      }
