@@ -69,13 +69,13 @@ namespace NurEmrMaintain
 			}
 
 			int count2=0;
-			string itmSaaa = flag;
+			string newname = flag;
 			// With no matching parent, the name is flag + "1"; focstring is left untouched on this
 			// path.
 			if (findFc == null)
 			{
 				count2 = 1;
-				itmSaaa = flag + 1;
+				newname = flag + 1;
 			}
 			else
 			{
@@ -95,15 +95,15 @@ namespace NurEmrMaintain
 					} while (childfcnext != null);
 				}
 
-				itmSaaa = nexstring;
+				newname = nexstring;
 				// Children of the top "NOD" node would be named "NOD1", "NOD2"…; this turns them
 				// into "fold1", "fold2"…. Deeper names such as "fold1" + 2 = "fold12" keep their
 				// prefix.
-				itmSaaa = itmSaaa.Replace("NOD", "fold");
+				newname = newname.Replace("NOD", "fold");
 
 				// Passed back to the caller so the new folder can be focused after the tree
 				// reloads.
-				focstring = itmSaaa;
+				focstring = newname;
 			}
 
 			//ROOT菜单还没建立的话
@@ -126,7 +126,7 @@ namespace NurEmrMaintain
 				findFc = xmldoc["ROOT"]["NOD"];
 			}
 
-			XmlNode nod = xmldoc.CreateElement("", itmSaaa, "");
+			XmlNode nod = xmldoc.CreateElement("", newname, "");
 
 			XmlAttribute att2 = xmldoc.CreateAttribute("Title");
 			att2.Value = title;
@@ -187,10 +187,10 @@ namespace NurEmrMaintain
 					lockcode(tc.Name);
 					lockcode(ItemCode);
 					//然后加载
-					string checkone  = "";
+					string roottitle  = "";
 					if (tc.Name == "KnowledgeStock")
 					{
-						checkone = "知识库";
+						roottitle = "知识库";
 					}
 					tc.Nodes.Clear();
 				 
@@ -198,7 +198,7 @@ namespace NurEmrMaintain
 					// is the folder icon used for folders in addnod.
 					CurrNode = new Node();
 					CurrNode.Key = "NOD";
-					CurrNode.Text = checkone;
+					CurrNode.Text = roottitle;
 					CurrNode.Image = imageList.Images[3];
 					CurrNode.ImageIndex = 3;
 					// i is the counter the tree builder uses; in addnod the first child (i == 1)
@@ -414,15 +414,15 @@ namespace NurEmrMaintain
 
 						string strbody = prndoc.OuterXml ;	
 						string resStr = onlystring + "#*^" + "#*^" + "#*^" + tc.FocusNode.Parent.Text + "#*^" + codeFlag + "#*^" + ComFlag;
-						string resss;
+						string saveret;
                         try
                         {
-                            resss = DataComm.SaveEmrSub(resStr, strbody);
+                            saveret = DataComm.SaveEmrSub(resStr, strbody);
                             // The save returns "0" on success; any other text is shown to the user
                             // as the message.
-                            if (resss != "0")
+                            if (saveret != "0")
                             {
-                                MessageBox.Show(resss);
+                                MessageBox.Show(saveret);
                             }
                         }
                         catch (Exception err)
@@ -445,24 +445,24 @@ namespace NurEmrMaintain
 				}
 				//然后加载
 
-				string checkone  = "";
+				string roottitle  = "";
 				if (tc.Name == "WinTmp")
 				{
-					checkone = "界面模板";
+					roottitle = "界面模板";
 				}
                 if (tc.Name == "KnowledgeStock")
                 {
-                    checkone = "知识库";
+                    roottitle = "知识库";
                 }
                 if (tc.Name == "PrnReport")
                 {
-                    checkone = "打印模板";
+                    roottitle = "打印模板";
                 }
 				tc.Nodes.Clear();
 				 
 				CurrNode = new Node();
 				CurrNode.Key = "NOD";
-				CurrNode.Text = checkone;
+				CurrNode.Text = roottitle;
 				CurrNode.Image = imageList.Images[3];
 				CurrNode.ImageIndex = 3;
 				i = 0;
@@ -582,10 +582,10 @@ namespace NurEmrMaintain
 				string resStr = onlystring + "#*^" + "#*^" + "#*^" + tc.FocusNode.Parent.Text + "#*^" + codeFlag + "#*^" + ComFlag;
 				try
                 {
-					string resss = DataComm.SaveEmrSub(resStr,strbody);						
-					if (resss != "0") 
+					string saveret = DataComm.SaveEmrSub(resStr,strbody);						
+					if (saveret != "0") 
 					{
-						MessageBox.Show(resss);
+						MessageBox.Show(saveret);
 					}
 				}
 				catch(Exception err)

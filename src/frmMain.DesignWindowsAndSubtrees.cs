@@ -290,51 +290,51 @@ namespace NurEmrMaintain
 		/// </summary>
 		private void ExportXml(XmlNode xpnod,NodeCollection trnods, XmlDocument xdoc)
 		{
-            foreach (Node i in trnods)
+            foreach (Node trno in trnods)
 			{
-				XmlNode xmlnode = xdoc.CreateElement("", i.Key.ToString(), "");
-				XmlAttribute nnam = xdoc.CreateAttribute("Title");
-				nnam.Value = i.Text;
-				xmlnode.Attributes.Append(nnam);
+				XmlNode xmlnode = xdoc.CreateElement("", trno.Key.ToString(), "");
+				XmlAttribute attr = xdoc.CreateAttribute("Title");
+				attr.Value = trno.Text;
+				xmlnode.Attributes.Append(attr);
 
-                if (i.Tooltip != "")
+                if (trno.Tooltip != "")
 				{
-					nnam = xdoc.CreateAttribute("RelName");
-                    nnam.Value = i.Tooltip;
-					xmlnode.Attributes.Append(nnam);
+					attr = xdoc.CreateAttribute("RelName");
+                    attr.Value = trno.Tooltip;
+					xmlnode.Attributes.Append(attr);
 				}
                 // For "ver" nodes, the text after the first '-' is kept as Date. Text with no '-'
                 // gets no Date.
-                if (i.Key.ToString().IndexOf("ver") != -1)
+                if (trno.Key.ToString().IndexOf("ver") != -1)
 				{
-                    string[] node = i.Text.ToString().Split('-');
-					if (node.Length > 1)
+                    string[] parts = trno.Text.ToString().Split('-');
+					if (parts.Length > 1)
 					{
-						nnam = xdoc.CreateAttribute("Date");
-						nnam.Value = node[1];
-						xmlnode.Attributes.Append(nnam);
+						attr = xdoc.CreateAttribute("Date");
+						attr.Value = parts[1];
+						xmlnode.Attributes.Append(attr);
 
                         // These lookup tables keep the first value seen for a key, and later
                         // duplicates are ignored.
-                        if (!verdateha.Contains(i.Key.ToString()))
+                        if (!verdateha.Contains(trno.Key.ToString()))
 						{
-                            verdateha.Add(i.Key.ToString(), node[1]);
+                            verdateha.Add(trno.Key.ToString(), parts[1]);
 						}
 					}
 				}
-                if (i.Key.ToString().IndexOf("fold") != -1)
+                if (trno.Key.ToString().IndexOf("fold") != -1)
 				{
-                    if (!foldnameha.Contains(i.Key.ToString()))
+                    if (!foldnameha.Contains(trno.Key.ToString()))
 					{
-                        foldnameha.Add(i.Key.ToString(), i.Text);
+                        foldnameha.Add(trno.Key.ToString(), trno.Text);
 					}
 				}
 
 				
 				xpnod.AppendChild(xmlnode);
-				if (i.Nodes.Count !=0)
+				if (trno.Nodes.Count !=0)
 				{
-                    ExportXml(xmlnode, i.Nodes, xdoc);
+                    ExportXml(xmlnode, trno.Nodes, xdoc);
 				}
 			}
 		}
@@ -914,8 +914,8 @@ namespace NurEmrMaintain
                 string codename = prtnodnames + type + ncode;
                 // Codes are stored in RelName as "<sub-tree name>.<code>". If one is taken, raise
                 // the number until a free one is found.
-                XmlNode sacnnello = findNodezsk(ifsub + "." + codename, xmdoc["ROOT"]);
-                if (sacnnello != null)
+                XmlNode takennod = findNodezsk(ifsub + "." + codename, xmdoc["ROOT"]);
+                if (takennod != null)
                 {
                     XmlNode sacnnod = null;
                     int num = Convert.ToInt32(ncode);

@@ -662,17 +662,17 @@ namespace NurEmrMaintain
                 xmldoctmp = NurEmrMaintainDAO.GetGenStream(tc.Name);
                 doctmp = new XmlDocument();
                 doctmp.LoadXml(xmldoctmp);
-                string stemptyp="";
+                string roottitle="";
                 if(tc.Name=="WinTmp")
-                        stemptyp="界面模板";
+                        roottitle="界面模板";
                 if (tc.Name == "KnowledgeStock")
-                    stemptyp = "知识库";
+                    roottitle = "知识库";
                 if (tc.Name == "PrnReport")
-                    stemptyp = "打印模板";
+                    roottitle = "打印模板";
                 tc.Nodes.Clear();
                 CurrNode = new Node();
                 CurrNode.Key = "NOD";
-                CurrNode.Text = stemptyp;
+                CurrNode.Text = roottitle;
                 CurrNode.Image = imageList.Images[3];
                 CurrNode.ImageIndex = 3;
                 i = 0;
