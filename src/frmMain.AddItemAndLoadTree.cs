@@ -180,10 +180,10 @@ namespace NurEmrMaintain
 					xmdoc1.LoadXml(strxml);
 					
                     newItem2("itm", tc, 6, xmdoc1);
-					Saveml(tc.Name.ToString(),xmdoc1.OuterXml);
+					Saveml(tc.Name,xmdoc1.OuterXml);
 					// Clears the lock flag right after saving. The name and the new item code are
 					// then recorded as opened by this window.
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					lockcode(tc.Name);
 					lockcode(ItemCode);
 					//然后加载
@@ -284,7 +284,7 @@ namespace NurEmrMaintain
                     {
                         if (MessageBox.Show("已经等待" + elapsed + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
-							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+							NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 							lockcode(tc.Name);
 						}
 					}
@@ -313,7 +313,7 @@ namespace NurEmrMaintain
 						if (onecount == 1)
 						{
 							MessageBox.Show("关键字(" + ItemCode + ")有重复，请更换！");
-							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+							NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 							return;
 						}
 					}
@@ -323,7 +323,7 @@ namespace NurEmrMaintain
 				catch(Exception)
 				{
 					MessageBox.Show("获取："+tc.Name+"模板信息出错");
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					return;
 				}
 				//先判断是不是复制出来的
@@ -331,8 +331,8 @@ namespace NurEmrMaintain
 				{
 					String copid = frmNewItm.conStr;
 					newItem2("itm", tc, 6, bfdoc);
-                    Saveml(tc.Name.ToString(), bfdoc.OuterXml);
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+                    Saveml(tc.Name, bfdoc.OuterXml);
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					if (tc.FocusNode.Key.ToString().Substring(0,3) != "ver")
 					{
 						return;
@@ -427,7 +427,7 @@ namespace NurEmrMaintain
                         }
                         catch (Exception err)
                         {
-                            NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                            NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                             lockcode(tc.Name);
                             MessageBox.Show(err.Message);
                         }
@@ -439,8 +439,8 @@ namespace NurEmrMaintain
                     
 					//但也得更新界面
 					newItem2("itm",tc, 6, bfdoc);
-					Saveml(tc.Name.ToString(),bfdoc.OuterXml);
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					Saveml(tc.Name,bfdoc.OuterXml);
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					lockcode(tc.Name);
 				}
 				//然后加载
@@ -503,7 +503,7 @@ namespace NurEmrMaintain
                     {
                         if (MessageBox.Show("已经等待" + elapsed + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
-							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+							NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 							lockcode(tc.Name);
 						}
 					}
@@ -523,13 +523,13 @@ namespace NurEmrMaintain
 				catch(Exception)
 				{
 					MessageBox.Show("获取："+tc.Name+"模板信息出错");
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					return;
 				}
 				//更新界面信息
 				newItem2("itm",tc, 6, bfdoc);
-				Saveml(tc.Name.ToString(),bfdoc.OuterXml);
-				NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+				Saveml(tc.Name,bfdoc.OuterXml);
+				NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 				lockcode(tc.Name);
 				if (tc.FocusNode.Key.ToString().Substring(0,3) != "ver")
 				{

@@ -307,7 +307,7 @@ namespace NurEmrMaintain
                 // gets no Date.
                 if (trno.Key.ToString().IndexOf("ver") != -1)
 				{
-                    string[] parts = trno.Text.ToString().Split('-');
+                    string[] parts = trno.Text.Split('-');
 					if (parts.Length > 1)
 					{
 						attr = xdoc.CreateAttribute("Date");
@@ -395,7 +395,7 @@ namespace NurEmrMaintain
                         {
                             // Forcing writes "0" for the lock. The next poll then reads it as free
                             // and the loop ends.
-                            NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                            NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                         }
                     }
                 } while (state == "1");
@@ -418,7 +418,7 @@ namespace NurEmrMaintain
                     System.Windows.Forms.MessageBox.Show("获取：" + tc.Name + "模板信息出错");
                     // Every early exit after the lock is taken must release it, or other users
                     // stay blocked until someone forces an unlock.
-                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                     return;
                 }
                 // Save first and release the lock after, so no one else can load the tree while it
@@ -426,11 +426,11 @@ namespace NurEmrMaintain
                 try
                 {
                     newItem("fold", tc, 3, tmpxdoc);
-                    Saveml(tc.Name.ToString(), tmpxdoc.OuterXml);
+                    Saveml(tc.Name, tmpxdoc.OuterXml);
                 }
                 finally
                 {
-                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                 }
                 string ttname = "";
                 if (tc.Name == "WinTmp") { ttname = "界面模板"; }
@@ -719,7 +719,7 @@ namespace NurEmrMaintain
                 {
                     if (node.Attributes["RelName"] != null)
                     {
-                        string realcode = node.Attributes["RelName"].Value.ToString();
+                        string realcode = node.Attributes["RelName"].Value;
                         string[] realcodem = realcode.Split('.');
                         if (realcodem.Length > 1)
                         {
@@ -777,7 +777,7 @@ namespace NurEmrMaintain
                     {
                         return sacnnod;
                     }
-                    else if (child.Attributes["RelName"] != null && child.Attributes["RelName"].Value.ToString() == nodname)
+                    else if (child.Attributes["RelName"] != null && child.Attributes["RelName"].Value == nodname)
                     {
                         sacnnod = child;
                         return sacnnod;

@@ -750,7 +750,7 @@ namespace NurEmrMaintain
                 // A version whose text has no '-' (loaded without a Date) is written without one.
                 if (trno.Key.ToString().IndexOf("ver") != -1 && trno.Text.IndexOf('-') != -1)
                 {
-                    string date = trno.Text.ToString();
+                    string date = trno.Text;
                     string[] date2 = date.Split('-');
                     xmln = xdoc.CreateAttribute("Date");
                     xmln.Value = date2[1];
@@ -927,7 +927,7 @@ namespace NurEmrMaintain
                 foreach (Crownwood.DotNetMagic.Docking.Content content in wc.Contents)
                 {
                     TreeControl tc = (TreeControl)content.Control;
-                    if (wc.CurrentContent.Control.Name.ToString() != tc.Name.ToString())
+                    if (wc.CurrentContent.Control.Name != tc.Name)
                         continue;
                     XmlDocument xmldoc = new XmlDocument();
                     if (savedha.Contains(tc.Name))

@@ -423,7 +423,7 @@ namespace NurEmrMaintain
         /// </summary>
         void getxmlParentStr(XmlNode nod)
         {
-            ItemName += nod.Name.ToString();
+            ItemName += nod.Name;
             if (nod.ParentNode != null && nod.Name != "NOD")
                 getxmlParentStr(nod.ParentNode);
         }
