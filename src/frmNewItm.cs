@@ -239,12 +239,12 @@ namespace NurEmrMaintain
                                     if (nod.ChildNodes.Count > 0)
                                     {
                                         XmlNode tmpnodhead = getnewnodhead(nod, nod.Name);
-                                        foreach (XmlNode obj in nod.ChildNodes)
+                                        foreach (XmlNode subnod in nod.ChildNodes)
                                         {
-                                            if (obj.ChildNodes.Count > 0)
+                                            if (subnod.ChildNodes.Count > 0)
                                             {
-                                                XmlNode tmpnodwin = getnewnodhead(obj, obj.Name);
-                                                foreach (XmlNode child in obj.ChildNodes)
+                                                XmlNode tmpnodwin = getnewnodhead(subnod, subnod.Name);
+                                                foreach (XmlNode child in subnod.ChildNodes)
                                                 {
                                                     if (child.ChildNodes.Count <= 0)
                                                     {
@@ -266,15 +266,15 @@ namespace NurEmrMaintain
                                             }
                                             else
                                             {
-                                                if (obj.Name.Substring(0, 1) != "S")
+                                                if (subnod.Name.Substring(0, 1) != "S")
                                                 {
-                                                    string colname = obj.Name.Replace(obj.Name.Substring(0, 1), "S");
-                                                    XmlNode newcolnod = getnewnodhead(obj, colname);
+                                                    string colname = subnod.Name.Replace(subnod.Name.Substring(0, 1), "S");
+                                                    XmlNode newcolnod = getnewnodhead(subnod, colname);
                                                     tmpnodhead.AppendChild(newcolnod);
                                                 }
                                                 else
                                                 {
-                                                    XmlNode oldcolnod = getnewnodhead(obj, obj.Name);
+                                                    XmlNode oldcolnod = getnewnodhead(subnod, subnod.Name);
                                                     tmpnodhead.AppendChild(oldcolnod); 
                                                 }
 
@@ -414,10 +414,9 @@ namespace NurEmrMaintain
             }
             Doc = new XmlDocument();
          
-            string tmpkey = key;
             // Display keys have the form "i Title(NodeName)", so the part before "(" is the index
             // and title, e.g. "0 Vitals(T1)" gives "0 Vitals".
-            string[] tmpstr=tmpkey.Split('(');
+            string[] tmpstr=key.Split('(');
             if (result!="")
             {
             Doc.LoadXml(result);
