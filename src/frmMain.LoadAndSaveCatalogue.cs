@@ -183,7 +183,6 @@ namespace NurEmrMaintain
         //以关联节点为中心树构造，包括构造展开的节点
         private void addnod2(XmlNode rootnod, TreeControl tc,ref string selfoc)
         {
-            int count1 = 0;
             // The first-level ancestor of selfoc is only worked out on the outermost call, while i
             // is still 0.
             if(i==0)
@@ -308,7 +307,6 @@ namespace NurEmrMaintain
                   
                     CurrNode.Nodes.Add(trno);
 
-                    count1 = count1 + 1;
                     i = i + 1;
                     if (i == 1)//增加第一层节点专用
                     {
