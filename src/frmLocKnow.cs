@@ -24,7 +24,7 @@ namespace NurEmrMaintain
 		private System.Windows.Forms.TextBox locdesc;
 		private System.Windows.Forms.Button find;
 		private System.Windows.Forms.Label loc;
-		private string ret="";
+		private string loclist="";
 		private string selloc="";
 		public frmLocKnow()
 		{
@@ -36,12 +36,12 @@ namespace NurEmrMaintain
 		private void frmLocKnow_Load(object sender, System.EventArgs e)
 		{
 			this.Location=new Point(500,200);
-			ret=NurEmrMaintainDAO.GetLoc();
+			loclist=NurEmrMaintainDAO.GetLoc();
 			// Non-admin users get a single entry in place of the full list: their own department
 			// code and description joined by "|".
 			if (frmLog.LogoUser!="admin")
 			{
-				ret=frmLog.LogoLoc+"|"+frmLog.LogoLocDesc;
+				loclist=frmLog.LogoLoc+"|"+frmLog.LogoLocDesc;
 			}
 			Comm comm=new Comm();
 			this.Text=title; 
@@ -50,9 +50,9 @@ namespace NurEmrMaintain
 			{
 				selloc=NurEmrMaintainDAO.GetListLoc(KCode);
 			}
-			if (ret!="")
+			if (loclist!="")
 			{
-				comm.ListCheckAdd(ret,checkedListBox1,selloc);
+				comm.ListCheckAdd(loclist,checkedListBox1,selloc);
 			} 
 		}
 
@@ -121,10 +121,10 @@ namespace NurEmrMaintain
 		{
 			// Empty search text leaves the list as it is, so clearing the box does not bring back
 			// the full list.
-			if (locdesc.Text!="" && ret!="") 
+			if (locdesc.Text!="" && loclist!="") 
 			{
 				Comm comm = new Comm();
-				comm.ListCheckAddloc(ret,checkedListBox1,selloc,locdesc.Text.Trim());
+				comm.ListCheckAddloc(loclist,checkedListBox1,selloc,locdesc.Text.Trim());
 			}
 		}
 
