@@ -35,13 +35,6 @@ namespace NurEmrMaintain
         private WindowContent wcReport;
 		private int count;
 		private int i;
-		private byte[] slot1;
-		private byte[] slot2;
-		private bool allowContextMenu;
-		private bool customContextMenu;
-		private bool captionBars;
-		private bool closeButtons;
-		private int ignoreClose;
 
 		string IPText = "";
 
@@ -81,11 +74,6 @@ namespace NurEmrMaintain
 		public frmMain()
 		{
 			InitializeComponent();
-			allowContextMenu = true;
-			customContextMenu = false;
-			captionBars = true;
-			closeButtons = true;
-			ignoreClose = 0;
 			dockingManager = new DockingManager(toolStripContainer1.ContentPanel, VisualStyle.IDE2005);
 		}
 		
@@ -435,7 +423,7 @@ namespace NurEmrMaintain
         /// </summary>
         void getxmlParentStr(XmlNode nod)
         {
-            ItemName += nod.Name.ToString();
+            ItemName += nod.Name;
             if (nod.ParentNode != null && nod.Name != "NOD")
                 getxmlParentStr(nod.ParentNode);
         }
@@ -673,10 +661,10 @@ namespace NurEmrMaintain
             {
                 this.界面模板ToolStripMenuItem.Enabled = false;
             }
-            // x becomes 1 when an existing template tab already has nodes, and in that case the
-            // tree is left as is. A tab that is found but empty is loaded in place and the method
+            // treeShown becomes 1 when an existing template tab already has nodes, and in that case
+            // the tree is left as is. A tab that is found but empty is loaded in place and the method
             // returns, so the rebuild below runs only when no template tab is found.
-            int x = 0;
+            int treeShown = 0;
             if (wc.Contents.Count > 0)
             {
                 foreach (Content c in wc.Contents)
@@ -686,7 +674,7 @@ namespace NurEmrMaintain
                         TreeControl tc1 = (TreeControl)c.Control;
                         if (tc1.Nodes.Count > 0)
                         {
-                            x = 1;
+                            treeShown = 1;
                             break;
                         }
                         tc1.ContextMenuStrip = this.contextMenuStrip1;
@@ -707,7 +695,7 @@ namespace NurEmrMaintain
                         return;
                     }
                 }
-                if (x == 0)
+                if (treeShown == 0)
                 {
                     // The name is removed first because CreateTreeControlContent returns null for
                     // names already recorded.
@@ -769,8 +757,7 @@ namespace NurEmrMaintain
             {
                 if (c.Name == treename)
                 {
-                    TreeControl imc = (TreeControl)c;
-                    return imc;
+                    return (TreeControl)c;
                 }
             }
             return null;

@@ -111,7 +111,6 @@ namespace NurEmrMaintain
                     if (i == 1)//增加第一层节点专用
                     {
                         tc.Nodes.Add(CurrNode);
-                        treeNodes = new Node();
                         treeNodes = CurrNode;
                         treenod1 = new Node();
                     }
@@ -146,7 +145,7 @@ namespace NurEmrMaintain
                 // element from the caller attaches at the right depth.
                 if (count != 0)
                 {
-                    if (treenod1 != null && ((string)treenod1.Key).ToString() != "ROOT")
+                    if (treenod1 != null && treenod1.Key.ToString() != "ROOT")
                         CurrNode = treenod1;
                     else
                         CurrNode = treeNodes;
@@ -184,7 +183,6 @@ namespace NurEmrMaintain
         //以关联节点为中心树构造，包括构造展开的节点
         private void addnod2(XmlNode rootnod, TreeControl tc,ref string selfoc)
         {
-            int count1 = 0;
             // The first-level ancestor of selfoc is only worked out on the outermost call, while i
             // is still 0.
             if(i==0)
@@ -309,12 +307,10 @@ namespace NurEmrMaintain
                   
                     CurrNode.Nodes.Add(trno);
 
-                    count1 = count1 + 1;
                     i = i + 1;
                     if (i == 1)//增加第一层节点专用
                     {
                         tc.Nodes.Add(CurrNode);
-                        treeNodes = new Node();
                         treeNodes = CurrNode;
                         treenod1 = new Node();
 
@@ -344,7 +340,7 @@ namespace NurEmrMaintain
 
                 if (count != 0)
                 {
-                    if (treenod1 != null && ((string)treenod1.Key).ToString() != "ROOT")
+                    if (treenod1 != null && treenod1.Key.ToString() != "ROOT")
                         CurrNode = treenod1;
                     else
                         CurrNode = treeNodes;
@@ -365,13 +361,13 @@ namespace NurEmrMaintain
         {
             //添加目录任意节点：folder
             Node itm = new Node();
-            string focus1 ="";
+            string keyprefix ="";
             // A focus on the root node "NOD" means the new key starts from the type name itself,
             // so first-level entries get keys like "fold1" and "fold2".
-            if (((string)tc.FocusNode.Key).ToString()=="NOD")//如果焦点在根节点，则项添加根节点
-                focus1=typ;
+            if (tc.FocusNode.Key.ToString()=="NOD")//如果焦点在根节点，则项添加根节点
+                keyprefix=typ;
             else
-                focus1 = ((string)tc.FocusNode.Key).ToString();
+                keyprefix = tc.FocusNode.Key.ToString();
 
                // The type prefix is swapped in the parent key, so every child key begins with its
                // parent's key. For example, an item under "fold2" gets a key starting "itm2", and
@@ -379,46 +375,46 @@ namespace NurEmrMaintain
                // logic in addnod2 depend on this prefix chain.
                if (typ == "itm")
             {
-                focus1 = focus1.Replace("fold", "itm");
+                keyprefix = keyprefix.Replace("fold", "itm");
             }
             if (typ == "ver")
             {
-                focus1 = focus1.Replace("itm", "ver");
+                keyprefix = keyprefix.Replace("itm", "ver");
             }
 
-            XmlNode xmnod = findNode(((string)tc.FocusNode.Key).ToString(), xmdoc["ROOT"]);
+            XmlNode xmnod = findNode(tc.FocusNode.Key.ToString(), xmdoc["ROOT"]);
 
             // The child number is one past the larger of the tree's child count and the XML's
             // child count. Hidden or deleted children still use up their numbers this way. For
             // example, 2 visible children and 3 XML children under "fold1" give "itm14" for a new
             // item.
-            string xml1 = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
+            string childno = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
             if (xmnod != null)
             {
                 if (xmnod.ChildNodes.Count > tc.FocusNode.Nodes.Count)
-                    xml1 = Convert.ToString(xmnod.ChildNodes.Count + 1);
+                    childno = Convert.ToString(xmnod.ChildNodes.Count + 1);
             }
-            string key2 = focus1 + xml1;
-            XmlNode xml = findNode(focus1 + xml1, xmdoc["ROOT"]);
+            string newkey = keyprefix + childno;
+            XmlNode samenod = findNode(keyprefix + childno, xmdoc["ROOT"]);
             // If that key is already used anywhere in the document, the number keeps going up
             // until findNode finds no match. This keeps keys unique across the whole catalogue,
             // not just among siblings.
-            if (xml != null)//如果该键值已经存在就找出能添加的键值
+            if (samenod != null)//如果该键值已经存在就找出能添加的键值
             {
-                XmlNode xml2 = null;
-                int i = Convert.ToInt32(xml1);
+                XmlNode nextnod = null;
+                int i = Convert.ToInt32(childno);
                 do
                 {
                     i = i + 1;
-                    key2 = focus1 + i;
-                    xml2 = findNode(key2, xmdoc["ROOT"]);
-                } while (xml2 != null);
+                    newkey = keyprefix + i;
+                    nextnod = findNode(newkey, xmdoc["ROOT"]);
+                } while (nextnod != null);
             }
-            itm.Key = key2;
+            itm.Key = newkey;
             itm.Text = ItemName;
             // In the knowledge base the tooltip holds the item code, and ExportXmlwithdel writes
             // the tooltip back as RelName. The other catalogues show the key instead.
-            if (((TreeControl)tc).Name == "KnowledgeStock")
+            if (tc.Name == "KnowledgeStock")
             {
                 itm.Tooltip = ItemCode;
             }
@@ -431,7 +427,7 @@ namespace NurEmrMaintain
                 // The version text keeps "-" followed by the date. ExportXmlwithdel splits the
                 // text on '-' and reads the part after the first dash as the Date attribute, so
                 // this dash must stay.
-                itm.Text = ItemName + Convert.ToString(xml1) + "-" + System.DateTime.Today.ToLongDateString();
+                itm.Text = ItemName + childno + "-" + System.DateTime.Today.ToLongDateString();
             }
             itm.Image = imageList.Images[imgindex];
             itm.ImageIndex = imgindex;
@@ -478,7 +474,7 @@ namespace NurEmrMaintain
                 xmnod.AppendChild(xmlnew);
                 itm.Select();
 
-                if (((TreeControl)tc).Name == "KnowledgeStock")
+                if (tc.Name == "KnowledgeStock")
                 {
                     xmln = xmdoc.CreateAttribute("RelName");
                     xmln.Value = ItemCode;
@@ -506,50 +502,50 @@ namespace NurEmrMaintain
         {
             Node itm = new Node();
             //添加目录任意节点：folder
-            string focus1 = "";
-            if (((string)tc.FocusNode.Key).ToString() == "NOD")//如果焦点在根节点，则项添加根节点
-                focus1 = typ;
+            string keyprefix = "";
+            if (tc.FocusNode.Key.ToString() == "NOD")//如果焦点在根节点，则项添加根节点
+                keyprefix = typ;
             else
-                focus1 = ((string)tc.FocusNode.Key).ToString();
+                keyprefix = tc.FocusNode.Key.ToString();
 
             if (typ == "itm")
             {
-                focus1 = focus1.Replace("fold", "itm");
+                keyprefix = keyprefix.Replace("fold", "itm");
             }
             if (typ == "ver")
             {
-                focus1 = focus1.Replace("itm", "ver");
+                keyprefix = keyprefix.Replace("itm", "ver");
             }
 
-            string xml1 = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
-            XmlNode xmnod = findNode(((string)tc.FocusNode.Key).ToString(), xmdoc["ROOT"]);
+            string childno = Convert.ToString(tc.FocusNode.Nodes.Count + 1);
+            XmlNode xmnod = findNode(tc.FocusNode.Key.ToString(), xmdoc["ROOT"]);
             if (xmnod != null)
             {
                 if(xmnod.ChildNodes.Count>tc.FocusNode.Nodes.Count)
-                xml1 = Convert.ToString(xmnod.ChildNodes.Count + 1);
+                childno = Convert.ToString(xmnod.ChildNodes.Count + 1);
             }
-            string key2 = focus1 + xml1;
-            XmlNode xml = findNode(focus1 + xml1, xmdoc["ROOT"]);
-            if (xml != null)//如果该键值已经存在就找出能添加的键值
+            string newkey = keyprefix + childno;
+            XmlNode samenod = findNode(keyprefix + childno, xmdoc["ROOT"]);
+            if (samenod != null)//如果该键值已经存在就找出能添加的键值
             {
-                XmlNode xml2 = null;
-                int i = Convert.ToInt32(xml1);
+                XmlNode nextnod = null;
+                int i = Convert.ToInt32(childno);
                 do
                 {
                     i = i + 1;
-                    key2 = focus1 + i;
-                    xml2 = findNode(key2, xmdoc["ROOT"]);
-                } while (xml2 != null);
+                    newkey = keyprefix + i;
+                    nextnod = findNode(newkey, xmdoc["ROOT"]);
+                } while (nextnod != null);
             }
-            itm.Key = key2;
+            itm.Key = newkey;
             itm.Text = ItemName;
-            if (((TreeControl)tc).Name == "KnowledgeStock")
+            if (tc.Name == "KnowledgeStock")
             {
                 itm.Tooltip = ItemCode;
             }
             if (typ == "ver")
             {
-                itm.Text = ItemName + Convert.ToString(xml1) + "-" + System.DateTime.Today.ToLongDateString();
+                itm.Text = ItemName + childno + "-" + System.DateTime.Today.ToLongDateString();
             }
             itm.Image = imageList.Images[imgindex];
             itm.ImageIndex = imgindex;
@@ -596,7 +592,7 @@ namespace NurEmrMaintain
                 xmnod.AppendChild(xmlnew);
                 itm.Select();
 
-                if (((TreeControl)tc).Name == "KnowledgeStock")
+                if (tc.Name == "KnowledgeStock")
                 {
                     xmln = xmdoc.CreateAttribute("RelName");
                     xmln.Value = ItemCode;
@@ -627,17 +623,17 @@ namespace NurEmrMaintain
             XmlNode nod = null;
             if (xnod == null) { return nod; }
 
-            foreach (XmlNode xml1 in xnod.ChildNodes)
+            foreach (XmlNode child in xnod.ChildNodes)
             {
                 if (nod != null) { return nod; }
-                if (xml1.Name == nodname)
+                if (child.Name == nodname)
                 {
-                    nod = xml1;
+                    nod = child;
                     return nod;
                 }
-                if (xml1.ChildNodes.Count != 0)
+                if (child.ChildNodes.Count != 0)
                 {
-                    nod = findNode(nodname, xml1);
+                    nod = findNode(nodname, child);
                 }
             }
             return nod;
@@ -664,17 +660,17 @@ namespace NurEmrMaintain
                 xmldoctmp = NurEmrMaintainDAO.GetGenStream(tc.Name);
                 doctmp = new XmlDocument();
                 doctmp.LoadXml(xmldoctmp);
-                string stemptyp="";
+                string roottitle="";
                 if(tc.Name=="WinTmp")
-                        stemptyp="界面模板";
+                        roottitle="界面模板";
                 if (tc.Name == "KnowledgeStock")
-                    stemptyp = "知识库";
+                    roottitle = "知识库";
                 if (tc.Name == "PrnReport")
-                    stemptyp = "打印模板";
+                    roottitle = "打印模板";
                 tc.Nodes.Clear();
                 CurrNode = new Node();
                 CurrNode.Key = "NOD";
-                CurrNode.Text = stemptyp;
+                CurrNode.Text = roottitle;
                 CurrNode.Image = imageList.Images[3];
                 CurrNode.ImageIndex = 3;
                 i = 0;
@@ -752,7 +748,7 @@ namespace NurEmrMaintain
                 // A version whose text has no '-' (loaded without a Date) is written without one.
                 if (trno.Key.ToString().IndexOf("ver") != -1 && trno.Text.IndexOf('-') != -1)
                 {
-                    string date = trno.Text.ToString();
+                    string date = trno.Text;
                     string[] date2 = date.Split('-');
                     xmln = xdoc.CreateAttribute("Date");
                     xmln.Value = date2[1];
@@ -821,8 +817,7 @@ namespace NurEmrMaintain
             this.WindowState = FormWindowState.Maximized;
 
             //数据状态
-            string webserviceUrl="";
-            webserviceUrl = frmLog.webserviceUrl;
+            string webserviceUrl = frmLog.webserviceUrl;
 
             Comm.DocServComm.Url = webserviceUrl;
            
@@ -848,8 +843,6 @@ namespace NurEmrMaintain
             恢复目录ToolStripMenuItem.Enabled = false;
             menuRelWin.Enabled = false;
             menuaddnod.Enabled = false;
-            menuaddnod.Enabled = false;
-            toolimportDir.Enabled = false;
             menuimport.Enabled = false;
             menuexport.Enabled = false;
         }
@@ -932,7 +925,7 @@ namespace NurEmrMaintain
                 foreach (Crownwood.DotNetMagic.Docking.Content content in wc.Contents)
                 {
                     TreeControl tc = (TreeControl)content.Control;
-                    if (wc.CurrentContent.Control.Name.ToString() != tc.Name.ToString())
+                    if (wc.CurrentContent.Control.Name != tc.Name)
                         continue;
                     XmlDocument xmldoc = new XmlDocument();
                     if (savedha.Contains(tc.Name))

@@ -41,7 +41,7 @@ namespace NurEmrMaintain
 				if (childfc != null)
 				{
 					XmlNode childfcnext = null;
-					int tempcount = Convert.ToInt32(count);
+					int tempcount = count;
 					do
 					{
 						tempcount=tempcount+1;
@@ -69,13 +69,13 @@ namespace NurEmrMaintain
 			}
 
 			int count2=0;
-			string itmSaaa = flag;
+			string newname = flag;
 			// With no matching parent, the name is flag + "1"; focstring is left untouched on this
 			// path.
 			if (findFc == null)
 			{
 				count2 = 1;
-				itmSaaa = flag + 1;
+				newname = flag + 1;
 			}
 			else
 			{
@@ -86,7 +86,7 @@ namespace NurEmrMaintain
 				if (childfc != null)
 				{
 					XmlNode childfcnext = null;
-					int tempcount = Convert.ToInt32(count2);
+					int tempcount = count2;
 					do
 					{
 						tempcount=tempcount+1;
@@ -95,16 +95,15 @@ namespace NurEmrMaintain
 					} while (childfcnext != null);
 				}
 
-				string itmS = nexstring;
-				itmSaaa = itmS;
+				newname = nexstring;
 				// Children of the top "NOD" node would be named "NOD1", "NOD2"…; this turns them
 				// into "fold1", "fold2"…. Deeper names such as "fold1" + 2 = "fold12" keep their
 				// prefix.
-				itmSaaa = itmSaaa.Replace("NOD", "fold");
+				newname = newname.Replace("NOD", "fold");
 
 				// Passed back to the caller so the new folder can be focused after the tree
 				// reloads.
-				focstring = itmSaaa;
+				focstring = newname;
 			}
 
 			//ROOT菜单还没建立的话
@@ -127,7 +126,7 @@ namespace NurEmrMaintain
 				findFc = xmldoc["ROOT"]["NOD"];
 			}
 
-			XmlNode nod = xmldoc.CreateElement("", itmSaaa, "");
+			XmlNode nod = xmldoc.CreateElement("", newname, "");
 
 			XmlAttribute att2 = xmldoc.CreateAttribute("Title");
 			att2.Value = title;
@@ -163,8 +162,6 @@ namespace NurEmrMaintain
 				}
                 frmknowitm frm = new frmknowitm ();
 				Comm.formset(frm);
-				XmlDocument xmldoc=new XmlDocument();
-				xmldoc = this.doc;
 				
 				frm.username = frmLog.LogoUser;
 				frm.locid = frmLog.LogoLoc;
@@ -183,17 +180,17 @@ namespace NurEmrMaintain
 					xmdoc1.LoadXml(strxml);
 					
                     newItem2("itm", tc, 6, xmdoc1);
-					Saveml(tc.Name.ToString(),xmdoc1.OuterXml);
+					Saveml(tc.Name,xmdoc1.OuterXml);
 					// Clears the lock flag right after saving. The name and the new item code are
 					// then recorded as opened by this window.
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					lockcode(tc.Name);
 					lockcode(ItemCode);
 					//然后加载
-					string checkone  = "";
+					string roottitle  = "";
 					if (tc.Name == "KnowledgeStock")
 					{
-						checkone = "知识库";
+						roottitle = "知识库";
 					}
 					tc.Nodes.Clear();
 				 
@@ -201,7 +198,7 @@ namespace NurEmrMaintain
 					// is the folder icon used for folders in addnod.
 					CurrNode = new Node();
 					CurrNode.Key = "NOD";
-					CurrNode.Text = checkone;
+					CurrNode.Text = roottitle;
 					CurrNode.Image = imageList.Images[3];
 					CurrNode.ImageIndex = 3;
 					// i is the counter the tree builder uses; in addnod the first child (i == 1)
@@ -212,7 +209,7 @@ namespace NurEmrMaintain
 					// When focus lands on a version node ("ver"), its content is opened.
 					if (tc.FocusNode.Key.ToString().IndexOf("ver") > -1)
 					{
-						createNew20140520(tc);
+						createNewAndSave(tc);
 						
 					}
 				}
@@ -266,32 +263,32 @@ namespace NurEmrMaintain
 			if (result == DialogResult.OK)
 			{
 				//锁定为自动加点
-				float tempcurrtime;
-				float temfinishtime;
+				float nowTime;
+				float elapsed;
                 // Times are seconds since midnight and are compared as differences.
-                float empstartTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second);
-                string lockTime = "1";
+                float startTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second);
+                string lockState = "1";
                 
                 do
                 {
-                    lockTime = NurEmrMaintainDAO.getlockstate(tc.Name);
-                    tempcurrtime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    temfinishtime =  tempcurrtime -empstartTime;
+                    lockState = NurEmrMaintainDAO.getlockstate(tc.Name);
+                    nowTime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    elapsed =  nowTime -startTime;
                     // Convert.ToInt32 rounds, so the force-unlock prompt can appear once about
                     // half of waitime has passed. Example: waitime 30, 16 s waited → 0.53 → 1 →
                     // prompt; 15 s → 0.5 → 0 (rounds to even) → no prompt.
-                    int temper = Convert.ToInt32(temfinishtime / waitime);
+                    int waitRatio = Convert.ToInt32(elapsed / waitime);
                     // The loop polls until the server reports the tree unlocked. Forcing the
                     // unlock sets the state to "0", so the next poll ends the wait.
-                    if (lockTime == "1" && temper > 0)
+                    if (lockState == "1" && waitRatio > 0)
                     {
-                        if (MessageBox.Show("已经等待" + temfinishtime + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                        if (MessageBox.Show("已经等待" + elapsed + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
-							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+							NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 							lockcode(tc.Name);
 						}
 					}
-				} while (lockTime == "1" );
+				} while (lockState == "1" );
 				//在写入数据库前，先从数据库可以找到
                 NurEmrMaintainDAO.LockNurEmr(tc.Name, "1");
 				string focusstr = tc.FocusNode.Key.ToString(); 
@@ -316,17 +313,17 @@ namespace NurEmrMaintain
 						if (onecount == 1)
 						{
 							MessageBox.Show("关键字(" + ItemCode + ")有重复，请更换！");
-							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+							NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 							return;
 						}
 					}
 
 				}
 				}
-				catch(Exception err)
+				catch(Exception)
 				{
 					MessageBox.Show("获取："+tc.Name+"模板信息出错");
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					return;
 				}
 				//先判断是不是复制出来的
@@ -334,8 +331,8 @@ namespace NurEmrMaintain
 				{
 					String copid = frmNewItm.conStr;
 					newItem2("itm", tc, 6, bfdoc);
-                    Saveml(tc.Name.ToString(), bfdoc.OuterXml);
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+                    Saveml(tc.Name, bfdoc.OuterXml);
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					if (tc.FocusNode.Key.ToString().Substring(0,3) != "ver")
 					{
 						return;
@@ -417,20 +414,20 @@ namespace NurEmrMaintain
 
 						string strbody = prndoc.OuterXml ;	
 						string resStr = onlystring + "#*^" + "#*^" + "#*^" + tc.FocusNode.Parent.Text + "#*^" + codeFlag + "#*^" + ComFlag;
-						string resss;
+						string saveret;
                         try
                         {
-                            resss = DataComm.SaveEmrSub(resStr, strbody);
+                            saveret = DataComm.SaveEmrSub(resStr, strbody);
                             // The save returns "0" on success; any other text is shown to the user
                             // as the message.
-                            if (resss != "0")
+                            if (saveret != "0")
                             {
-                                MessageBox.Show(resss);
+                                MessageBox.Show(saveret);
                             }
                         }
                         catch (Exception err)
                         {
-                            NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                            NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                             lockcode(tc.Name);
                             MessageBox.Show(err.Message);
                         }
@@ -442,30 +439,30 @@ namespace NurEmrMaintain
                     
 					//但也得更新界面
 					newItem2("itm",tc, 6, bfdoc);
-					Saveml(tc.Name.ToString(),bfdoc.OuterXml);
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					Saveml(tc.Name,bfdoc.OuterXml);
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					lockcode(tc.Name);
 				}
 				//然后加载
 
-				string checkone  = "";
+				string roottitle  = "";
 				if (tc.Name == "WinTmp")
 				{
-					checkone = "界面模板";
+					roottitle = "界面模板";
 				}
                 if (tc.Name == "KnowledgeStock")
                 {
-                    checkone = "知识库";
+                    roottitle = "知识库";
                 }
                 if (tc.Name == "PrnReport")
                 {
-                    checkone = "打印模板";
+                    roottitle = "打印模板";
                 }
 				tc.Nodes.Clear();
 				 
 				CurrNode = new Node();
 				CurrNode.Key = "NOD";
-				CurrNode.Text = checkone;
+				CurrNode.Text = roottitle;
 				CurrNode.Image = imageList.Images[3];
 				CurrNode.ImageIndex = 3;
 				i = 0;
@@ -475,7 +472,7 @@ namespace NurEmrMaintain
 				tc.Expand();
 				if (tc.FocusNode.Key.ToString().IndexOf("ver") > -1)
 				{
-					createNew20140520(tc);
+					createNewAndSave(tc);
 					
 				}
 				return;
@@ -491,26 +488,26 @@ namespace NurEmrMaintain
 			{
 				//只有写入数据库的信息
 				//锁定为自动加点
-                float tempcurrtime;
-                float temfinishtime;
-                float empstartTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second); 
-                string lockTime = "1";
+                float nowTime;
+                float elapsed;
+                float startTime = (DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second); 
+                string lockState = "1";
 
                 do
                 {
-                    lockTime = NurEmrMaintainDAO.getlockstate(tc.Name);
-                    tempcurrtime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
-                    temfinishtime = tempcurrtime - empstartTime;
-                    int temper = Convert.ToInt32(temfinishtime / waitime);
-                    if (lockTime == "1" && temper > 0 )
+                    lockState = NurEmrMaintainDAO.getlockstate(tc.Name);
+                    nowTime = DateTime.Now.Hour * 3600 + DateTime.Now.Minute * 60 + DateTime.Now.Second;
+                    elapsed = nowTime - startTime;
+                    int waitRatio = Convert.ToInt32(elapsed / waitime);
+                    if (lockState == "1" && waitRatio > 0 )
                     {
-                        if (MessageBox.Show("已经等待" + temfinishtime + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
+                        if (MessageBox.Show("已经等待" + elapsed + "秒，是否强制解锁?", "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question, MessageBoxDefaultButton.Button2) == DialogResult.OK)
                         {
-							NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+							NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 							lockcode(tc.Name);
 						}
 					}
-				} while (lockTime == "1");
+				} while (lockState == "1");
 				//在写入数据库前，先从数据库可以找到
                 NurEmrMaintainDAO.LockNurEmr(tc.Name, "1");
 				string focusstr = tc.FocusNode.Key.ToString();
@@ -522,19 +519,17 @@ namespace NurEmrMaintain
 				bfdoc = new XmlDocument();
 				bfdoc.XmlResolver = null;
 				bfdoc.LoadXml(strxml);
-					// nodeexiste is not used afterwards; only the reload of bfdoc matters here.
-					Node nodeexiste = tc.FocusNode;
 				}
-				catch(Exception err)
+				catch(Exception)
 				{
 					MessageBox.Show("获取："+tc.Name+"模板信息出错");
-					NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+					NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 					return;
 				}
 				//更新界面信息
 				newItem2("itm",tc, 6, bfdoc);
-				Saveml(tc.Name.ToString(),bfdoc.OuterXml);
-				NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(),"0");
+				Saveml(tc.Name,bfdoc.OuterXml);
+				NurEmrMaintainDAO.LockNurEmr(tc.Name,"0");
 				lockcode(tc.Name);
 				if (tc.FocusNode.Key.ToString().Substring(0,3) != "ver")
 				{
@@ -587,10 +582,10 @@ namespace NurEmrMaintain
 				string resStr = onlystring + "#*^" + "#*^" + "#*^" + tc.FocusNode.Parent.Text + "#*^" + codeFlag + "#*^" + ComFlag;
 				try
                 {
-					string resss = DataComm.SaveEmrSub(resStr,strbody);						
-					if (resss != "0") 
+					string saveret = DataComm.SaveEmrSub(resStr,strbody);						
+					if (saveret != "0") 
 					{
-						MessageBox.Show(resss);
+						MessageBox.Show(saveret);
 					}
 				}
 				catch(Exception err)
@@ -612,7 +607,7 @@ namespace NurEmrMaintain
 				tc.Expand();
 				if (tc.FocusNode.Key.ToString().IndexOf("ver") > -1)
 				{
-					createNew20140520(tc);
+					createNewAndSave(tc);
 					
 				}
 				return;
@@ -672,7 +667,7 @@ namespace NurEmrMaintain
 						tempNode.ImageIndex = 6;
 						if (nod.Attributes["RelName"] != null)
 						{
-							tempNode.Tooltip = nod.Attributes["RelName"].Value as string;
+							tempNode.Tooltip = nod.Attributes["RelName"].Value;
 						}
 						if (nod.Attributes["Delflag"] != null)
 						{
@@ -702,14 +697,13 @@ namespace NurEmrMaintain
 						tempNode.Image = imageList.Images[0];
 						tempNode.ImageIndex = 0;
 					}
-					CurrNode.Nodes.Add((Node)tempNode);
+					CurrNode.Nodes.Add(tempNode);
 					i++;
 					// Only the first node added attaches CurrNode to the control, and it is also
 					// remembered as the root node treeNodes.
 					if (i == 1)
 					{
 						tc.Nodes.Add(CurrNode);
-						treeNodes = new Node();
 						treeNodes = CurrNode;
 						treenod1 = new Node();
 						
@@ -839,7 +833,7 @@ namespace NurEmrMaintain
 						tempNode.ImageIndex = 6;
 						if (nod.Attributes["RelName"] != null)
 						{
-							tempNode.Tooltip = nod.Attributes["RelName"].Value as string;
+							tempNode.Tooltip = nod.Attributes["RelName"].Value;
 						}
 						if (nod.Attributes["Delflag"] != null)
 						{
@@ -894,12 +888,11 @@ namespace NurEmrMaintain
 						tempNode.Image = imageList.Images[0];
 						tempNode.ImageIndex = 0;
 					}
-					CurrNode.Nodes.Add((Node)tempNode);
+					CurrNode.Nodes.Add(tempNode);
 					i++;
 					if (i == 1)
 					{
 						tc.Nodes.Add(CurrNode);
-						treeNodes = new Node();
 						treeNodes = CurrNode;
 						treenod1 = new Node();
 						

@@ -58,16 +58,6 @@ namespace NurEmrMaintain
 			// creates it, and the ones after join it.
 			dockingManager.AddContentWithState(c, State.DockLeft);
 
-            if (wform != null)
-            {
-                int TempControlCount = wform.Controls.Count;
-                Control ctl;
-                for (int iCtl = 0; iCtl < TempControlCount; ++iCtl)
-                {
-                    ctl = wform.Controls[iCtl];
-                }
-            }
-
 			if (wform != null && wform.CurrentContent != null)
 			{
                 if (_existformbycode.Contains(ItemName))
@@ -262,12 +252,6 @@ namespace NurEmrMaintain
             c.Tag = frmi.ItmName;
             if (wsubitm != null && wsubitm.CurrentContent != null)
             {
-                int TempControlCount = wsubitm.Contents.Count;
-                Content cc;
-                for (int iCtl = 0; iCtl < TempControlCount; ++iCtl)
-                {
-                    cc = dockingManager.Contents[iCtl];
-                }
                 // If the item already shown has the same name as the new one, return without
                 // adding a second tab.
                 if ((wsubitm.CurrentContent.Tag).ToString() == (c.Tag).ToString())
@@ -306,51 +290,51 @@ namespace NurEmrMaintain
 		/// </summary>
 		private void ExportXml(XmlNode xpnod,NodeCollection trnods, XmlDocument xdoc)
 		{
-            foreach (Node i in trnods)
+            foreach (Node trno in trnods)
 			{
-				XmlNode xmlnode = xdoc.CreateElement("", i.Key.ToString(), "");
-				XmlAttribute nnam = xdoc.CreateAttribute("Title");
-				nnam.Value = i.Text;
-				xmlnode.Attributes.Append(nnam);
+				XmlNode xmlnode = xdoc.CreateElement("", trno.Key.ToString(), "");
+				XmlAttribute attr = xdoc.CreateAttribute("Title");
+				attr.Value = trno.Text;
+				xmlnode.Attributes.Append(attr);
 
-                if (i.Tooltip != "")
+                if (trno.Tooltip != "")
 				{
-					nnam = xdoc.CreateAttribute("RelName");
-                    nnam.Value = i.Tooltip;
-					xmlnode.Attributes.Append(nnam);
+					attr = xdoc.CreateAttribute("RelName");
+                    attr.Value = trno.Tooltip;
+					xmlnode.Attributes.Append(attr);
 				}
                 // For "ver" nodes, the text after the first '-' is kept as Date. Text with no '-'
                 // gets no Date.
-                if (i.Key.ToString().IndexOf("ver") != -1)
+                if (trno.Key.ToString().IndexOf("ver") != -1)
 				{
-                    string[] node = i.Text.ToString().Split('-');
-					if (node.Length > 1)
+                    string[] parts = trno.Text.Split('-');
+					if (parts.Length > 1)
 					{
-						nnam = xdoc.CreateAttribute("Date");
-						nnam.Value = node[1];
-						xmlnode.Attributes.Append(nnam);
+						attr = xdoc.CreateAttribute("Date");
+						attr.Value = parts[1];
+						xmlnode.Attributes.Append(attr);
 
                         // These lookup tables keep the first value seen for a key, and later
                         // duplicates are ignored.
-                        if (!verdateha.Contains(i.Key.ToString()))
+                        if (!verdateha.Contains(trno.Key.ToString()))
 						{
-                            verdateha.Add(i.Key.ToString(), node[1]);
+                            verdateha.Add(trno.Key.ToString(), parts[1]);
 						}
 					}
 				}
-                if (i.Key.ToString().IndexOf("fold") != -1)
+                if (trno.Key.ToString().IndexOf("fold") != -1)
 				{
-                    if (!foldnameha.Contains(i.Key.ToString()))
+                    if (!foldnameha.Contains(trno.Key.ToString()))
 					{
-                        foldnameha.Add(i.Key.ToString(), i.Text);
+                        foldnameha.Add(trno.Key.ToString(), trno.Text);
 					}
 				}
 
 				
 				xpnod.AppendChild(xmlnode);
-				if (i.Nodes.Count !=0)
+				if (trno.Nodes.Count !=0)
 				{
-                    ExportXml(xmlnode, i.Nodes, xdoc);
+                    ExportXml(xmlnode, trno.Nodes, xdoc);
 				}
 			}
 		}
@@ -384,7 +368,7 @@ namespace NurEmrMaintain
                 float seconds;
                 float seconds1;
                 float seconds2;
-                float sj3;
+                float waitRatio;
                 DateTime dt = System.DateTime.Now;
                 // This is seconds since midnight, built from hour, minute and second, so only
                 // whole seconds count toward the wait.
@@ -399,11 +383,11 @@ namespace NurEmrMaintain
                     seconds1 = dt1.Hour * 3600 + System.DateTime.Now.Minute * 60 + System.DateTime.Now.Second;
 
                     seconds2 = seconds1 - seconds;
-                    // Since this is a float division, sj3 is above zero once any whole second has
-                    // passed, assuming waitime is positive. From then on the prompt can come up on
-                    // every poll.
-                    sj3 = seconds2 / waitime;
-                    if (state == "1" && sj3 > 0)
+                    // Since this is a float division, waitRatio is above zero once any whole second
+                    // has passed, assuming waitime is positive. From then on the prompt can come up
+                    // on every poll.
+                    waitRatio = seconds2 / waitime;
+                    if (state == "1" && waitRatio > 0)
                     {
                         if (System.Windows.Forms.MessageBox.Show("已经等待" + seconds2 + "秒，是否强制解锁?",
                                "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question,
@@ -411,7 +395,7 @@ namespace NurEmrMaintain
                         {
                             // Forcing writes "0" for the lock. The next poll then reads it as free
                             // and the loop ends.
-                            NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                            NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                         }
                     }
                 } while (state == "1");
@@ -422,19 +406,19 @@ namespace NurEmrMaintain
 
                 // Keep the focused key so addnod2 can find that node again after the tree is
                 // rebuilt.
-                String sttime = tc.FocusNode.Key.ToString();
+                String focusstr = tc.FocusNode.Key.ToString();
                 try
                 {
                     string tmpxml = NurEmrMaintainDAO.GetGenStream(tc.Name);
                     tmpxdoc = new XmlDocument();
                     tmpxdoc.LoadXml(tmpxml);
                 }
-                catch (Exception ee)
+                catch (Exception)
                 {
                     System.Windows.Forms.MessageBox.Show("获取：" + tc.Name + "模板信息出错");
                     // Every early exit after the lock is taken must release it, or other users
                     // stay blocked until someone forces an unlock.
-                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                     return;
                 }
                 // Save first and release the lock after, so no one else can load the tree while it
@@ -442,11 +426,11 @@ namespace NurEmrMaintain
                 try
                 {
                     newItem("fold", tc, 3, tmpxdoc);
-                    Saveml(tc.Name.ToString(), tmpxdoc.OuterXml);
+                    Saveml(tc.Name, tmpxdoc.OuterXml);
                 }
                 finally
                 {
-                    NurEmrMaintainDAO.LockNurEmr(tc.Name.ToString(), "0");
+                    NurEmrMaintainDAO.LockNurEmr(tc.Name, "0");
                 }
                 string ttname = "";
                 if (tc.Name == "WinTmp") { ttname = "界面模板"; }
@@ -462,7 +446,7 @@ namespace NurEmrMaintain
                 CurrNode.Image = imageList.Images[3];
                 CurrNode.ImageIndex = 3;
                 i = 0;
-                addnod2(tmpxdoc["ROOT"]["NOD"], tc, ref sttime);
+                addnod2(tmpxdoc["ROOT"]["NOD"], tc, ref focusstr);
 
                 tc.Expand();
             }
@@ -735,7 +719,7 @@ namespace NurEmrMaintain
                 {
                     if (node.Attributes["RelName"] != null)
                     {
-                        string realcode = node.Attributes["RelName"].Value.ToString();
+                        string realcode = node.Attributes["RelName"].Value;
                         string[] realcodem = realcode.Split('.');
                         if (realcodem.Length > 1)
                         {
@@ -793,7 +777,7 @@ namespace NurEmrMaintain
                     {
                         return sacnnod;
                     }
-                    else if (child.Attributes["RelName"] != null && child.Attributes["RelName"].Value.ToString() == nodname)
+                    else if (child.Attributes["RelName"] != null && child.Attributes["RelName"].Value == nodname)
                     {
                         sacnnod = child;
                         return sacnnod;
@@ -839,7 +823,7 @@ namespace NurEmrMaintain
                 float seconds;
                 float seconds1;
                 float seconds2;
-                int sj4;
+                int waitRatio;
                 DateTime dt = System.DateTime.Now;
                 seconds = dt.Hour * 3600 + System.DateTime.Now.Minute * 60 + System.DateTime.Now.Second;
                 string state = "1";
@@ -854,8 +838,8 @@ namespace NurEmrMaintain
                     // even one. So the prompt only comes once the wait reaches a little over half
                     // of waitime. For example, with waitime 10, 5 seconds gives 0.5, which rounds
                     // to 0, and 6 seconds gives 1.
-                    sj4 = Convert.ToInt32(seconds2 / waitime);
-                    if (state == "1" && sj4 > 0)
+                    waitRatio = Convert.ToInt32(seconds2 / waitime);
+                    if (state == "1" && waitRatio > 0)
                     {
                         if (System.Windows.Forms.MessageBox.Show("已经等待" + seconds2 + "秒，是否强制解锁?",
                                "再确认一下", MessageBoxButtons.OKCancel, MessageBoxIcon.Question,
@@ -869,7 +853,6 @@ namespace NurEmrMaintain
                 // The lock name here is the Name of the current sub-tree control, so each
                 // knowledge sub-tree is locked on its own.
                 NurEmrMaintainDAO.LockNurEmr(ifsub, "1");
-                String sttime = (tc.FocusNode.Key).ToString();
                 try
                 {
                     string tmpxml = NurEmrMaintainDAO.GetKStream(ifsub);
@@ -888,7 +871,7 @@ namespace NurEmrMaintain
                         }
                     }
                 }
-                catch (Exception ee)
+                catch (Exception)
                 {
                     System.Windows.Forms.MessageBox.Show("获取：" + title + "(" + ifsub + ")" + "模板信息出错");
                     NurEmrMaintainDAO.LockNurEmr(ifsub, "0");
@@ -931,8 +914,8 @@ namespace NurEmrMaintain
                 string codename = prtnodnames + type + ncode;
                 // Codes are stored in RelName as "<sub-tree name>.<code>". If one is taken, raise
                 // the number until a free one is found.
-                XmlNode sacnnello = findNodezsk(ifsub + "." + codename, xmdoc["ROOT"]);
-                if (sacnnello != null)
+                XmlNode takennod = findNodezsk(ifsub + "." + codename, xmdoc["ROOT"]);
+                if (takennod != null)
                 {
                     XmlNode sacnnod = null;
                     int num = Convert.ToInt32(ncode);

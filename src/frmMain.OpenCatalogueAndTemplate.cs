@@ -35,7 +35,7 @@ namespace NurEmrMaintain
             {
                 this.知识库ToolStripMenuItem.Enabled = false;
             }
-            int nincon = 0;
+            int treeShown = 0;
             //Cashe界面有多个顶级节点，可能会有重复，遍历后，添加
             if (this.wc.Contents.Count > 0)
             {
@@ -47,7 +47,7 @@ namespace NurEmrMaintain
                         TreeControl tcc = (TreeControl)ct.Control;
                         if (tcc.Nodes.Count > 0)
                         {
-                            nincon = 1;
+                            treeShown = 1;
                             break;
                         }
                         tcc.ContextMenuStrip = this.contextMenuStrip1;
@@ -71,7 +71,7 @@ namespace NurEmrMaintain
                         }
                     }
                 }
-                if (nincon == 0)
+                if (treeShown == 0)
                 {
                     this._existformbycode.Remove("KnowledgeStock");
                     Content ct = CreateTreeControlContent("KnowledgeStock", "知识库");
@@ -153,7 +153,7 @@ namespace NurEmrMaintain
             {
                 this.打印模板ToolStripMenuItem.Enabled = true;
             }
-            int nincon = 0;
+            int treeShown = 0;
             if (this.wc.Contents.Count > 0)
             {
                 foreach (Content ct in this.wc.Contents)
@@ -164,7 +164,7 @@ namespace NurEmrMaintain
                         TreeControl tcc = (TreeControl)ct.Control;
                         if (tcc.Nodes.Count > 0)
                         {
-                            nincon = 1;
+                            treeShown = 1;
                             break;
                         }
                         tcc.ContextMenuStrip = this.contextMenuStrip1;
@@ -185,7 +185,7 @@ namespace NurEmrMaintain
                         }
                     }
                 }
-                if (nincon == 0)
+                if (treeShown == 0)
                 {
                     this._existformbycode.Remove("PrnReport");
                     Content ct = CreateTreeControlContent("PrnReport", "打印模版");
@@ -475,7 +475,6 @@ namespace NurEmrMaintain
             {
                 this.menusubnod.Enabled = false;
                 this.menufoldproperty.Enabled = false;
-                this.menufoldproperty.Enabled = false;
                 this.menuRelWin.Enabled = false;
                 this.menuRelLoc.Enabled = false;
                 this.toolimportDir.Enabled = false;
@@ -495,7 +494,7 @@ namespace NurEmrMaintain
             }
             catch (Exception err)
             {
-                MessageBox.Show(err.Message.ToString());
+                MessageBox.Show(err.Message);
             }
         }
         private void createNew(TreeControl trecon)
@@ -519,14 +518,14 @@ namespace NurEmrMaintain
 
                         Comm.formset1(frm);
                         string RelName = "";
-                        string ss = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
-                        if (ss == null) ss = "";
-                        if (ss != "")
+                        string xmlstr = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
+                        if (xmlstr == null) xmlstr = "";
+                        if (xmlstr != "")
                         {
                             try
                             {
                                 System.Xml.XmlDocument metadoc = new System.Xml.XmlDocument();
-                                metadoc.LoadXml(ss);
+                                metadoc.LoadXml(xmlstr);
                                 if (metadoc["Root"]["MetaData"].Attributes["RelName"] != null)
                                 {
                                     RelName = metadoc["Root"]["MetaData"].Attributes["RelName"].Value;
@@ -566,14 +565,14 @@ namespace NurEmrMaintain
                 frm.KCode = ItemCode;
                 frm.ItmName = "WinTmp" + ItemName;
                 frm.ItmText = trecon.FocusNode.Parent.Text;
-                string ss = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
-                if (ss == null) ss = "";
-                if (ss != "")
+                string xmlstr = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
+                if (xmlstr == null) xmlstr = "";
+                if (xmlstr != "")
                 {
                     try
                     {
                         System.Xml.XmlDocument metadoc = new System.Xml.XmlDocument();
-                        metadoc.LoadXml(ss);
+                        metadoc.LoadXml(xmlstr);
                         if (metadoc["Root"]["MetaData"].Attributes["RelName"] != null)
                         {
                             ItemCode = metadoc["Root"]["MetaData"].Attributes["RelName"].Value;
@@ -677,17 +676,9 @@ namespace NurEmrMaintain
                 }
             }
 
-            int j;
              if (wform != null)
              {
                  wform = null;
-                 if (_exampleForms.Count > 0)
-                 {
-                     for (j = 0; j < _exampleForms.Count; j++)
-                     {
-                         object frm = _exampleForms[j];
-                     }
-                 }
              }
             //如果已经被打开则不再让其打开
              if (ItemName != "")
@@ -728,7 +719,7 @@ namespace NurEmrMaintain
             ct.BringToFront();
 
         }
-        private void createNew20140520(TreeControl trecon)
+        private void createNewAndSave(TreeControl trecon)
         {
 
             if (trecon.Name == "PrnReport")
@@ -755,14 +746,14 @@ namespace NurEmrMaintain
                 Comm.formset1(frm);
 
                 string RelName = "";
-                string ss = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
-                if (ss == null) ss = "";
-                if (ss != "")
+                string xmlstr = DataComm.GetstreamData(frm.ItmName, "web.LANDARENNurEmrMainComm:GetKStream");
+                if (xmlstr == null) xmlstr = "";
+                if (xmlstr != "")
                 {
                     try
                     {
                         System.Xml.XmlDocument metadoc = new System.Xml.XmlDocument();
-                        metadoc.LoadXml(ss);
+                        metadoc.LoadXml(xmlstr);
                         if (metadoc["Root"]["MetaData"].Attributes["RelName"] != null)
                         {
                             RelName = metadoc["Root"]["MetaData"].Attributes["RelName"].Value;
@@ -912,8 +903,6 @@ namespace NurEmrMaintain
         }
         private bool SearchTree(string treename)
         {
-            bool ret = false;
-
             foreach (Content ct in this.wcsub.Contents)
             {
 
@@ -922,12 +911,11 @@ namespace NurEmrMaintain
                 {
 
                     ct.BringToFront();
-                    ret = true;
-                    return ret;
+                    return true;
 
                 }
             }
-            return ret;
+            return false;
         }
          private string GetTreeData(string treename, string clsstr)
         {
@@ -973,7 +961,6 @@ namespace NurEmrMaintain
                      this.dockingManager.AddContentWithState(ct, State.DockLeft);
                      if (this.wform != null && wform.CurrentContent != null)
                      {
-                         _existformbycode.Contains(ItemName);
                          this.dockingManager.AddContentToWindowContent(ct, this.wform);
                          this._existformbycode.Add(name);
                      }
