@@ -412,7 +412,6 @@ namespace NurEmrMaintain
                     if (i == 1)
                     {
                         tc.Nodes.Add(SearchCurrNode);
-                        treeNodes = new Node();
                         treeNodes = SearchCurrNode;
 
                         treenod1 = new Node();
@@ -621,7 +620,6 @@ namespace NurEmrMaintain
                     if (i == 1)
                     {
                         tc.Nodes.Add(CurrNode);
-                        treeNodes = new Node();
                         treeNodes = CurrNode;
 
                         treenod1 = new Node();
