@@ -23,7 +23,7 @@ namespace NurEmrMaintain
         {
             InitializeComponent();
             //设置标题
-            this.Text = ConfigurationManager.AppSetting("SysTitle");
+            this.Text = System.Configuration.ConfigurationManager.AppSettings["SysTitle"];
         }
 
         private void frmLog_Load(object sender, EventArgs e)

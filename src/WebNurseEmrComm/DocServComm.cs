@@ -1,6 +1,7 @@
 // SOAP client proxy for the hospital server's DocServComm service (the project's own missing class).
 // Operations use namespace http://tempuri.org/ and SOAPAction "http://tempuri.org/<operation>";
 // the stand-in server in stubs/HospitalServer uses the same.
+using System.Configuration;
 using System.Web.Services;
 using System.Web.Services.Description;
 using System.Web.Services.Protocols;
@@ -15,7 +16,7 @@ namespace NurEmrMaintain.WebNurseEmrComm
         public DocServComm()
         {
             // No network here: this runs inside Comm's static initialiser.
-            string url = NurEmrMaintain.ConfigurationManager.AppSetting("WebServiceUrl");
+            string url = ConfigurationManager.AppSettings["WebServiceUrl"];
             if (!string.IsNullOrEmpty(url))
             {
                 this.Url = url;
