@@ -82,6 +82,8 @@ namespace NurEmrMaintain.Tests
         [Fact]
         public void J4_SaveCatalogueSendsTheTreeAndItsBackupsAndReopeningShowsIt()
         {
+            // A main window of an earlier test, disposed without closing, may still hold the lock.
+            NurEmrMaintainDAO.unLockEmrSub("WinTmp");
             string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
             frmMain main = LoginTests.Login("admin", "1");
             WindowContent wc = Ui.Get<WindowContent>(main, "wc");

@@ -166,7 +166,7 @@ namespace NurEmrMaintain.Tests
             frmMain main = LoginTests.Login("admin", "1");
             Node folder = AddFolder(main, "J12往返");
             AddTemplate(main, folder, "护理记录", "神志");
-            AddTemplate(main, folder, "跌倒评估", "步态");
+            string fall = AddTemplate(main, folder, "跌倒评估", "步态");
             Ui.Run(() => Ui.Call(main, "Save"));
             // The titles come from the file names, not from a hyphen in the folder's path.
             string backup = Path.Combine(dir, "备份-1");
@@ -194,6 +194,9 @@ namespace NurEmrMaintain.Tests
             // The stored catalogue holds the new items, and double-clicking a version opens its content.
             Assert.Contains("Title=\"跌倒评估\"", NurEmrMaintainDAO.GetGenStream("WinTmp"));
             Tree(main).FocusNode = Child(target, "跌倒评估").Nodes[0];
+            // The copy shares the original's keyword. When an earlier test of this class left a
+            // record under the original's code, adding and importing lock that keyword here.
+            NurEmrMaintainDAO.unLockEmrSub(fall);
             Ui.Run(() => Ui.Call(main, "createNew", Tree(main)));
             frmdesign design = Application.OpenForms.OfType<frmdesign>().Last();
             Assert.Contains(Labels(design.conDesign2), t => t == "步态");
