@@ -12,8 +12,8 @@ using Xunit;
 namespace NurEmrMaintain.Tests
 {
     /// <summary>
-    /// Catalogue editing: add folder (J5), add template (J6), add knowledge entry (J7), delete and
-    /// restore (J8), drag to another folder (J9), search (J10).
+    /// Catalogue editing: add folder, add template, add knowledge entry, delete and
+    /// restore, drag to another folder, search.
     /// </summary>
     [Collection("server")]
     public class CatalogueEditTests
@@ -102,7 +102,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J5_AddFolderSavesTitleDescTypeAndCategoryInTheCatalogue()
+        public void AddFolderSavesTitleDescTypeAndCategoryInTheCatalogue()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -135,7 +135,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J5_AddingAFolderLeavesAnotherOpenCatalogueItsTree()
+        public void AddingAFolderLeavesAnotherOpenCatalogueItsTree()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl prn = OpenPrintThenBackToScreen(main);
@@ -147,7 +147,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J6_NewTemplateSavesTheSeedUnderItsKeywordAndOpensItInTheDesigner()
+        public void NewTemplateSavesTheSeedUnderItsKeywordAndOpensItInTheDesigner()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -167,7 +167,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J6_CopyAndGeneratedPrintTemplateTakeTheChosenTemplatesContent()
+        public void CopyAndGeneratedPrintTemplateTakeTheChosenTemplatesContent()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -229,7 +229,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J7_NewKnowledgeEntryIsCataloguedWithItsCodeAsRelName()
+        public void NewKnowledgeEntryIsCataloguedWithItsCodeAsRelName()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Click(main, "StockMenuItem");
@@ -258,7 +258,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J8_DeleteFreesTheKeywordAndRestoreTakesItBack()
+        public void DeleteFreesTheKeywordAndRestoreTakesItBack()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -282,7 +282,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J8_RestoreIsRefusedWhileAnotherTemplateUsesTheKeyword()
+        public void RestoreIsRefusedWhileAnotherTemplateUsesTheKeyword()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -317,7 +317,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J9_DraggedTemplateKeepsItsRecordUnderTheNewFolder()
+        public void DraggedTemplateKeepsItsRecordUnderTheNewFolder()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -340,7 +340,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J9_DropOnAnItemChangesNothing()
+        public void DropOnAnItemChangesNothing()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -359,7 +359,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J10_SearchMarksTemplatesByNameAndVersionsByKeyword()
+        public void SearchMarksTemplatesByNameAndVersionsByKeyword()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");
@@ -413,7 +413,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J6_TypeChosenForOneTemplateDoesNotCarryOverToTheNext()
+        public void TypeChosenForOneTemplateDoesNotCarryOverToTheNext()
         {
             frmMain main = LoginTests.Login("admin", "1");
             TreeControl tc = Ui.Tree(main, "WinTmp");

@@ -68,7 +68,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J14_AdminTicksFilteredLocationsSavesAndReadsThemBack()
+        public void AdminTicksFilteredLocationsSavesAndReadsThemBack()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "StockMenuItem").PerformClick());
@@ -101,7 +101,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J14_WardUserLinksOnlyItsOwnLocationAndIsRefusedOnAnotherWardsEntry()
+        public void WardUserLinksOnlyItsOwnLocationAndIsRefusedOnAnotherWardsEntry()
         {
             frmMain main = LoginTests.Login("hs01", "1");
             FocusEntry(main, "8Kn");
@@ -122,7 +122,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J15_AdminAddsAndRemovesKnowledgeBasesOfALocation()
+        public void AdminAddsAndRemovesKnowledgeBasesOfALocation()
         {
             frmMain main = LoginTests.Login("admin", "1");
             frmKnowDepSet set = OpenSet(main);
@@ -150,7 +150,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J15_AddNeedsALocationAndDeleteNeedsASelectedKnowledgeBase()
+        public void AddNeedsALocationAndDeleteNeedsASelectedKnowledgeBase()
         {
             frmMain main = LoginTests.Login("admin", "1");
             frmKnowDepSet set = OpenSet(main);

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace NurEmrMaintain.Tests
 {
-    /// <summary>The catalogues docked on the right: open (J3), save (J4), close and unlock (J17).</summary>
+    /// <summary>The catalogues docked on the right: open, save, close and unlock.</summary>
     [Collection("server")]
     public class DockingTests
     {
@@ -37,7 +37,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J3_EachCatalogueOpensOnceAsATabOfTheRightWindowWithItsIcons()
+        public void EachCatalogueOpensOnceAsATabOfTheRightWindowWithItsIcons()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Click(main, "StockMenuItem");
@@ -59,7 +59,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J3_AWardUserSeesItsOwnEntryMarkedWhenTheKnowledgeCatalogueIsOpenedAgain()
+        public void AWardUserSeesItsOwnEntryMarkedWhenTheKnowledgeCatalogueIsOpenedAgain()
         {
             string know = NurEmrMaintainDAO.GetGenStream("KnowledgeStock");
             DataComm.SaveEmrMian("KnowledgeStock", "<ROOT><NOD Title=\"知识库\" /></ROOT>");
@@ -80,7 +80,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J4_SaveCatalogueSendsTheTreeAndItsBackupsAndReopeningShowsIt()
+        public void SaveCatalogueSendsTheTreeAndItsBackupsAndReopeningShowsIt()
         {
             // A main window of an earlier test, disposed without closing, may still hold the lock.
             NurEmrMaintainDAO.unLockEmrSub("WinTmp");
@@ -117,7 +117,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J4_SavingACatalogueLockedByAnotherClientReloadsItAndSavesNothing()
+        public void SavingACatalogueLockedByAnotherClientReloadsItAndSavesNothing()
         {
             frmMain main = LoginTests.Login("admin", "1");
             WindowContent wc = Ui.Get<WindowContent>(main, "wc");
@@ -139,7 +139,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J17_ClosingACatalogueOrSubTreeTabReleasesItsLock()
+        public void ClosingACatalogueOrSubTreeTabReleasesItsLock()
         {
             frmMain main = LoginTests.Login("admin", "1");
             WindowContent wc = Ui.Get<WindowContent>(main, "wc");
@@ -162,7 +162,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J17_ClosingADesignerTabReleasesItsTemplateLock()
+        public void ClosingADesignerTabReleasesItsTemplateLock()
         {
             string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
             DataComm.SaveEmrMian("WinTmp", "<ROOT><NOD Title=\"界面模版\"><fold1 Title=\"默认目录\"><itm11 Title=\"J17记录单\" RelName=\"DHCNURBG_J17\"><ver111 Title=\"\" Date=\"2024年5月1日\" /></itm11></fold1></NOD></ROOT>");

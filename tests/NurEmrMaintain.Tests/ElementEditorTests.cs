@@ -73,7 +73,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J20_TextAndAChosenFieldValueAreSavedAndShownOnReopening()
+        public void TextAndAChosenFieldValueAreSavedAndShownOnReopening()
         {
             frmMain main = LoginTests.Login("hs01", "1");
             TreeControl tc = SubTree(main, "皮肤情况");
@@ -116,7 +116,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J20_AnElementWithoutACodeOpensUnderItsOwnPath()
+        public void AnElementWithoutACodeOpensUnderItsOwnPath()
         {
             string tree = NurEmrMaintainDAO.GetKStream("7Kn");
             DataComm.SaveEmrSub("7Kn#*^#*^#*^内科一病区知识库#*^#*^N", tree.Replace("</fold1>", "<itm13 Title=\"无编码\" /></fold1>"));
@@ -148,7 +148,7 @@ namespace NurEmrMaintain.Tests
 
         /// <summary>A chosen value's field, then a text field; typing at the text's start.</summary>
         [Fact]
-        public void J20_TextTypedAtTheStartOfATextFieldAfterAChosenValueStaysInTheTextField()
+        public void TextTypedAtTheStartOfATextFieldAfterAChosenValueStaysInTheTextField()
         {
             frmMain main = LoginTests.Login("hs01", "1");
             TreeControl tc = SubTree(main, "生命体征");
@@ -219,7 +219,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J23_LinksToAnOrderItemAndADiagnosisAreShownOnReopeningAndOneIsRemoved()
+        public void LinksToAnOrderItemAndADiagnosisAreShownOnReopeningAndOneIsRemoved()
         {
             frmMain main = LoginTests.Login("hs01", "1");
             TreeControl tc = SubTree(main, "生命体征");

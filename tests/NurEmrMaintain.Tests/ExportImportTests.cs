@@ -91,7 +91,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J11_ExportWritesAFolderAsADirectoryOfTemplateFilesAndAVersionAsOneFile()
+        public void ExportWritesAFolderAsADirectoryOfTemplateFilesAndAVersionAsOneFile()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Node folder = AddFolder(main, "J11导出");
@@ -118,7 +118,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J11_KnowledgeFolderExportWritesEachEntrysSubTreeIntoItsDirectory()
+        public void KnowledgeFolderExportWritesEachEntrysSubTreeIntoItsDirectory()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Ui.Run(() => Ui.Get<ToolStripMenuItem>(main, "StockMenuItem").PerformClick());
@@ -134,7 +134,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J12_ImportReplacesAVersionsContentAndRefusesAPrintTemplateOrANonXmlFile()
+        public void ImportReplacesAVersionsContentAndRefusesAPrintTemplateOrANonXmlFile()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Node folder = AddFolder(main, "J12导入");
@@ -161,7 +161,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J12_AFolderExportedRemovedAndImportedBackOpensWithItsContent()
+        public void AFolderExportedRemovedAndImportedBackOpensWithItsContent()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Node folder = AddFolder(main, "J12往返");
@@ -219,7 +219,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J13_AnEmptiedCatalogueIsRebuiltFromTheServersRecords()
+        public void AnEmptiedCatalogueIsRebuiltFromTheServersRecords()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Node folder = AddFolder(main, "J13恢复");
@@ -245,7 +245,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J13_APrintCatalogueIsRebuiltIntoThePrintDocumentLeavingTheScreenOne()
+        public void APrintCatalogueIsRebuiltIntoThePrintDocumentLeavingTheScreenOne()
         {
             string print = NurEmrMaintainDAO.GetGenStream("PrnReport");
             Assert.Equal("0", DataComm.SaveEmrSub("PrnReportver991itm99fold9NOD#*^#*^#*^J13打印单#*^#*^N", "<Root ShapePrn=\"Y\"><MetaData /></Root>"));

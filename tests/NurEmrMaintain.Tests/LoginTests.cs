@@ -32,7 +32,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J1_WrongPasswordIsRefusedAndTheRightOneOpensTheMainWindow()
+        public void WrongPasswordIsRefusedAndTheRightOneOpensTheMainWindow()
         {
             frmLog log = new frmLog();
             log.Show();
@@ -55,7 +55,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J1_WithoutNurEmrappXmlTheMainWindowStillOpens()
+        public void WithoutNurEmrappXmlTheMainWindowStillOpens()
         {
             string cfg = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NurEmrapp.xml");
             File.Move(cfg, cfg + ".away");
@@ -72,7 +72,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J1_EmptyUserCodeIsRefusedWithoutAskingTheServer()
+        public void EmptyUserCodeIsRefusedWithoutAskingTheServer()
         {
             frmLog log = new frmLog();
             log.Show();
@@ -84,7 +84,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J2_ExitReleasesEveryCodeThisClientLocked()
+        public void ExitReleasesEveryCodeThisClientLocked()
         {
             frmMain main = Login("admin", "1");
             Ui.Call(main, "lockcode", "DHCNURBG_J2");

@@ -12,9 +12,9 @@ using Xunit;
 namespace NurEmrMaintain.Tests
 {
     /// <summary>
-    /// The print designer frmdesignRep: open (J28), pages (J30), page setup (J33), save (J34), table
-    /// header (J35), screen-template link (J36), shapes (J29), labels and page parts (J31), the data
-    /// tree (J32) and 关联界面 from the catalogue (J16).
+    /// The print designer frmdesignRep: open, pages, page setup, save, table
+    /// header, screen-template link, shapes, labels and page parts, the data
+    /// tree and 关联界面 from the catalogue.
     /// </summary>
     [Collection("server")]
     public class PrintDesignerTests
@@ -184,7 +184,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J28_J30_NewTemplateOpensWithPrinterPapersAndPagesAreAddedAndRemoved()
+        public void NewTemplateOpensWithPrinterPapersAndPagesAreAddedAndRemoved()
         {
             frmMain main;
             string name;
@@ -214,7 +214,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J33_J34_PageSetupAndRecordSetBindingAreSavedAndComeBackOnReopening()
+        public void PageSetupAndRecordSetBindingAreSavedAndComeBackOnReopening()
         {
             frmMain main;
             string name;
@@ -254,7 +254,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J33_MethodBindingListsTheFieldsTheMethodAnswers()
+        public void MethodBindingListsTheFieldsTheMethodAnswers()
         {
             frmMain main;
             string name;
@@ -272,7 +272,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J35_TableHeaderIsEditedAndSurvivesLaterSaves()
+        public void TableHeaderIsEditedAndSurvivesLaterSaves()
         {
             frmMain main;
             string name;
@@ -301,7 +301,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J36_ScreenTemplateIsPickedLinkedAndShownAgainOnReopening()
+        public void ScreenTemplateIsPickedLinkedAndShownAgainOnReopening()
         {
             string code;
             string screen = AddScreenTemplate(out code);
@@ -338,7 +338,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J29_ShapesAreDrawnInColourDeletedUndoneAndComeBackOnReopening()
+        public void ShapesAreDrawnInColourDeletedUndoneAndComeBackOnReopening()
         {
             frmMain main;
             string name;
@@ -383,7 +383,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J31_LabelImageHeaderFooterAndPageNumberArePlacedAndKept()
+        public void LabelImageHeaderFooterAndPageNumberArePlacedAndKept()
         {
             frmMain main;
             string name;
@@ -418,7 +418,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J32_FieldsOfALinkedScreenTemplateHeaderFieldsAndQueryFieldsArePlaced()
+        public void FieldsOfALinkedScreenTemplateHeaderFieldsAndQueryFieldsArePlaced()
         {
             string code;
             string screen = AddScreenTemplate(out code);
@@ -475,7 +475,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J16_CatalogueLinkAddsTheScreenTemplateToThePrintTemplate()
+        public void CatalogueLinkAddsTheScreenTemplateToThePrintTemplate()
         {
             string code;
             string screen = AddScreenTemplate(out code);
@@ -496,7 +496,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J16_LinkIsOfferedInAFreshlyOpenedPrintCatalogueOnly()
+        public void LinkIsOfferedInAFreshlyOpenedPrintCatalogueOnly()
         {
             frmMain main = LoginTests.Login("admin", "1");
             ToolStripMenuItem link = Ui.Get<ToolStripMenuItem>(main, "menuRelWin");

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace NurEmrMaintain.Tests
 {
-    /// <summary>The screen-template designer: open and design (J25), save all (J26), canvas size and colour (J27).</summary>
+    /// <summary>The screen-template designer: open and design, save all, canvas size and colour.</summary>
     [Collection("server")]
     public class ScreenDesignerTests
     {
@@ -95,7 +95,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J25_ANewTemplateIsDesignedSavedAndReopensAsPlacedWhileASecondOpenIsRefused()
+        public void ANewTemplateIsDesignedSavedAndReopensAsPlacedWhileASecondOpenIsRefused()
         {
             string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
             frmMain main = LoginTests.Login("admin", "1");
@@ -183,7 +183,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J26_SaveWritesEveryOpenScreenDesigner()
+        public void SaveWritesEveryOpenScreenDesigner()
         {
             string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
             frmMain main = LoginTests.Login("admin", "1");
@@ -205,7 +205,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J27_HeightWidthSizeDialogAndColourChangeTheCanvasAndAreKept()
+        public void HeightWidthSizeDialogAndColourChangeTheCanvasAndAreKept()
         {
             string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
             string config = Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "NurEmrapp.xml");

@@ -11,8 +11,8 @@ using Xunit;
 namespace NurEmrMaintain.Tests
 {
     /// <summary>
-    /// Knowledge sub-trees docked on the left (contextMenuStrip2): open (J18), add and save (J19),
-    /// import and export (J21), delete and restore (J22), drag (J24). They work on 外科一病区知识库
+    /// Knowledge sub-trees docked on the left (contextMenuStrip2): open, add and save,
+    /// import and export, delete and restore, drag. They work on 外科一病区知识库
     /// (8Kn), whose sub-tree each test starts from afresh.
     /// </summary>
     [Collection("server")]
@@ -81,7 +81,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J18_DoubleClickOpensTheSubTreeLockedAndOneOpenElsewhereIsRefused()
+        public void DoubleClickOpensTheSubTreeLockedAndOneOpenElsewhereIsRefused()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Assert.Empty(Open(main, "外科一病区知识库"));
@@ -101,7 +101,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J18_AWardUserOpensOnlyItsOwnWardsSubTree()
+        public void AWardUserOpensOnlyItsOwnWardsSubTree()
         {
             frmMain main = LoginTests.Login("hs01", "1");
             Assert.Equal("7Kn", SubTree(main).Name);
@@ -111,7 +111,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J19_AnAddedFolderAndElementAreThereAfterSavingAndReopening()
+        public void AnAddedFolderAndElementAreThereAfterSavingAndReopening()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Open(main, "外科一病区知识库");
@@ -170,7 +170,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J19_AFolderAddedAfterAnotherWentAwayGetsANameOfItsOwn()
+        public void AFolderAddedAfterAnotherWentAwayGetsANameOfItsOwn()
         {
             // fold1 is gone (its element was moved), so the root has one child and fold2 is taken.
             DataComm.SaveEmrSub("8Kn#*^#*^#*^外科一病区知识库#*^#*^N", "<ROOT RelName=\"8Kn\"><NOD Title=\"外科一病区知识库\"><fold2 Title=\"疼痛\" /></NOD></ROOT>");
@@ -192,7 +192,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J19_AVersionStoredWithoutADateIsSavedAsItCame()
+        public void AVersionStoredWithoutADateIsSavedAsItCame()
         {
             DataComm.SaveEmrSub("8Kn#*^#*^#*^外科一病区知识库#*^#*^N", Tree8.Replace("<fold2", "<ver3 Title=\"\" /><fold2"));
             frmMain main = LoginTests.Login("admin", "1");
@@ -206,7 +206,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J21_ImportedFoldersAndFilesAreKeptAndExportWritesThemBack()
+        public void ImportedFoldersAndFilesAreKeptAndExportWritesThemBack()
         {
             string dir = Path.Combine(Path.GetTempPath(), "subtree-" + Guid.NewGuid().ToString("N"));
             string src = Path.Combine(dir, "导入");
@@ -253,7 +253,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J22_ADeletedElementIsHiddenShownInRedAndRestored()
+        public void ADeletedElementIsHiddenShownInRedAndRestored()
         {
             frmMain main = LoginTests.Login("admin", "1");
             Open(main, "外科一病区知识库");
@@ -286,7 +286,7 @@ namespace NurEmrMaintain.Tests
         }
 
         [Fact]
-        public void J24_ElementsAreDraggedWithinTheSubTreeAndOntoTheCatalogue()
+        public void ElementsAreDraggedWithinTheSubTreeAndOntoTheCatalogue()
         {
             string know = NurEmrMaintainDAO.GetGenStream("KnowledgeStock");
             string win = NurEmrMaintainDAO.GetGenStream("WinTmp");
