@@ -1,4 +1,4 @@
-// SOAP client proxy for the hospital server's DocServComm service (the project's own missing class).
+// SOAP client proxy for the hospital server's DocServComm service.
 // Operations use namespace http://tempuri.org/ and SOAPAction "http://tempuri.org/<operation>";
 // the stand-in server in stubs/HospitalServer uses the same.
 using System.Configuration;
