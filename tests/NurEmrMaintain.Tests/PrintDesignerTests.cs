@@ -426,11 +426,11 @@ namespace NurEmrMaintain.Tests
             string name;
             frmdesignRep frm = NewTemplate(out main, out name);
             Ui.Run(() => Ui.Get<ToolStripMenuItem>(frm, "menuWintmp").PerformClick(), PickScreen(screen));
-            Node tmp = Find(DataTree(frm).Nodes, screen);
-            Assert.Equal(code, tmp.Key.ToString());
+            Node template = Find(DataTree(frm).Nodes, screen);
+            Assert.Equal(code, template.Key.ToString());
 
             Node date = null;
-            foreach (Node n in tmp.Nodes)
+            foreach (Node n in template.Nodes)
             {
                 date = n.Key.ToString() == "D1" ? n : date;
             }
