@@ -10,7 +10,7 @@ namespace NurEmrMaintain
 	/// </summary>
 	public class frmMgEmrMulItm : System.Windows.Forms.Form
 	{
-		private System.ComponentModel.IContainer components;
+		private System.ComponentModel.IContainer components = null;
 		/// <summary>
 		/// Starts as an empty string rather than null.
 		/// </summary>

@@ -37,8 +37,6 @@ namespace NurEmrMaintain
         private Hashtable registerToolMap;           //已注册的工具
         private ArrayList historyShapes;            //每次操作后的图形历史
 
-        private int YLocation;
-        private int Pages;
         public int lbnum;
         public int offX;
         public int offY;
@@ -68,8 +66,6 @@ namespace NurEmrMaintain
         public string ItmName = "";                   //框架单名称
         public string ItmText = "";                   //框架单关键字
         private Hashtable HashWinItm = new Hashtable();//添加界面模版 节点HASH
-        private int ItmCount = 2;               //子节点计数器
-        private int PrnCount = 2;               //节点列表计数器
         private Hashtable prnData = new Hashtable();   //打印数据键值对
         public static int selShapIndex = -1;             //界面中选中的图形
         private Hashtable DataTyp = new Hashtable();   //数据类型
@@ -113,7 +109,6 @@ namespace NurEmrMaintain
 
         private Hashtable OMH = new Hashtable();  //一对多标志
         private ArrayList lineglist = new ArrayList(); //已绘图形
-        private int PagOffY;
 
         public frmdesignRep()
         {
