@@ -1447,7 +1447,7 @@ namespace NurEmrMaintain
         private void GetRpXml()
         {
 
-            string fstr = "", fshape = "", gStr = "", hstr = "", JStr = "", nstr = "", ostr = "", pstr = "", qstr = "";
+            string paperType = "", landscape = "", kind = "", width = "", left = "", height = "", bottom = "", top = "", right = "";
             string mainresult = GetTreeData(ItmName, "NurEmr.NurEmrSub");
             if (mainresult != "" && mainresult != null)
             {
@@ -1465,7 +1465,7 @@ namespace NurEmrMaintain
                     for (int i = 0; i < temps.Length; i++)
                     {
 
-                        string temp = temps[i].ToString();
+                        string temp = temps[i];
                         if (temp == "") { continue; }
                         if (temp.Substring(0, 1) == "0")
                         {
@@ -1484,15 +1484,15 @@ namespace NurEmrMaintain
                 // PrintCon and its nine attributes must exist in any saved template; a missing one
                 // throws here.
                 XmlNode xpcne = xmldoc["Root"]["PrintCon"];
-                fstr = xpcne.Attributes["PaperType"].Value;
-                fshape = xpcne.Attributes["LandFlag"].Value;
-                gStr = xpcne.Attributes["kind"].Value;
-                hstr = xpcne.Attributes["Width"].Value;
-                nstr = xpcne.Attributes["Height"].Value;
-                pstr = xpcne.Attributes["top"].Value;
-                ostr = xpcne.Attributes["bottom"].Value;
-                JStr = xpcne.Attributes["left"].Value;
-                qstr = xpcne.Attributes["right"].Value;
+                paperType = xpcne.Attributes["PaperType"].Value;
+                landscape = xpcne.Attributes["LandFlag"].Value;
+                kind = xpcne.Attributes["kind"].Value;
+                width = xpcne.Attributes["Width"].Value;
+                height = xpcne.Attributes["Height"].Value;
+                top = xpcne.Attributes["top"].Value;
+                bottom = xpcne.Attributes["bottom"].Value;
+                left = xpcne.Attributes["left"].Value;
+                right = xpcne.Attributes["right"].Value;
                 if (xpcne.Attributes["Rown"] != null)
                 {
                     this.Rown = System.Convert.ToInt32(xpcne.Attributes["Rown"].Value);
@@ -1612,29 +1612,29 @@ namespace NurEmrMaintain
                     }
                 }
                 //注意纸张属性的正确性
-                if (xpcne.Attributes["PageNum"] != null && qstr == "0")
+                if (xpcne.Attributes["PageNum"] != null && right == "0")
                 {
-                    qstr = "1";
+                    right = "1";
                 }
-                if (ostr == "0")
+                if (bottom == "0")
                 {
-                    ostr = "1";
+                    bottom = "1";
                 }
-                if (pstr == "0")
+                if (top == "0")
                 {
-                    pstr = "1";
+                    top = "1";
                 }
-                if (JStr == "0")
+                if (left == "0")
                 {
-                    JStr = "1";
+                    left = "1";
                 }
                 PageNum = short.Parse(xpcne.Attributes["PageNum"].Value);
-                numWidth.Value = System.Convert.ToDecimal(hstr);
-                numleng.Value = System.Convert.ToDecimal(nstr);
-                numleft.Value = System.Convert.ToDecimal(JStr);
-                numtop.Value = System.Convert.ToDecimal(pstr);
-                numright.Value = System.Convert.ToDecimal(qstr);
-                numbottom.Value = System.Convert.ToDecimal(ostr);
+                numWidth.Value = System.Convert.ToDecimal(width);
+                numleng.Value = System.Convert.ToDecimal(height);
+                numleft.Value = System.Convert.ToDecimal(left);
+                numtop.Value = System.Convert.ToDecimal(top);
+                numright.Value = System.Convert.ToDecimal(right);
+                numbottom.Value = System.Convert.ToDecimal(bottom);
                 rown.Value = System.Convert.ToDecimal(Rown);
                 coln.Value = System.Convert.ToDecimal(Coln);
                 if (xmldoc["Root"]["InstanceData"].Attributes["IDNO"] != null)
@@ -1648,18 +1648,18 @@ namespace NurEmrMaintain
                 }
                 this.conDesign1.connum = ID;
             }
-            if (fstr == "")
+            if (paperType == "")
             {
-                fstr = "A4";
+                paperType = "A4";
             }
             PaperSizeTest.GetDefPrinterConfig();
-            PWidth = PaperSizeTest.PWidth as Int32[];
-            PHeight = PaperSizeTest.PHeight as Int32[];
-            PaperKind = PaperSizeTest.PaperKind as Int16[];
-            PaperName = PaperSizeTest.PaperName as string[];
+            PWidth = PaperSizeTest.PWidth;
+            PHeight = PaperSizeTest.PHeight;
+            PaperKind = PaperSizeTest.PaperKind;
+            PaperName = PaperSizeTest.PaperName;
             //纸张类型选择
             this.cmbPaperTyp.Sorted = false;
-            int ida = 0;
+            int paperIndex = 0;
             // The paper list comes from the default printer; when the saved paper name is missing
             // from it, index 0 is selected.
             for (int i = 0; i < PaperName.GetLength(0); i++)
@@ -1668,12 +1668,12 @@ namespace NurEmrMaintain
                 ValTemp.Text = PaperName[i];
                 ValTemp.Value = PaperKind[i];
                 this.cmbPaperTyp.Items.Add(ValTemp);
-                if (ValTemp.Text == fstr)
+                if (ValTemp.Text == paperType)
                 {
-                    ida = i;
+                    paperIndex = i;
                 }
             }
-            cmbPaperTyp.SelectedIndex = ida;
+            cmbPaperTyp.SelectedIndex = paperIndex;
             // A new template gets an empty Root and MetaData skeleton plus printer defaults and
             // skips the load below.
             if (mainresult == "" || mainresult == null)
@@ -1691,7 +1691,7 @@ namespace NurEmrMaintain
                 PaperDefSet();
                 return;
             }
-            if (fshape == "true")
+            if (landscape == "true")
             {
                 radland.Checked = true;
                 LandFlag = true;
@@ -1702,10 +1702,10 @@ namespace NurEmrMaintain
                 LandFlag = false;
             }
             // Choosing the paper and orientation above reset the size to the printer's; the saved size wins.
-            numWidth.Value = System.Convert.ToDecimal(hstr);
-            numleng.Value = System.Convert.ToDecimal(nstr);
+            numWidth.Value = System.Convert.ToDecimal(width);
+            numleng.Value = System.Convert.ToDecimal(height);
             SetPaper();
-            this.conDesign1.InitWindow((XmlNode)xmldoc["Root"]["InstanceData"]);
+            this.conDesign1.InitWindow(xmldoc["Root"]["InstanceData"]);
 
             this.MakeShape(xmldoc["Root"]["SHAPES"]);
             if (xmldoc["Root"]["WinTmp"] != null)
