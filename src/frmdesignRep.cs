@@ -571,16 +571,16 @@ namespace NurEmrMaintain
                 // own names and are not checked against controls.
                 if (nod.Name.IndexOf("HFNOD")==-1)//页头页尾不参与此过程.2016/5/29
                 {
-                    string flag = "";
+                    string field = "";
                     if (nod.Attributes["Rel"] != null)
                     {
                         string[] rels = nod.Attributes["Rel"].Value.Split('.');
                         // Rel is "windowKey.field"; a Rel with no dot makes rels[1] throw.
-                        flag = rels[1];
+                        field = rels[1];
                         // Fields starting with O, M or R are one-to-many items whose controls are
                         // named with an "Itm0" suffix, so either the plain name or the suffixed
                         // name keeps the entry.
-                        if (flag.Substring(0, 1) == "O" || flag.Substring(0, 1) == "M" || flag.Substring(0, 1) == "R")
+                        if (field.Substring(0, 1) == "O" || field.Substring(0, 1) == "M" || field.Substring(0, 1) == "R")
                         {
                             if (xmldoc["Root"]["InstanceData"][nod.Name + "Itm0"] == null && xmldoc["Root"]["InstanceData"][nod.Name] == null)
                             {
@@ -986,11 +986,9 @@ namespace NurEmrMaintain
                         continue;
                     }
                 }
-                XmlNode root = maindoc["Root"]["InstanceData"];
                 // Only MetaData items whose names contain no "B" are checked for a Head attribute.
                 if (xnod.Name.IndexOf("B") == -1)
                 {
-                    Node a1 = new Node();
                      if (maindoc["Root"][xnod.Name] != null && maindoc["Root"][xnod.Name].Attributes["Head"] != null)
                     {
                         HeadStr = maindoc["Root"][xnod.Name].Attributes["Head"].Value;
@@ -1157,27 +1155,27 @@ namespace NurEmrMaintain
                 XmlNode emdata = xmldoc.CreateElement("", "MetaData", "");
                 xmldoc["Root"].AppendChild(emdata);
             }
-            TreeControl a = sender as TreeControl;
-            if (a.FocusNode == null)
+            TreeControl tree = sender as TreeControl;
+            if (tree.FocusNode == null)
             {
                 return;
             }
-            Node b = a.FocusNode;
-            if (b.Parent == null)//根节点不处理
+            Node nod = tree.FocusNode;
+            if (nod.Parent == null)//根节点不处理
             {
                 return;
             }
             // A child of the header and footer root gets a new B name and a Rel of the node key in
             // PageHeadFoot.
-            if (b.Parent.Key.ToString() == "HeadRoot")//页头节点
+            if (nod.Parent.Key.ToString() == "HeadRoot")//页头节点
             {
                 this.getId();
                 lbname = "B" + ID.ToString();
-                lbtext = "{" + b.Parent.Text + "}." + b.Text;
+                lbtext = "{" + nod.Parent.Text + "}." + nod.Text;
 
                 XmlNode itmnod = xmldoc.CreateElement("", lbname, "");
                 XmlAttribute itmatr = xmldoc.CreateAttribute("Rel");
-                itmatr.Value = b.Key.ToString();
+                itmatr.Value = nod.Key.ToString();
                 itmnod.Attributes.Append(itmatr);
                 if (xmldoc["Root"]["PageHeadFoot"] == null)
                 {
@@ -1191,37 +1189,37 @@ namespace NurEmrMaintain
             // One-to-many sub-items have keys like "field.sub0"; they are placed only when their
             // parent field is already mapped in OMH to an existing control, and are named after it
             // plus the sub-item part. Header keys also hold a "." but were handled above.
-            else if (b.Key.ToString().IndexOf(".") != -1)//一对多子项节点
+            else if (nod.Key.ToString().IndexOf(".") != -1)//一对多子项节点
             {
-                string[] mktemp = b.Key.ToString().Split('.');
-                string trkey = b.Parent.Parent.Key + "." + mktemp[0];
+                string[] mktemp = nod.Key.ToString().Split('.');
+                string trkey = nod.Parent.Parent.Key + "." + mktemp[0];
                 if (OMH.Contains(trkey))
                 {
                     if (xmldoc["Root"]["InstanceData"][OMH[trkey].ToString()] != null)
                     {
                         lbname = OMH[trkey].ToString() + mktemp[1];
-                        lbtext = b.Text;
+                        lbtext = nod.Text;
                     }
 
                 }
             }
             // Nodes under a linked form template get a new B name; field nodes, not B ones, also
             // get a MetaData entry whose Rel is "templateKey.fieldName".
-            if (getNodFlag(b.Parent.Key.ToString()))
+            if (getNodFlag(nod.Parent.Key.ToString()))
             {
                 this.getId();
                 lbname = "B" + ID.ToString();
-                lbtext = "{" + b.Parent.Text + "}." + b.Text;
-                if (b.Key.ToString().Substring(0, 1) == "B")
+                lbtext = "{" + nod.Parent.Text + "}." + nod.Text;
+                if (nod.Key.ToString().Substring(0, 1) == "B")
                 {
-                    lbtext = b.Text;    
+                    lbtext = nod.Text;    
                 }
-                if (b.Key.ToString().Substring(0, 1) != "B")//取值元素,保存关联标记
+                if (nod.Key.ToString().Substring(0, 1) != "B")//取值元素,保存关联标记
                 {
 
                     XmlNode itmnod = xmldoc.CreateElement("", lbname, "");
                     XmlAttribute itmatr = xmldoc.CreateAttribute("Rel");
-                    itmatr.Value = b.Parent.Key + "." + b.Key;
+                    itmatr.Value = nod.Parent.Key + "." + nod.Key;
                     itmnod.Attributes.Append(itmatr);
                     if (xmldoc["Root"]["MetaData"] != null)
                     {
@@ -1229,17 +1227,17 @@ namespace NurEmrMaintain
                     }
                     // One-to-many fields are recorded in OMH so their sub-items can later be
                     // placed as parts of this control.
-                    if (HashWinItm[b.Parent.Key.ToString() + "." + b.Key.ToString()] != null)
+                    if (HashWinItm[nod.Parent.Key.ToString() + "." + nod.Key.ToString()] != null)
                     {
-                        OMH[b.Parent.Key + "." + b.Key] = lbname;
+                        OMH[nod.Parent.Key + "." + nod.Key] = lbname;
                     }
                 }
             }
             // Query fields take an underscore name from the key, replacing any name set above.
-            if (b.Parent.Key.ToString() == "QtData")//查询数据节点
+            if (nod.Parent.Key.ToString() == "QtData")//查询数据节点
             {
-                lbname = "_" + b.Key.ToString();
-                lbtext = b.Text;
+                lbname = "_" + nod.Key.ToString();
+                lbtext = nod.Text;
             }
             // Nodes that matched no branch leave lbname empty, so no control is armed and the
             // cursor goes back to an arrow.
@@ -1295,12 +1293,10 @@ namespace NurEmrMaintain
                 conDesign1.ReportDesign = true;//此处不设置还是不能出现滚动条
                 this.conDesign1.AutoScroll = false;
                 conDesign1.ConnectStr = Comm.connectstr;
-                float fsize = SystemFonts.DefaultFont.SizeInPoints;
-                int fsize1 = SystemFonts.DefaultFont.Height;
-                string fname = SystemFonts.DefaultFont.Name;
+                int fontHeight = SystemFonts.DefaultFont.Height;
                 // The canvas font is chosen from the system default font height, which grows with
                 // display scaling; other heights keep the designer's 12-unit font.
-                switch (fsize1)
+                switch (fontHeight)
                 {
                     case 14:
 
@@ -1392,15 +1388,14 @@ namespace NurEmrMaintain
                 System.Xml.XmlDocument xnfigdoc = new XmlDocument();
                 xnfigdoc.Load(Comm.CurrPath + "\\NurEmrapp.xml");
                 XmlNodeList xlist = xnfigdoc.GetElementsByTagName("BackColor");
-                XmlNode xone = xnfigdoc.SelectSingleNode("configuration");
                 if (xlist.Count > 0)
                 {
-                    string flag = xlist[0].Attributes["val"].Value;
+                    string val = xlist[0].Attributes["val"].Value;
                     int r = System.Convert.ToInt32(xlist[0].Attributes["R"].Value);
                     int a = System.Convert.ToInt32(xlist[0].Attributes["A"].Value);
                     int gn = System.Convert.ToInt32(xlist[0].Attributes["G"].Value);
                     int b = System.Convert.ToInt32(xlist[0].Attributes["B"].Value);
-                    if (flag != "")
+                    if (val != "")
                     {
                         this.conDesign1.BackColor = Color.FromArgb(a, r, gn, b);
                     }
