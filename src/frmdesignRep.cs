@@ -924,7 +924,7 @@ namespace NurEmrMaintain
 
         private void Save(int flag)
         {
-            string strxml = xmldoc.OuterXml.ToString();
+            string strxml = xmldoc.OuterXml;
             try
             {
 
@@ -1017,22 +1017,22 @@ namespace NurEmrMaintain
                 // moving a shape class breaks templates already saved.
                 string typ = getCurrentShapes()[i].GetType().ToString();
                 BaseShape mshape = ((BaseShape)getCurrentShapes()[i]);
-                XmlAttribute xpenwidth = xmldoc.CreateAttribute("penwidth");
-                xpenwidth.Value = mshape.penwidth.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("pencolor");
+                XmlAttribute xatr = xmldoc.CreateAttribute("penwidth");
+                xatr.Value = mshape.penwidth.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("pencolor");
                 // Only R, G and B are written, so alpha is lost and shapes reload as opaque.
-                xpenwidth.Value = mshape.penColor.R.ToString() + "," + mshape.penColor.G.ToString() + "," + mshape.penColor.B.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("P1");
-                xpenwidth.Value = mshape.getP1().X.ToString() + "," + mshape.getP1().Y.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("P2");
-                xpenwidth.Value = mshape.getP2().X.ToString() + "," + mshape.getP2().Y.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("typ");
-                xpenwidth.Value = typ;
-                xone.Attributes.Append(xpenwidth);
+                xatr.Value = mshape.penColor.R.ToString() + "," + mshape.penColor.G.ToString() + "," + mshape.penColor.B.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("P1");
+                xatr.Value = mshape.getP1().X.ToString() + "," + mshape.getP1().Y.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("P2");
+                xatr.Value = mshape.getP2().X.ToString() + "," + mshape.getP2().Y.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("typ");
+                xatr.Value = typ;
+                xone.Attributes.Append(xatr);
                 xarry.AppendChild(xone);
             }
             return xarry;
@@ -2268,7 +2268,7 @@ namespace NurEmrMaintain
         {
             TabControl tbc = this.splitContainer1.Panel1.Controls[0] as TabControl;
             TreeControl tre = tbc.TabPages[2].Controls[0] as TreeControl;
-            int tempnod = 0;
+            int tmpno = 0;
             foreach (Node nd in tre.Nodes)
             {
                 // WinTmp is created under xmldoc even when a different document is passed in.
@@ -2283,12 +2283,12 @@ namespace NurEmrMaintain
                 }
                 // Template nodes are numbered Tmp0, Tmp1 and so on in tree order, skipping the
                 // system, header and query roots.
-                string nsstr = "Tmp" + tempnod.ToString();
+                string nsstr = "Tmp" + tmpno.ToString();
                 if (nd.Key.ToString() == "SysData" || nd.Key.ToString() == "HeadRoot")
                 {
                     continue;
                 }
-                tempnod++;
+                tmpno++;
                 XmlNode xtmon = xmdoc.CreateElement("", nsstr, "");
                 XmlAttribute atr1 = xmdoc.CreateAttribute("WinCode");
                 atr1.Value = nd.Key.ToString();
@@ -2442,15 +2442,15 @@ namespace NurEmrMaintain
                 // HashWinItm for Tc_Click to check.
                 if (xnd.Name.IndexOf("B") == -1)
                 {
-                    Node a1 = new Node();
+                    Node bnod = new Node();
                     if (windoc["Root"][xnd.Name] != null && windoc["Root"][xnd.Name].Attributes["Head"] != null)
                     {
                         HeadStr = windoc["Root"][xnd.Name].Attributes["Head"].Value;
                     }
-                    a1.Text = xnd.Attributes["Title"].InnerText;
-                    a1.Key = "B" + xnd.Name.Substring(1);
-                    a1.Tooltip = "B" + xnd.Name.Substring(1);
-                    nod.Nodes.Add(a1);
+                    bnod.Text = xnd.Attributes["Title"].InnerText;
+                    bnod.Key = "B" + xnd.Name.Substring(1);
+                    bnod.Tooltip = "B" + xnd.Name.Substring(1);
+                    nod.Nodes.Add(bnod);
                     if (xnd.Name.Substring(0, 1) == "O" || xnd.Name.Substring(0, 1) == "M" || xnd.Name.Substring(0, 1) == "R")
                     {
                         if (!HashWinItm.Contains(WinItmName + "." + xnd.Name))
@@ -2461,14 +2461,14 @@ namespace NurEmrMaintain
                         {
                             HashWinItm[WinItmName + "." + xnd.Name] = xnd;
                         }
-                        insersubitmnod(a1, xnd);
+                        insersubitmnod(bnod, xnd);
                     }
                 }
-                Node a2 = new Node();
-                a2.Text = xnd.Attributes["Title"].InnerText;
-                a2.Key = xnd.Name;
-                a2.Tooltip = xnd.Name;
-                nod.Nodes.Add(a2);
+                Node fieldnod = new Node();
+                fieldnod.Text = xnd.Attributes["Title"].InnerText;
+                fieldnod.Key = xnd.Name;
+                fieldnod.Tooltip = xnd.Name;
+                nod.Nodes.Add(fieldnod);
 
 
             }
@@ -2480,13 +2480,13 @@ namespace NurEmrMaintain
             int subj = 0;
             foreach (XmlNode xnd in itmnod["Itms"].ChildNodes)
             {
-                Node a1 = new Node();
-                a1.Text = xnd.InnerText;
+                Node subnod = new Node();
+                subnod.Text = xnd.InnerText;
                 // The sub-item key is the parent name, the item name and its position, so
                 // duplicates of the same item stay distinct.
-                a1.Key = itmnod.Name + "." + xnd.Name + subj.ToString();
-                a1.Tooltip = itmnod.Name + "." + xnd.Name + subj.ToString();
-                pnod.Nodes.Add(a1);
+                subnod.Key = itmnod.Name + "." + xnd.Name + subj.ToString();
+                subnod.Tooltip = itmnod.Name + "." + xnd.Name + subj.ToString();
+                pnod.Nodes.Add(subnod);
                 subj++;
             }
         }
@@ -2604,16 +2604,16 @@ namespace NurEmrMaintain
                     }
                 }
                 {//删除模版节点
-                    bool flgs = false;
+                    bool removed = false;
                     foreach (XmlNode xnod in xmldoc["Root"]["WinTmp"].ChildNodes)
                     {
                         if (xnod.Attributes["WinCode"].Value == nclsn.Key.ToString())
                         {
                             xmldoc["Root"]["WinTmp"].RemoveChild(xnod);
-                            flgs = true;
+                            removed = true;
                         }
                     }
-                    if (flgs)
+                    if (removed)
                     {
                         tre.Nodes.Remove(nclsn);
                     }
@@ -2715,10 +2715,10 @@ namespace NurEmrMaintain
         {
             TabControl tbc = this.splitContainer1.Panel1.Controls[0] as TabControl;
             TreeControl tre = tbc.TabPages[2].Controls[0] as TreeControl;
-            string cash = "";
+            string rel = "";
             if (xmldoc["Root"]["MetaData"][cname] != null)
             {
-                cash = xmldoc["Root"]["MetaData"][cname].Attributes["Rel"].Value;
+                rel = xmldoc["Root"]["MetaData"][cname].Attributes["Rel"].Value;
             }
             else
             {
@@ -2726,7 +2726,7 @@ namespace NurEmrMaintain
             }
             foreach (Node nod in tre.Nodes)
             {
-                seltreenod(nod, cash, tre);
+                seltreenod(nod, rel, tre);
             }
         }
 
