@@ -1914,7 +1914,7 @@ namespace NurEmrMaintain
                 }
                 // Row height is the printable height over the row count; for example 1170 - 79 -
                 // 79 = 1012 over 35 rows gives about 28.9 per row.
-                float h = (float)((cleng - margbott - margtop) / rwn);
+                float h = (cleng - margbott - margtop) / rwn;
                 for (int j = 1; j <= rwn; j++)
                 {
                     // The line ends at cwidth - margright with no scroll offset, unlike its start.
@@ -1923,14 +1923,14 @@ namespace NurEmrMaintain
                     SizeF rowsize = g.MeasureString(j + "", drawFont);
                     float lef = rowsize.Width;
 
-                    float rio = (float)(margleft) - lef - 1;
+                    float rio = margleft - lef - 1;
                     // If the number is wider than the left margin it is drawn at x = 1 so it stays
                     // on the page.
                     if (lef > margleft)
                     {
-                        rio = (float)1;
+                        rio = 1;
                     }
-                    g.DrawString(j + "", drawFont, new SolidBrush(Color.Blue), rio, (float)(margtop + y + offY1 + (j - 1) * h + (h - drawFont.Height) / 2));
+                    g.DrawString(j + "", drawFont, new SolidBrush(Color.Blue), rio, margtop + y + offY1 + (j - 1) * h + (h - drawFont.Height) / 2);
                 }
 
                 int coln = Coln;
@@ -1938,18 +1938,18 @@ namespace NurEmrMaintain
                 {
                     coln = 1;
                 }
-                float w = (float)((cwidth - margleft - margright) / coln);
+                float w = (cwidth - margleft - margright) / coln;
                 for (int k = 1; k <= coln; k++)
                 {
-                    float topoff = (float)(margleft + x + k * w);
-                    g.DrawLine(lpen, new PointF((float)topoff, (float)(margtop + y + offY1)), new PointF((float)topoff, (float)(y + offY1 + cleng - margbott)));//增加-margtop.2016/2/22
+                    float topoff = margleft + x + k * w;
+                    g.DrawLine(lpen, new PointF(topoff, margtop + y + offY1), new PointF(topoff, y + offY1 + cleng - margbott));//增加-margtop.2016/2/22
                     Font drawFont = new Font("Arial", 8);
-                    SizeF clsize = g.MeasureString(k + "", drawFont); ;
+                    SizeF clsize = g.MeasureString(k + "", drawFont);
                     float clef = clsize.Width;
                     topoff = margleft + (k - 1) * w + (w - clef) / 2;
                     if (clef > margleft)
                     {
-                        topoff = (float)1;
+                        topoff = 1;
                     }
                     float clrio = margtop + y + offY1 - clsize.Height;
                     if (clsize.Height > margtop)
@@ -1960,7 +1960,7 @@ namespace NurEmrMaintain
 
                 }
 
-                RectangleF RecANoChange = new RectangleF(new PointF((float)x, y + offY1), new SizeF(cwidth, cleng));
+                RectangleF RecANoChange = new RectangleF(new PointF(x, y + offY1), new SizeF(cwidth, cleng));
 
                 grepen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
                 g.DrawRectangle(grepen, new Rectangle((int)RecANoChange.Location.X, (int)RecANoChange.Location.Y, (int)RecANoChange.Width, (int)RecANoChange.Height));//页面边框
@@ -1968,9 +1968,8 @@ namespace NurEmrMaintain
             }
             for (int e1 = 0; e1 < currentShapes.Count; e1++)
             {
-                string typ = ((BaseShape)currentShapes[e1]).GetType().ToString();
+                string typ = currentShapes[e1].GetType().ToString();
                 BaseShape psubase = ((BaseShape)currentShapes[e1]);
-                lineglist.Contains(psubase);
                 int plsx =psubase.getP1().X + x;
                 int plsy = psubase.getP1().Y + y ;
                 int pediex = psubase.getP2().X + x;
@@ -1982,26 +1981,26 @@ namespace NurEmrMaintain
                     // match these strings exactly.
                     case "NurEmrMaintain.LineShape":
 
-                        g.DrawLine(new Pen(((BaseShape)currentShapes[e1]).penColor, ((BaseShape)currentShapes[e1]).penwidth), new Point(plsx, plsy), new Point(pediex, pediey));
+                        g.DrawLine(new Pen(psubase.penColor, psubase.penwidth), new Point(plsx, plsy), new Point(pediex, pediey));
 
                         break;
                     case "NurEmrMaintain.RectangleShape":
 
 
-                        g.DrawRectangle(new Pen(((BaseShape)currentShapes[e1]).penColor, (float)((BaseShape)currentShapes[e1]).penwidth), Math.Min(plsx, pediex), Math.Min(plsy, pediey), Math.Abs(pediex - plsx), Math.Abs(pediey - plsy));
+                        g.DrawRectangle(new Pen(psubase.penColor, psubase.penwidth), Math.Min(plsx, pediex), Math.Min(plsy, pediey), Math.Abs(pediex - plsx), Math.Abs(pediey - plsy));
                       
 
                         break;
                     case "NurEmrMaintain.EllipseShape":
 
-                        g.DrawEllipse(new Pen(((BaseShape)currentShapes[e1]).penColor, ((BaseShape)currentShapes[e1]).penwidth), plsx, plsy, pediex - plsx, pediey - plsy);
+                        g.DrawEllipse(new Pen(psubase.penColor, psubase.penwidth), plsx, plsy, pediex - plsx, pediey - plsy);
 
                         break;
                     case "NurEmrMaintain.CircleShape":
                         // A circle uses P1 as centre and the P1 to P2 distance as radius; from
                         // (0,0) to (3,4) gives radius 5.
                         int radi = (int)Math.Pow(Math.Pow(pediex - plsx, 2) + Math.Pow(pediey - plsy, 2), 0.5);
-                        g.DrawEllipse(new Pen(((BaseShape)currentShapes[e1]).penColor, ((BaseShape)currentShapes[e1]).penwidth), plsx - radi, plsy - radi, 2 * radi, 2 * radi);
+                        g.DrawEllipse(new Pen(psubase.penColor, psubase.penwidth), plsx - radi, plsy - radi, 2 * radi, 2 * radi);
 
                         break;
                     default:
@@ -2009,7 +2008,7 @@ namespace NurEmrMaintain
 
 
                 }
-                ((BaseShape)currentShapes[e1]).superDraw(g);
+                psubase.superDraw(g);
                 if (!lineglist.Contains(psubase))
                 {
                     lineglist.Add(psubase);
