@@ -201,8 +201,8 @@ namespace NurEmrMaintain
                     ss1= NurEmrMaintain.DAO.NurEmrMaintainDAO.GetRelName(ss1);
                     if (PrnCode == "")
                     {
-                        frmdesignRep.WinItmName2 = ss1;
-                        frmdesignRep.WinItmText2 = nodtree.FocusNode.Text;
+                        frmdesignRep.LinkWinItmName = ss1;
+                        frmdesignRep.LinkWinItmText = nodtree.FocusNode.Text;
                     }
                     DialogResult = DialogResult.OK;
                 }

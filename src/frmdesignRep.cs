@@ -61,8 +61,8 @@ namespace NurEmrMaintain
 
         public static string WinItmName = "";
         public static string WinItmText = "";
-        public static string WinItmName2 = "";
-        public static string WinItmText2 = "";
+        public static string LinkWinItmName = "";
+        public static string LinkWinItmText = "";
         public string ItmName = "";                   //框架单名称
         public string ItmText = "";                   //框架单关键字
         private Hashtable HashWinItm = new Hashtable();//添加界面模版 节点HASH
@@ -2880,8 +2880,8 @@ namespace NurEmrMaintain
             frm.codetext = "界面模版";
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                this.LinkEmrCode.Text= WinItmName2;
-                this.EmrCodeName.Text= WinItmText2;
+                this.LinkEmrCode.Text= LinkWinItmName;
+                this.EmrCodeName.Text= LinkWinItmText;
             }
         }
 
