@@ -15,7 +15,7 @@ namespace NurEmrMaintain
         public Node CurrNode;
         public Node treeNodes;
         public Node treenod1;
-        private int count = 0; int i = 0;
+        private int count = 0; int nodesAdded = 0;
         public string codename = "";
         public string codetext = "";
         private string WinName = "";
@@ -91,13 +91,12 @@ namespace NurEmrMaintain
                     tNode.Image = imageList.Images[0];
                 }
                 this.CurrNode.Nodes.Add(tNode);
-                // The field i is never reset, so the root node is added to the control only once,
+                // nodesAdded is never reset, so the root node is added to the control only once,
                 // when the first element is read.
-                i++;
-                if (i == 1)
+                nodesAdded++;
+                if (nodesAdded == 1)
                 {
                     tc.Nodes.Add(this.CurrNode);
-                    treeNodes = new Node();
                     treeNodes = this.CurrNode;
                     treenod1 = new Node();
                 }
@@ -108,14 +107,14 @@ namespace NurEmrMaintain
                 }
                 else if (rootnod.LastChild == element)
                 {
-                    string ss = getParXmlNod(element);
-                    if (ss == "ROOT")
+                    string parname = getParXmlNod(element);
+                    if (parname == "ROOT")
                     {
                         treenod1 = treeNodes;
                     }
                     else
                     {
-                        treenod1 = ClsStock.GetNode(ss, CurrNode.Parent);
+                        treenod1 = ClsStock.GetNode(parname, CurrNode.Parent);
                         if (treenod1 == null)
                         {
                             treenod1 = treeNodes;
@@ -145,7 +144,7 @@ namespace NurEmrMaintain
         /// </summary>
         private string getParXmlNod(XmlNode nod)
         {
-            string parstr = ""; ;
+            string parstr = "";
             if (nod.Name == "ROOT")
             {
                 return nod.Name;
@@ -169,22 +168,22 @@ namespace NurEmrMaintain
             {
                 return;
             }
-            string str = nodtree.FocusNode.Key.ToString();
+            string key = nodtree.FocusNode.Key.ToString();
  
-            if (str.IndexOf("itm") != -1)
+            if (key.IndexOf("itm") != -1)
             {
                 if (this.codename == "KnowledgeStock")
                 {
                     // WinName is appended to and never cleared, so the keys from the node up to
                     // the tree root collect there across double-clicks.
                     this.getParentStr(nodtree.FocusNode);
-                    string ss = this.WinName;
+                    string code = this.WinName;
                     // A non-empty RelName tooltip takes the place of the key path.
                     if (nodtree.FocusNode.Tooltip != "")
                     {
-                        ss = nodtree.FocusNode.Tooltip;
+                        code = nodtree.FocusNode.Tooltip;
                     }
-                    frmdesign.KnowledgeCode = ss;
+                    frmdesign.KnowledgeCode = code;
                     frmdesign.KnowledgeText = nodtree.FocusNode.Text;
                     
                     DialogResult = DialogResult.OK; return;
@@ -197,11 +196,11 @@ namespace NurEmrMaintain
                 if (cnt != 0)
                 {
                     this.getParentStr(nodtree.FocusNode.Nodes[cnt-1]);
-                    String ss1 = "WinTmp" + WinName;
-                    ss1= NurEmrMaintain.DAO.NurEmrMaintainDAO.GetRelName(ss1);
+                    String relname = "WinTmp" + WinName;
+                    relname= NurEmrMaintain.DAO.NurEmrMaintainDAO.GetRelName(relname);
                     if (PrnCode == "")
                     {
-                        frmdesignRep.LinkWinItmName = ss1;
+                        frmdesignRep.LinkWinItmName = relname;
                         frmdesignRep.LinkWinItmText = nodtree.FocusNode.Text;
                     }
                     DialogResult = DialogResult.OK;
