@@ -71,10 +71,10 @@ namespace NurEmrMaintain
 				firstnodname="";
 				findNod(TreeXmlNod,"");
 			}
-			Comm f = new Comm();
+			Comm comm = new Comm();
 			if(NodeStr !="")
 			{
-				f.ListAdd(NodeStr, listitm);
+				comm.ListAdd(NodeStr, listitm);
 			}
 		}
 
@@ -172,12 +172,12 @@ namespace NurEmrMaintain
 			// search descends into children, stopping at the first match.
 			if(( PNod.Key).ToString() ==  pname)
 			{
-				Crownwood.DotNetMagic.Controls.Node NOD = new Crownwood.DotNetMagic.Controls.Node();
-				NOD.Key = key;
-				NOD.Text = txt;
-				NOD.Image = imageList.Images[imgindex];
-				NOD.ImageIndex = imgindex;
-				PNod.Nodes.Add(NOD);
+				Crownwood.DotNetMagic.Controls.Node newnod = new Crownwood.DotNetMagic.Controls.Node();
+				newnod.Key = key;
+				newnod.Text = txt;
+				newnod.Image = imageList.Images[imgindex];
+				newnod.ImageIndex = imgindex;
+				PNod.Nodes.Add(newnod);
 				PNod.ExpandAll();
 			}
 			else
@@ -203,12 +203,12 @@ namespace NurEmrMaintain
 						{
 							return;
 						}
-						Crownwood.DotNetMagic.Controls.Node NOD = new Crownwood.DotNetMagic.Controls.Node();
-						NOD.Key = key;
-						NOD.Text = txt;
-						NOD.Image = imageList.Images[imgindex];
-						NOD.ImageIndex = imgindex;
-						def.Nodes.Add(NOD);
+						Crownwood.DotNetMagic.Controls.Node newnod = new Crownwood.DotNetMagic.Controls.Node();
+						newnod.Key = key;
+						newnod.Text = txt;
+						newnod.Image = imageList.Images[imgindex];
+						newnod.ImageIndex = imgindex;
+						def.Nodes.Add(newnod);
 						def.ExpandAll();
 						return;
 					}
@@ -231,7 +231,7 @@ namespace NurEmrMaintain
 			//把屏幕的绝对坐标转换成客户端的相对坐标
 			Point tp = ((TreeControl)obj).PointToClient(new Point(e.X, e.Y));
 			Crownwood.DotNetMagic.Controls.Node nod = ((TreeControl)obj).GetNodeAt(tp);
-			Crownwood.DotNetMagic.Controls.Node NOD = new Crownwood.DotNetMagic.Controls.Node();
+			Crownwood.DotNetMagic.Controls.Node newnod = new Crownwood.DotNetMagic.Controls.Node();
 			ComboBoxItem item = (ComboBoxItem)listitm.SelectedItem;
 			if(nod == null || item == null)
 			{
@@ -243,12 +243,12 @@ namespace NurEmrMaintain
 			{
 				return;
 			}			
-			NOD.Text =item.Text;
-			NOD.Key = item.Value;
+			newnod.Text =item.Text;
+			newnod.Key = item.Value;
 
-			NOD.Image = imageList.Images[6];
-			NOD.ImageIndex = 6;
-			nod.Nodes.Add(NOD);
+			newnod.Image = imageList.Images[6];
+			newnod.ImageIndex = 6;
+			nod.Nodes.Add(newnod);
 			this.NOD.Add(item.Value,item.Text);
 		}
 
@@ -417,12 +417,12 @@ namespace NurEmrMaintain
 		}
 		/// <summary>
 		/// Reorders parent's children by giving each a sort index in RootNOD and re-adding them in
-		/// index order. The moved node takes INT+1 and its next sibling the moved node's slot.
+		/// index order. The moved node takes pos+1 and its next sibling the moved node's slot.
 		/// </summary>
 		private void makenewtreedown(Crownwood.DotNetMagic.Controls.Node innod, Crownwood.DotNetMagic.Controls.Node parent, int flag)
 		{
 			RootNOD.Clear();
-			int INT = 0;
+			int pos = 0;
 			string nextkey="";
 			// NextNode runs into innod's children, so the next sibling is taken from parent.
 			int at = parent.Nodes.IndexOf(innod);
@@ -434,17 +434,17 @@ namespace NurEmrMaintain
 			{
 				if(PNod.Key.ToString() == innod.Key.ToString())
 				{
-					RootNOD.Add(INT+1, PNod);
+					RootNOD.Add(pos+1, PNod);
 				}
 				else if(PNod.Key.ToString() == nextkey)
 				{
-					RootNOD.Add(INT-1, PNod);	
+					RootNOD.Add(pos-1, PNod);	
 				}
-				else if(!RootNOD.Contains(INT))
+				else if(!RootNOD.Contains(pos))
 				{
-					RootNOD.Add(INT, PNod);	
+					RootNOD.Add(pos, PNod);	
 				}
-				INT++;
+				pos++;
 			}
 			parent.Nodes.Clear();
 			ArrayList arrNodindex = new ArrayList(RootNOD.Keys);
@@ -458,14 +458,14 @@ namespace NurEmrMaintain
 		}
 
 		/// <summary>
-		/// Gives the node before innod the index INT+1 and innod INT-1, so the two swap places when
+		/// Gives the node before innod the index pos+1 and innod pos-1, so the two swap places when
 		/// the children are re-added in sorted order. Equal indices would collide in the Hashtable
 		/// and throw.
 		/// </summary>
 		private void makenewtree(Crownwood.DotNetMagic.Controls.Node innod, Crownwood.DotNetMagic.Controls.Node parent, int flag)
 		{
 			RootNOD.Clear();
-			int INT = 0;
+			int pos = 0;
 			foreach (Crownwood.DotNetMagic.Controls.Node PNod in parent.Nodes)
 			{
 				string prekey="";
@@ -480,17 +480,17 @@ namespace NurEmrMaintain
 				}
 				if(prekey == innod.Key.ToString() && PNod.Key.ToString() != innod.Key.ToString())
 				{
-					RootNOD.Add(INT+1, PNod);	
+					RootNOD.Add(pos+1, PNod);	
 				}
-				else if(PNod.Key.ToString() == innod.Key.ToString() && INT >0)
+				else if(PNod.Key.ToString() == innod.Key.ToString() && pos >0)
 				{
-					RootNOD.Add(INT-1, PNod);	
+					RootNOD.Add(pos-1, PNod);	
 				}
 				else
 				{
-					RootNOD.Add(INT, PNod);	
+					RootNOD.Add(pos, PNod);	
 				}
-				INT++;
+				pos++;
 			}	
 			parent.Nodes.Clear();
 			ArrayList arrNodindex = new ArrayList(RootNOD.Keys);
@@ -530,9 +530,9 @@ namespace NurEmrMaintain
 					makenewtree(temnod, fa, 1);	
 				}
 				else
-				{	foreach (Crownwood.DotNetMagic.Controls.Node NOD in temnod.Nodes)
+				{	foreach (Crownwood.DotNetMagic.Controls.Node child in temnod.Nodes)
 					{
-						beforenod.Nodes.Add(NOD);
+						beforenod.Nodes.Add(child);
 					}
 					temnod.Nodes.Clear();
 					int img =0;
