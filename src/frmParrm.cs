@@ -104,7 +104,7 @@ namespace NurEmrMaintain
           
             // Rows start at y=20 and step by 30. With three names the buttons land at y=110 and
             // the form is 210 high.
-            int i = 20;
+            int top = 20;
             for (int t = 0; t < parrm.Length; t++)
             {
                 if (parrm[t] != "")
@@ -115,23 +115,23 @@ namespace NurEmrMaintain
                     tb.Name = parrm[t];
                     tb.Size = new Size(80, 20);				
                     tb.BorderStyle=BorderStyle.FixedSingle;				
-					tb.Location = new Point(80, i);
+					tb.Location = new Point(80, top);
 					Label lb = new Label();
 					lb.Text=parrm[t];
 					lb.Size =new Size(70,30);
-					lb.Location = new Point(10, i); 
+					lb.Location = new Point(10, top); 
 					this.Controls.Add(lb);
 					this.Controls.Add(tb);
-					i+=30;
+					top+=30;
 					
                 }
             }
            
             
 		
-			butSure.Location = new Point(80,i);
-			butCacel.Location = new Point(160,i);
-			this.Size=new Size(this.Width,i+100);
+			butSure.Location = new Point(80,top);
+			butCacel.Location = new Point(160,top);
+			this.Size=new Size(this.Width,top+100);
         }
 		/// <summary>
 		/// When txtParrm is visible, the whole text goes to frmrp.Parrm. Otherwise each named input
