@@ -116,13 +116,13 @@ namespace NurEmrMaintain
             // With no buffer, this call only reports the byte count it needs in pcbNeeded. Level 5
             // matches PRINTER_INFO_5.
             EnumPrintersW (PRINTER_ENUM_LOCAL | PRINTER_ENUM_CONNECTIONS, String.Empty, 5, IntPtr.Zero, 0, out pcbNeeded, out pcReturned); 
-            int num1 = pcbNeeded; 
-            IntPtr ptr = Marshal.AllocHGlobal(num1); 
+            int bufferSize = pcbNeeded; 
+            IntPtr ptr = Marshal.AllocHGlobal(bufferSize); 
             IntPtr ptr2 = IntPtr.Zero; 
             try 
             { 
 
-                EnumPrintersW (PRINTER_ENUM_LOCAL | PRINTER_ENUM_CONNECTIONS, String.Empty, 5, ptr, num1, out pcbNeeded, out pcReturned); 
+                EnumPrintersW (PRINTER_ENUM_LOCAL | PRINTER_ENUM_CONNECTIONS, String.Empty, 5, ptr, bufferSize, out pcbNeeded, out pcReturned); 
                 string szPort = null; 
                 PRINTER_INFO_5 printer_info = new PRINTER_INFO_5(); 
                 for (int index = 0; index < pcReturned; index++) 
@@ -190,7 +190,7 @@ namespace NurEmrMaintain
                 } 
                 int []paperWidth = new int[count1]; 
                 int []paperHeight = new int[count1]; 
-                int landscapeFlag = 0; 
+                int landscapeAngle = 0; 
                 int outindex = 0; 
 
                 // The index advances by two per pass, once here and once in the body. For 3 papers
@@ -203,10 +203,10 @@ namespace NurEmrMaintain
                     index++; 
                     outindex++; 
                 } 
-                landscapeFlag = DeviceCapabilities(printerName, szPort, DC_ORIENTATION, IntPtr.Zero, IntPtr.Zero); 
+                landscapeAngle = DeviceCapabilities(printerName, szPort, DC_ORIENTATION, IntPtr.Zero, IntPtr.Zero); 
                 // The printer turns portrait by 90 or 270 degrees for landscape, and answers 0 when
                 // it has no landscape; each lookup sets the flag afresh.
-                if(landscapeFlag == 90 || landscapeFlag == 270) 
+                if(landscapeAngle == 90 || landscapeAngle == 270) 
                 { 
                     LandFlag = true; 
                 } 
