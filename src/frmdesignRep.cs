@@ -699,10 +699,10 @@ namespace NurEmrMaintain
                 }
                 // A control already present by name is replaced rather than appended, so each name
                 // appears once in InstanceData.
-                XmlNode ss = ClsXml.findNode(xnd.Name, xmldoc["Root"]["InstanceData"]);
-                if (ss != null)
+                XmlNode existing = ClsXml.findNode(xnd.Name, xmldoc["Root"]["InstanceData"]);
+                if (existing != null)
                 {
-                    xmldoc["Root"]["InstanceData"].ReplaceChild(importnd, ss);
+                    xmldoc["Root"]["InstanceData"].ReplaceChild(importnd, existing);
                 }
                 else
                 {
@@ -932,8 +932,8 @@ namespace NurEmrMaintain
                 // The key is built from fields joined by "#*^", with two empty fields after
                 // ItmName and a trailing "N"; the server answers "0" on success, and any other
                 // text is shown to the user.
-                string ss = ItmName + "#*^#*^#*^" + ItmText + "#*^" + KCode + "#*^N";
-                string ret = DataComm.SaveEmrSub(ss, strxml);
+                string key = ItmName + "#*^#*^#*^" + ItmText + "#*^" + KCode + "#*^N";
+                string ret = DataComm.SaveEmrSub(key, strxml);
                 if (ret != "0")
                 {
                     MessageBox.Show(ret);
@@ -1572,10 +1572,10 @@ namespace NurEmrMaintain
                     atree.Nodes.Add(maintreenod);
                     foreach (XmlNode qtnod in xmldoc["Root"]["QtData"].ChildNodes)
                     {
-                        Node ant = new Node();
-                        ant.Text = qtnod.Name;
-                        ant.Key = qtnod.Name;
-                        maintreenod.Nodes.Add(ant);
+                        Node qtfield = new Node();
+                        qtfield.Text = qtnod.Name;
+                        qtfield.Key = qtnod.Name;
+                        maintreenod.Nodes.Add(qtfield);
                     }
                     if (xmldoc["Root"]["QtData"].Attributes["typ"] != null)
                     {
@@ -1782,7 +1782,7 @@ namespace NurEmrMaintain
         /// <summary>
         /// 插入查询数据节点
         /// </summary>
-        private void insertTree(string[] tem)
+        private void insertTree(string[] fields)
         {
             TreeControl tree = this.getTree();
             Node tempnod = null;
@@ -1801,12 +1801,12 @@ namespace NurEmrMaintain
                 tempnod.Text = "数据";
                 tree.Nodes.Add(tempnod);
             }
-            for (int i = 0; i < tem.Length; i++)
+            for (int i = 0; i < fields.Length; i++)
             {
-                if (tem[i] == "") { continue; }
+                if (fields[i] == "") { continue; }
                 Node madnod = new Node();
-                madnod.Text = tem[i];
-                madnod.Key = tem[i];
+                madnod.Text = fields[i];
+                madnod.Key = fields[i];
                 tempnod.Nodes.Add(madnod);
             }
         }
