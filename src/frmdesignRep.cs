@@ -56,7 +56,6 @@ namespace NurEmrMaintain
         public DataTable table;
         public string[] head;
         private XmlNode XHEAD;
-        private int paintnum;
         private bool isMouseDown;
 
         public static string WinItmName = "";
@@ -66,9 +65,7 @@ namespace NurEmrMaintain
         public string ItmName = "";                   //框架单名称
         public string ItmText = "";                   //框架单关键字
         private Hashtable HashWinItm = new Hashtable();//添加界面模版 节点HASH
-        private Hashtable prnData = new Hashtable();   //打印数据键值对
         public static int selShapIndex = -1;             //界面中选中的图形
-        private Hashtable DataTyp = new Hashtable();   //数据类型
         public XmlDocument xmlprndoc = new XmlDocument(); //打印xml数据源
         public Color clr = Color.Black;
         public int lineWidth = 1;               //图形线宽
@@ -1894,7 +1891,6 @@ namespace NurEmrMaintain
             offX = x;
             offY = y;
             ScrollPos = conDesign1.AutoScrollPosition;
-            paintnum++;
             // Pages are stacked vertically cleng apart; each gets a margin box, Rown row lines and
             // Coln column lines with 1-based numbers in the margin.
             for (int i = 0; i < PageNum; i++)
