@@ -37,8 +37,6 @@ namespace NurEmrMaintain
         private Hashtable registerToolMap;           //已注册的工具
         private ArrayList historyShapes;            //每次操作后的图形历史
 
-        private int YLocation;
-        private int Pages;
         public int lbnum;
         public int offX;
         public int offY;
@@ -58,21 +56,16 @@ namespace NurEmrMaintain
         public DataTable table;
         public string[] head;
         private XmlNode XHEAD;
-        private int paintnum;
         private bool isMouseDown;
 
         public static string WinItmName = "";
         public static string WinItmText = "";
-        public static string WinItmName2 = "";
-        public static string WinItmText2 = "";
+        public static string LinkWinItmName = "";
+        public static string LinkWinItmText = "";
         public string ItmName = "";                   //框架单名称
         public string ItmText = "";                   //框架单关键字
         private Hashtable HashWinItm = new Hashtable();//添加界面模版 节点HASH
-        private int ItmCount = 2;               //子节点计数器
-        private int PrnCount = 2;               //节点列表计数器
-        private Hashtable prnData = new Hashtable();   //打印数据键值对
         public static int selShapIndex = -1;             //界面中选中的图形
-        private Hashtable DataTyp = new Hashtable();   //数据类型
         public XmlDocument xmlprndoc = new XmlDocument(); //打印xml数据源
         public Color clr = Color.Black;
         public int lineWidth = 1;               //图形线宽
@@ -113,7 +106,6 @@ namespace NurEmrMaintain
 
         private Hashtable OMH = new Hashtable();  //一对多标志
         private ArrayList lineglist = new ArrayList(); //已绘图形
-        private int PagOffY;
 
         public frmdesignRep()
         {
@@ -576,16 +568,16 @@ namespace NurEmrMaintain
                 // own names and are not checked against controls.
                 if (nod.Name.IndexOf("HFNOD")==-1)//页头页尾不参与此过程.2016/5/29
                 {
-                    string flag = "";
+                    string field = "";
                     if (nod.Attributes["Rel"] != null)
                     {
                         string[] rels = nod.Attributes["Rel"].Value.Split('.');
                         // Rel is "windowKey.field"; a Rel with no dot makes rels[1] throw.
-                        flag = rels[1];
+                        field = rels[1];
                         // Fields starting with O, M or R are one-to-many items whose controls are
                         // named with an "Itm0" suffix, so either the plain name or the suffixed
                         // name keeps the entry.
-                        if (flag.Substring(0, 1) == "O" || flag.Substring(0, 1) == "M" || flag.Substring(0, 1) == "R")
+                        if (field.Substring(0, 1) == "O" || field.Substring(0, 1) == "M" || field.Substring(0, 1) == "R")
                         {
                             if (xmldoc["Root"]["InstanceData"][nod.Name + "Itm0"] == null && xmldoc["Root"]["InstanceData"][nod.Name] == null)
                             {
@@ -704,10 +696,10 @@ namespace NurEmrMaintain
                 }
                 // A control already present by name is replaced rather than appended, so each name
                 // appears once in InstanceData.
-                XmlNode ss = ClsXml.findNode(xnd.Name, xmldoc["Root"]["InstanceData"]);
-                if (ss != null)
+                XmlNode existing = ClsXml.findNode(xnd.Name, xmldoc["Root"]["InstanceData"]);
+                if (existing != null)
                 {
-                    xmldoc["Root"]["InstanceData"].ReplaceChild(importnd, ss);
+                    xmldoc["Root"]["InstanceData"].ReplaceChild(importnd, existing);
                 }
                 else
                 {
@@ -929,7 +921,7 @@ namespace NurEmrMaintain
 
         private void Save(int flag)
         {
-            string strxml = xmldoc.OuterXml.ToString();
+            string strxml = xmldoc.OuterXml;
             try
             {
 
@@ -937,8 +929,8 @@ namespace NurEmrMaintain
                 // The key is built from fields joined by "#*^", with two empty fields after
                 // ItmName and a trailing "N"; the server answers "0" on success, and any other
                 // text is shown to the user.
-                string ss = ItmName + "#*^#*^#*^" + ItmText + "#*^" + KCode + "#*^N";
-                string ret = DataComm.SaveEmrSub(ss, strxml);
+                string key = ItmName + "#*^#*^#*^" + ItmText + "#*^" + KCode + "#*^N";
+                string ret = DataComm.SaveEmrSub(key, strxml);
                 if (ret != "0")
                 {
                     MessageBox.Show(ret);
@@ -991,11 +983,9 @@ namespace NurEmrMaintain
                         continue;
                     }
                 }
-                XmlNode root = maindoc["Root"]["InstanceData"];
                 // Only MetaData items whose names contain no "B" are checked for a Head attribute.
                 if (xnod.Name.IndexOf("B") == -1)
                 {
-                    Node a1 = new Node();
                      if (maindoc["Root"][xnod.Name] != null && maindoc["Root"][xnod.Name].Attributes["Head"] != null)
                     {
                         HeadStr = maindoc["Root"][xnod.Name].Attributes["Head"].Value;
@@ -1024,22 +1014,22 @@ namespace NurEmrMaintain
                 // moving a shape class breaks templates already saved.
                 string typ = getCurrentShapes()[i].GetType().ToString();
                 BaseShape mshape = ((BaseShape)getCurrentShapes()[i]);
-                XmlAttribute xpenwidth = xmldoc.CreateAttribute("penwidth");
-                xpenwidth.Value = mshape.penwidth.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("pencolor");
+                XmlAttribute xatr = xmldoc.CreateAttribute("penwidth");
+                xatr.Value = mshape.penwidth.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("pencolor");
                 // Only R, G and B are written, so alpha is lost and shapes reload as opaque.
-                xpenwidth.Value = mshape.penColor.R.ToString() + "," + mshape.penColor.G.ToString() + "," + mshape.penColor.B.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("P1");
-                xpenwidth.Value = mshape.getP1().X.ToString() + "," + mshape.getP1().Y.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("P2");
-                xpenwidth.Value = mshape.getP2().X.ToString() + "," + mshape.getP2().Y.ToString();
-                xone.Attributes.Append(xpenwidth);
-                xpenwidth = xmldoc.CreateAttribute("typ");
-                xpenwidth.Value = typ;
-                xone.Attributes.Append(xpenwidth);
+                xatr.Value = mshape.penColor.R.ToString() + "," + mshape.penColor.G.ToString() + "," + mshape.penColor.B.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("P1");
+                xatr.Value = mshape.getP1().X.ToString() + "," + mshape.getP1().Y.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("P2");
+                xatr.Value = mshape.getP2().X.ToString() + "," + mshape.getP2().Y.ToString();
+                xone.Attributes.Append(xatr);
+                xatr = xmldoc.CreateAttribute("typ");
+                xatr.Value = typ;
+                xone.Attributes.Append(xatr);
                 xarry.AppendChild(xone);
             }
             return xarry;
@@ -1162,27 +1152,27 @@ namespace NurEmrMaintain
                 XmlNode emdata = xmldoc.CreateElement("", "MetaData", "");
                 xmldoc["Root"].AppendChild(emdata);
             }
-            TreeControl a = sender as TreeControl;
-            if (a.FocusNode == null)
+            TreeControl tree = sender as TreeControl;
+            if (tree.FocusNode == null)
             {
                 return;
             }
-            Node b = a.FocusNode;
-            if (b.Parent == null)//根节点不处理
+            Node nod = tree.FocusNode;
+            if (nod.Parent == null)//根节点不处理
             {
                 return;
             }
             // A child of the header and footer root gets a new B name and a Rel of the node key in
             // PageHeadFoot.
-            if (b.Parent.Key.ToString() == "HeadRoot")//页头节点
+            if (nod.Parent.Key.ToString() == "HeadRoot")//页头节点
             {
                 this.getId();
                 lbname = "B" + ID.ToString();
-                lbtext = "{" + b.Parent.Text + "}." + b.Text;
+                lbtext = "{" + nod.Parent.Text + "}." + nod.Text;
 
                 XmlNode itmnod = xmldoc.CreateElement("", lbname, "");
                 XmlAttribute itmatr = xmldoc.CreateAttribute("Rel");
-                itmatr.Value = b.Key.ToString();
+                itmatr.Value = nod.Key.ToString();
                 itmnod.Attributes.Append(itmatr);
                 if (xmldoc["Root"]["PageHeadFoot"] == null)
                 {
@@ -1196,37 +1186,37 @@ namespace NurEmrMaintain
             // One-to-many sub-items have keys like "field.sub0"; they are placed only when their
             // parent field is already mapped in OMH to an existing control, and are named after it
             // plus the sub-item part. Header keys also hold a "." but were handled above.
-            else if (b.Key.ToString().IndexOf(".") != -1)//一对多子项节点
+            else if (nod.Key.ToString().IndexOf(".") != -1)//一对多子项节点
             {
-                string[] mktemp = b.Key.ToString().Split('.');
-                string trkey = b.Parent.Parent.Key + "." + mktemp[0];
+                string[] mktemp = nod.Key.ToString().Split('.');
+                string trkey = nod.Parent.Parent.Key + "." + mktemp[0];
                 if (OMH.Contains(trkey))
                 {
                     if (xmldoc["Root"]["InstanceData"][OMH[trkey].ToString()] != null)
                     {
                         lbname = OMH[trkey].ToString() + mktemp[1];
-                        lbtext = b.Text;
+                        lbtext = nod.Text;
                     }
 
                 }
             }
             // Nodes under a linked form template get a new B name; field nodes, not B ones, also
             // get a MetaData entry whose Rel is "templateKey.fieldName".
-            if (getNodFlag(b.Parent.Key.ToString()))
+            if (getNodFlag(nod.Parent.Key.ToString()))
             {
                 this.getId();
                 lbname = "B" + ID.ToString();
-                lbtext = "{" + b.Parent.Text + "}." + b.Text;
-                if (b.Key.ToString().Substring(0, 1) == "B")
+                lbtext = "{" + nod.Parent.Text + "}." + nod.Text;
+                if (nod.Key.ToString().Substring(0, 1) == "B")
                 {
-                    lbtext = b.Text;    
+                    lbtext = nod.Text;    
                 }
-                if (b.Key.ToString().Substring(0, 1) != "B")//取值元素,保存关联标记
+                if (nod.Key.ToString().Substring(0, 1) != "B")//取值元素,保存关联标记
                 {
 
                     XmlNode itmnod = xmldoc.CreateElement("", lbname, "");
                     XmlAttribute itmatr = xmldoc.CreateAttribute("Rel");
-                    itmatr.Value = b.Parent.Key + "." + b.Key;
+                    itmatr.Value = nod.Parent.Key + "." + nod.Key;
                     itmnod.Attributes.Append(itmatr);
                     if (xmldoc["Root"]["MetaData"] != null)
                     {
@@ -1234,17 +1224,17 @@ namespace NurEmrMaintain
                     }
                     // One-to-many fields are recorded in OMH so their sub-items can later be
                     // placed as parts of this control.
-                    if (HashWinItm[b.Parent.Key.ToString() + "." + b.Key.ToString()] != null)
+                    if (HashWinItm[nod.Parent.Key.ToString() + "." + nod.Key.ToString()] != null)
                     {
-                        OMH[b.Parent.Key + "." + b.Key] = lbname;
+                        OMH[nod.Parent.Key + "." + nod.Key] = lbname;
                     }
                 }
             }
             // Query fields take an underscore name from the key, replacing any name set above.
-            if (b.Parent.Key.ToString() == "QtData")//查询数据节点
+            if (nod.Parent.Key.ToString() == "QtData")//查询数据节点
             {
-                lbname = "_" + b.Key.ToString();
-                lbtext = b.Text;
+                lbname = "_" + nod.Key.ToString();
+                lbtext = nod.Text;
             }
             // Nodes that matched no branch leave lbname empty, so no control is armed and the
             // cursor goes back to an arrow.
@@ -1300,12 +1290,10 @@ namespace NurEmrMaintain
                 conDesign1.ReportDesign = true;//此处不设置还是不能出现滚动条
                 this.conDesign1.AutoScroll = false;
                 conDesign1.ConnectStr = Comm.connectstr;
-                float fsize = SystemFonts.DefaultFont.SizeInPoints;
-                int fsize1 = SystemFonts.DefaultFont.Height;
-                string fname = SystemFonts.DefaultFont.Name;
+                int fontHeight = SystemFonts.DefaultFont.Height;
                 // The canvas font is chosen from the system default font height, which grows with
                 // display scaling; other heights keep the designer's 12-unit font.
-                switch (fsize1)
+                switch (fontHeight)
                 {
                     case 14:
 
@@ -1397,15 +1385,14 @@ namespace NurEmrMaintain
                 System.Xml.XmlDocument xnfigdoc = new XmlDocument();
                 xnfigdoc.Load(Comm.CurrPath + "\\NurEmrapp.xml");
                 XmlNodeList xlist = xnfigdoc.GetElementsByTagName("BackColor");
-                XmlNode xone = xnfigdoc.SelectSingleNode("configuration");
                 if (xlist.Count > 0)
                 {
-                    string flag = xlist[0].Attributes["val"].Value;
+                    string val = xlist[0].Attributes["val"].Value;
                     int r = System.Convert.ToInt32(xlist[0].Attributes["R"].Value);
                     int a = System.Convert.ToInt32(xlist[0].Attributes["A"].Value);
                     int gn = System.Convert.ToInt32(xlist[0].Attributes["G"].Value);
                     int b = System.Convert.ToInt32(xlist[0].Attributes["B"].Value);
-                    if (flag != "")
+                    if (val != "")
                     {
                         this.conDesign1.BackColor = Color.FromArgb(a, r, gn, b);
                     }
@@ -1452,7 +1439,7 @@ namespace NurEmrMaintain
         private void GetRpXml()
         {
 
-            string fstr = "", fshape = "", gStr = "", hstr = "", JStr = "", nstr = "", ostr = "", pstr = "", qstr = "";
+            string paperType = "", landscape = "", kind = "", width = "", left = "", height = "", bottom = "", top = "", right = "";
             string mainresult = GetTreeData(ItmName, "NurEmr.NurEmrSub");
             if (mainresult != "" && mainresult != null)
             {
@@ -1470,7 +1457,7 @@ namespace NurEmrMaintain
                     for (int i = 0; i < temps.Length; i++)
                     {
 
-                        string temp = temps[i].ToString();
+                        string temp = temps[i];
                         if (temp == "") { continue; }
                         if (temp.Substring(0, 1) == "0")
                         {
@@ -1489,15 +1476,15 @@ namespace NurEmrMaintain
                 // PrintCon and its nine attributes must exist in any saved template; a missing one
                 // throws here.
                 XmlNode xpcne = xmldoc["Root"]["PrintCon"];
-                fstr = xpcne.Attributes["PaperType"].Value;
-                fshape = xpcne.Attributes["LandFlag"].Value;
-                gStr = xpcne.Attributes["kind"].Value;
-                hstr = xpcne.Attributes["Width"].Value;
-                nstr = xpcne.Attributes["Height"].Value;
-                pstr = xpcne.Attributes["top"].Value;
-                ostr = xpcne.Attributes["bottom"].Value;
-                JStr = xpcne.Attributes["left"].Value;
-                qstr = xpcne.Attributes["right"].Value;
+                paperType = xpcne.Attributes["PaperType"].Value;
+                landscape = xpcne.Attributes["LandFlag"].Value;
+                kind = xpcne.Attributes["kind"].Value;
+                width = xpcne.Attributes["Width"].Value;
+                height = xpcne.Attributes["Height"].Value;
+                top = xpcne.Attributes["top"].Value;
+                bottom = xpcne.Attributes["bottom"].Value;
+                left = xpcne.Attributes["left"].Value;
+                right = xpcne.Attributes["right"].Value;
                 if (xpcne.Attributes["Rown"] != null)
                 {
                     this.Rown = System.Convert.ToInt32(xpcne.Attributes["Rown"].Value);
@@ -1582,10 +1569,10 @@ namespace NurEmrMaintain
                     atree.Nodes.Add(maintreenod);
                     foreach (XmlNode qtnod in xmldoc["Root"]["QtData"].ChildNodes)
                     {
-                        Node ant = new Node();
-                        ant.Text = qtnod.Name;
-                        ant.Key = qtnod.Name;
-                        maintreenod.Nodes.Add(ant);
+                        Node qtfield = new Node();
+                        qtfield.Text = qtnod.Name;
+                        qtfield.Key = qtnod.Name;
+                        maintreenod.Nodes.Add(qtfield);
                     }
                     if (xmldoc["Root"]["QtData"].Attributes["typ"] != null)
                     {
@@ -1617,29 +1604,29 @@ namespace NurEmrMaintain
                     }
                 }
                 //注意纸张属性的正确性
-                if (xpcne.Attributes["PageNum"] != null && qstr == "0")
+                if (xpcne.Attributes["PageNum"] != null && right == "0")
                 {
-                    qstr = "1";
+                    right = "1";
                 }
-                if (ostr == "0")
+                if (bottom == "0")
                 {
-                    ostr = "1";
+                    bottom = "1";
                 }
-                if (pstr == "0")
+                if (top == "0")
                 {
-                    pstr = "1";
+                    top = "1";
                 }
-                if (JStr == "0")
+                if (left == "0")
                 {
-                    JStr = "1";
+                    left = "1";
                 }
                 PageNum = short.Parse(xpcne.Attributes["PageNum"].Value);
-                numWidth.Value = System.Convert.ToDecimal(hstr);
-                numleng.Value = System.Convert.ToDecimal(nstr);
-                numleft.Value = System.Convert.ToDecimal(JStr);
-                numtop.Value = System.Convert.ToDecimal(pstr);
-                numright.Value = System.Convert.ToDecimal(qstr);
-                numbottom.Value = System.Convert.ToDecimal(ostr);
+                numWidth.Value = System.Convert.ToDecimal(width);
+                numleng.Value = System.Convert.ToDecimal(height);
+                numleft.Value = System.Convert.ToDecimal(left);
+                numtop.Value = System.Convert.ToDecimal(top);
+                numright.Value = System.Convert.ToDecimal(right);
+                numbottom.Value = System.Convert.ToDecimal(bottom);
                 rown.Value = System.Convert.ToDecimal(Rown);
                 coln.Value = System.Convert.ToDecimal(Coln);
                 if (xmldoc["Root"]["InstanceData"].Attributes["IDNO"] != null)
@@ -1653,18 +1640,18 @@ namespace NurEmrMaintain
                 }
                 this.conDesign1.connum = ID;
             }
-            if (fstr == "")
+            if (paperType == "")
             {
-                fstr = "A4";
+                paperType = "A4";
             }
             PaperSizeTest.GetDefPrinterConfig();
-            PWidth = PaperSizeTest.PWidth as Int32[];
-            PHeight = PaperSizeTest.PHeight as Int32[];
-            PaperKind = PaperSizeTest.PaperKind as Int16[];
-            PaperName = PaperSizeTest.PaperName as string[];
+            PWidth = PaperSizeTest.PWidth;
+            PHeight = PaperSizeTest.PHeight;
+            PaperKind = PaperSizeTest.PaperKind;
+            PaperName = PaperSizeTest.PaperName;
             //纸张类型选择
             this.cmbPaperTyp.Sorted = false;
-            int ida = 0;
+            int paperIndex = 0;
             // The paper list comes from the default printer; when the saved paper name is missing
             // from it, index 0 is selected.
             for (int i = 0; i < PaperName.GetLength(0); i++)
@@ -1673,12 +1660,12 @@ namespace NurEmrMaintain
                 ValTemp.Text = PaperName[i];
                 ValTemp.Value = PaperKind[i];
                 this.cmbPaperTyp.Items.Add(ValTemp);
-                if (ValTemp.Text == fstr)
+                if (ValTemp.Text == paperType)
                 {
-                    ida = i;
+                    paperIndex = i;
                 }
             }
-            cmbPaperTyp.SelectedIndex = ida;
+            cmbPaperTyp.SelectedIndex = paperIndex;
             // A new template gets an empty Root and MetaData skeleton plus printer defaults and
             // skips the load below.
             if (mainresult == "" || mainresult == null)
@@ -1696,7 +1683,7 @@ namespace NurEmrMaintain
                 PaperDefSet();
                 return;
             }
-            if (fshape == "true")
+            if (landscape == "true")
             {
                 radland.Checked = true;
                 LandFlag = true;
@@ -1707,10 +1694,10 @@ namespace NurEmrMaintain
                 LandFlag = false;
             }
             // Choosing the paper and orientation above reset the size to the printer's; the saved size wins.
-            numWidth.Value = System.Convert.ToDecimal(hstr);
-            numleng.Value = System.Convert.ToDecimal(nstr);
+            numWidth.Value = System.Convert.ToDecimal(width);
+            numleng.Value = System.Convert.ToDecimal(height);
             SetPaper();
-            this.conDesign1.InitWindow((XmlNode)xmldoc["Root"]["InstanceData"]);
+            this.conDesign1.InitWindow(xmldoc["Root"]["InstanceData"]);
 
             this.MakeShape(xmldoc["Root"]["SHAPES"]);
             if (xmldoc["Root"]["WinTmp"] != null)
@@ -1792,7 +1779,7 @@ namespace NurEmrMaintain
         /// <summary>
         /// 插入查询数据节点
         /// </summary>
-        private void insertTree(string[] tem)
+        private void insertTree(string[] fields)
         {
             TreeControl tree = this.getTree();
             Node tempnod = null;
@@ -1811,12 +1798,12 @@ namespace NurEmrMaintain
                 tempnod.Text = "数据";
                 tree.Nodes.Add(tempnod);
             }
-            for (int i = 0; i < tem.Length; i++)
+            for (int i = 0; i < fields.Length; i++)
             {
-                if (tem[i] == "") { continue; }
+                if (fields[i] == "") { continue; }
                 Node madnod = new Node();
-                madnod.Text = tem[i];
-                madnod.Key = tem[i];
+                madnod.Text = fields[i];
+                madnod.Key = fields[i];
                 tempnod.Nodes.Add(madnod);
             }
         }
@@ -1904,7 +1891,6 @@ namespace NurEmrMaintain
             offX = x;
             offY = y;
             ScrollPos = conDesign1.AutoScrollPosition;
-            paintnum++;
             // Pages are stacked vertically cleng apart; each gets a margin box, Rown row lines and
             // Coln column lines with 1-based numbers in the margin.
             for (int i = 0; i < PageNum; i++)
@@ -1924,7 +1910,7 @@ namespace NurEmrMaintain
                 }
                 // Row height is the printable height over the row count; for example 1170 - 79 -
                 // 79 = 1012 over 35 rows gives about 28.9 per row.
-                float h = (float)((cleng - margbott - margtop) / rwn);
+                float h = (cleng - margbott - margtop) / rwn;
                 for (int j = 1; j <= rwn; j++)
                 {
                     // The line ends at cwidth - margright with no scroll offset, unlike its start.
@@ -1933,14 +1919,14 @@ namespace NurEmrMaintain
                     SizeF rowsize = g.MeasureString(j + "", drawFont);
                     float lef = rowsize.Width;
 
-                    float rio = (float)(margleft) - lef - 1;
+                    float rio = margleft - lef - 1;
                     // If the number is wider than the left margin it is drawn at x = 1 so it stays
                     // on the page.
                     if (lef > margleft)
                     {
-                        rio = (float)1;
+                        rio = 1;
                     }
-                    g.DrawString(j + "", drawFont, new SolidBrush(Color.Blue), rio, (float)(margtop + y + offY1 + (j - 1) * h + (h - drawFont.Height) / 2));
+                    g.DrawString(j + "", drawFont, new SolidBrush(Color.Blue), rio, margtop + y + offY1 + (j - 1) * h + (h - drawFont.Height) / 2);
                 }
 
                 int coln = Coln;
@@ -1948,18 +1934,18 @@ namespace NurEmrMaintain
                 {
                     coln = 1;
                 }
-                float w = (float)((cwidth - margleft - margright) / coln);
+                float w = (cwidth - margleft - margright) / coln;
                 for (int k = 1; k <= coln; k++)
                 {
-                    float topoff = (float)(margleft + x + k * w);
-                    g.DrawLine(lpen, new PointF((float)topoff, (float)(margtop + y + offY1)), new PointF((float)topoff, (float)(y + offY1 + cleng - margbott)));//增加-margtop.2016/2/22
+                    float topoff = margleft + x + k * w;
+                    g.DrawLine(lpen, new PointF(topoff, margtop + y + offY1), new PointF(topoff, y + offY1 + cleng - margbott));//增加-margtop.2016/2/22
                     Font drawFont = new Font("Arial", 8);
-                    SizeF clsize = g.MeasureString(k + "", drawFont); ;
+                    SizeF clsize = g.MeasureString(k + "", drawFont);
                     float clef = clsize.Width;
                     topoff = margleft + (k - 1) * w + (w - clef) / 2;
                     if (clef > margleft)
                     {
-                        topoff = (float)1;
+                        topoff = 1;
                     }
                     float clrio = margtop + y + offY1 - clsize.Height;
                     if (clsize.Height > margtop)
@@ -1970,7 +1956,7 @@ namespace NurEmrMaintain
 
                 }
 
-                RectangleF RecANoChange = new RectangleF(new PointF((float)x, y + offY1), new SizeF(cwidth, cleng));
+                RectangleF RecANoChange = new RectangleF(new PointF(x, y + offY1), new SizeF(cwidth, cleng));
 
                 grepen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
                 g.DrawRectangle(grepen, new Rectangle((int)RecANoChange.Location.X, (int)RecANoChange.Location.Y, (int)RecANoChange.Width, (int)RecANoChange.Height));//页面边框
@@ -1978,9 +1964,8 @@ namespace NurEmrMaintain
             }
             for (int e1 = 0; e1 < currentShapes.Count; e1++)
             {
-                string typ = ((BaseShape)currentShapes[e1]).GetType().ToString();
+                string typ = currentShapes[e1].GetType().ToString();
                 BaseShape psubase = ((BaseShape)currentShapes[e1]);
-                lineglist.Contains(psubase);
                 int plsx =psubase.getP1().X + x;
                 int plsy = psubase.getP1().Y + y ;
                 int pediex = psubase.getP2().X + x;
@@ -1992,26 +1977,26 @@ namespace NurEmrMaintain
                     // match these strings exactly.
                     case "NurEmrMaintain.LineShape":
 
-                        g.DrawLine(new Pen(((BaseShape)currentShapes[e1]).penColor, ((BaseShape)currentShapes[e1]).penwidth), new Point(plsx, plsy), new Point(pediex, pediey));
+                        g.DrawLine(new Pen(psubase.penColor, psubase.penwidth), new Point(plsx, plsy), new Point(pediex, pediey));
 
                         break;
                     case "NurEmrMaintain.RectangleShape":
 
 
-                        g.DrawRectangle(new Pen(((BaseShape)currentShapes[e1]).penColor, (float)((BaseShape)currentShapes[e1]).penwidth), Math.Min(plsx, pediex), Math.Min(plsy, pediey), Math.Abs(pediex - plsx), Math.Abs(pediey - plsy));
+                        g.DrawRectangle(new Pen(psubase.penColor, psubase.penwidth), Math.Min(plsx, pediex), Math.Min(plsy, pediey), Math.Abs(pediex - plsx), Math.Abs(pediey - plsy));
                       
 
                         break;
                     case "NurEmrMaintain.EllipseShape":
 
-                        g.DrawEllipse(new Pen(((BaseShape)currentShapes[e1]).penColor, ((BaseShape)currentShapes[e1]).penwidth), plsx, plsy, pediex - plsx, pediey - plsy);
+                        g.DrawEllipse(new Pen(psubase.penColor, psubase.penwidth), plsx, plsy, pediex - plsx, pediey - plsy);
 
                         break;
                     case "NurEmrMaintain.CircleShape":
                         // A circle uses P1 as centre and the P1 to P2 distance as radius; from
                         // (0,0) to (3,4) gives radius 5.
                         int radi = (int)Math.Pow(Math.Pow(pediex - plsx, 2) + Math.Pow(pediey - plsy, 2), 0.5);
-                        g.DrawEllipse(new Pen(((BaseShape)currentShapes[e1]).penColor, ((BaseShape)currentShapes[e1]).penwidth), plsx - radi, plsy - radi, 2 * radi, 2 * radi);
+                        g.DrawEllipse(new Pen(psubase.penColor, psubase.penwidth), plsx - radi, plsy - radi, 2 * radi, 2 * radi);
 
                         break;
                     default:
@@ -2019,7 +2004,7 @@ namespace NurEmrMaintain
 
 
                 }
-                ((BaseShape)currentShapes[e1]).superDraw(g);
+                psubase.superDraw(g);
                 if (!lineglist.Contains(psubase))
                 {
                     lineglist.Add(psubase);
@@ -2278,7 +2263,7 @@ namespace NurEmrMaintain
         {
             TabControl tbc = this.splitContainer1.Panel1.Controls[0] as TabControl;
             TreeControl tre = tbc.TabPages[2].Controls[0] as TreeControl;
-            int tempnod = 0;
+            int tmpno = 0;
             foreach (Node nd in tre.Nodes)
             {
                 // WinTmp is created under xmldoc even when a different document is passed in.
@@ -2293,12 +2278,12 @@ namespace NurEmrMaintain
                 }
                 // Template nodes are numbered Tmp0, Tmp1 and so on in tree order, skipping the
                 // system, header and query roots.
-                string nsstr = "Tmp" + tempnod.ToString();
+                string nsstr = "Tmp" + tmpno.ToString();
                 if (nd.Key.ToString() == "SysData" || nd.Key.ToString() == "HeadRoot")
                 {
                     continue;
                 }
-                tempnod++;
+                tmpno++;
                 XmlNode xtmon = xmdoc.CreateElement("", nsstr, "");
                 XmlAttribute atr1 = xmdoc.CreateAttribute("WinCode");
                 atr1.Value = nd.Key.ToString();
@@ -2452,15 +2437,15 @@ namespace NurEmrMaintain
                 // HashWinItm for Tc_Click to check.
                 if (xnd.Name.IndexOf("B") == -1)
                 {
-                    Node a1 = new Node();
+                    Node bnod = new Node();
                     if (windoc["Root"][xnd.Name] != null && windoc["Root"][xnd.Name].Attributes["Head"] != null)
                     {
                         HeadStr = windoc["Root"][xnd.Name].Attributes["Head"].Value;
                     }
-                    a1.Text = xnd.Attributes["Title"].InnerText;
-                    a1.Key = "B" + xnd.Name.Substring(1);
-                    a1.Tooltip = "B" + xnd.Name.Substring(1);
-                    nod.Nodes.Add(a1);
+                    bnod.Text = xnd.Attributes["Title"].InnerText;
+                    bnod.Key = "B" + xnd.Name.Substring(1);
+                    bnod.Tooltip = "B" + xnd.Name.Substring(1);
+                    nod.Nodes.Add(bnod);
                     if (xnd.Name.Substring(0, 1) == "O" || xnd.Name.Substring(0, 1) == "M" || xnd.Name.Substring(0, 1) == "R")
                     {
                         if (!HashWinItm.Contains(WinItmName + "." + xnd.Name))
@@ -2471,14 +2456,14 @@ namespace NurEmrMaintain
                         {
                             HashWinItm[WinItmName + "." + xnd.Name] = xnd;
                         }
-                        insersubitmnod(a1, xnd);
+                        insersubitmnod(bnod, xnd);
                     }
                 }
-                Node a2 = new Node();
-                a2.Text = xnd.Attributes["Title"].InnerText;
-                a2.Key = xnd.Name;
-                a2.Tooltip = xnd.Name;
-                nod.Nodes.Add(a2);
+                Node fieldnod = new Node();
+                fieldnod.Text = xnd.Attributes["Title"].InnerText;
+                fieldnod.Key = xnd.Name;
+                fieldnod.Tooltip = xnd.Name;
+                nod.Nodes.Add(fieldnod);
 
 
             }
@@ -2490,13 +2475,13 @@ namespace NurEmrMaintain
             int subj = 0;
             foreach (XmlNode xnd in itmnod["Itms"].ChildNodes)
             {
-                Node a1 = new Node();
-                a1.Text = xnd.InnerText;
+                Node subnod = new Node();
+                subnod.Text = xnd.InnerText;
                 // The sub-item key is the parent name, the item name and its position, so
                 // duplicates of the same item stay distinct.
-                a1.Key = itmnod.Name + "." + xnd.Name + subj.ToString();
-                a1.Tooltip = itmnod.Name + "." + xnd.Name + subj.ToString();
-                pnod.Nodes.Add(a1);
+                subnod.Key = itmnod.Name + "." + xnd.Name + subj.ToString();
+                subnod.Tooltip = itmnod.Name + "." + xnd.Name + subj.ToString();
+                pnod.Nodes.Add(subnod);
                 subj++;
             }
         }
@@ -2614,16 +2599,16 @@ namespace NurEmrMaintain
                     }
                 }
                 {//删除模版节点
-                    bool flgs = false;
+                    bool removed = false;
                     foreach (XmlNode xnod in xmldoc["Root"]["WinTmp"].ChildNodes)
                     {
                         if (xnod.Attributes["WinCode"].Value == nclsn.Key.ToString())
                         {
                             xmldoc["Root"]["WinTmp"].RemoveChild(xnod);
-                            flgs = true;
+                            removed = true;
                         }
                     }
-                    if (flgs)
+                    if (removed)
                     {
                         tre.Nodes.Remove(nclsn);
                     }
@@ -2725,10 +2710,10 @@ namespace NurEmrMaintain
         {
             TabControl tbc = this.splitContainer1.Panel1.Controls[0] as TabControl;
             TreeControl tre = tbc.TabPages[2].Controls[0] as TreeControl;
-            string cash = "";
+            string rel = "";
             if (xmldoc["Root"]["MetaData"][cname] != null)
             {
-                cash = xmldoc["Root"]["MetaData"][cname].Attributes["Rel"].Value;
+                rel = xmldoc["Root"]["MetaData"][cname].Attributes["Rel"].Value;
             }
             else
             {
@@ -2736,7 +2721,7 @@ namespace NurEmrMaintain
             }
             foreach (Node nod in tre.Nodes)
             {
-                seltreenod(nod, cash, tre);
+                seltreenod(nod, rel, tre);
             }
         }
 
@@ -2891,8 +2876,8 @@ namespace NurEmrMaintain
             frm.codetext = "界面模版";
             if (frm.ShowDialog() == DialogResult.OK)
             {
-                this.LinkEmrCode.Text= WinItmName2;
-                this.EmrCodeName.Text= WinItmText2;
+                this.LinkEmrCode.Text= LinkWinItmName;
+                this.EmrCodeName.Text= LinkWinItmText;
             }
         }
 
