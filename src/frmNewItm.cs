@@ -19,7 +19,7 @@ namespace NurEmrMaintain
         public string ifsub="";
         public string typ = "";
         public string winstr = "";
-        private System.ComponentModel.IContainer components;
+        private System.ComponentModel.IContainer components = null;
         public static string conStr = "";
         public static string swinStr = "";
         public static string name = ""; 
