@@ -554,7 +554,7 @@ namespace NurEmrMaintain
 
         /// <summary>
         /// Removes MetaData or PageHeadFoot entries whose bound control no longer exists in
-        /// InstanceData, and drops their one-to-many mapping in OMH as well.
+        /// InstanceData.
         /// </summary>
         private void RemoveChild(XmlNode metanod)
         {
@@ -821,8 +821,8 @@ namespace NurEmrMaintain
             }
 
             XmlAttribute at1;
-            // MetaData is expected here; it is re-added above only when it existed before the
-            // clear, so a document saved without it throws at this line.
+            // MetaData is always here: it is created at the start when missing, held aside and
+            // re-added after the clear.
             if (xmldoc["Root"]["MetaData"].Attributes["RelName"] == null)
             {
                 at1 = xmldoc.CreateAttribute("RelName");
@@ -1337,8 +1337,8 @@ namespace NurEmrMaintain
 
                 this.tabControl1.Width = this.Width;
                 this.tabControl1.Height = this.Height;
-                // SetPaper runs before GetRpXml, so these sizes come from the designer defaults
-                // and are updated later when the tab selection changes.
+                // SetPaper runs before GetRpXml, so these sizes come from the designer defaults;
+                // GetRpXml picks the paper and calls SetPaper again.
                 SetPaper();
                 SizeChange();
                 // Tab order is fixed: design, properties, data. getTree and the other tree lookups
@@ -1717,8 +1717,8 @@ namespace NurEmrMaintain
             int i = cmbPaperTyp.SelectedIndex;
             if (LandFlag)
             {
-                // Printer sizes are in hundredths of an inch and the boxes seem to hold
-                // millimetres; the integer divide by 10 keeps the unit, for example 827 / 10 = 82.
+                // Printer sizes are in tenths of a millimetre and the boxes hold millimetres, for
+                // example 2100 / 10 = 210.
                 numWidth.Value = PHeight[i] / 10;
                 numleng.Value = PWidth[i] / 10;
             }
