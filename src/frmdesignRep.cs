@@ -138,11 +138,9 @@ namespace NurEmrMaintain
             this.btnCircle.Click += new EventHandler(btnCircle_Click);
             this.btnHand.Click += new EventHandler(btnHand_Click);
             this.btnHand.ClientSizeChanged += new EventHandler(btnHand_ClientSizeChanged);
-            // The toolbar button named btnUndo is labelled "加页" and adds a page; btnRedo below is
-            // labelled "删除(线)" and runs undo(), which removes the selected shape when one is
-            // selected.
-            this.btnUndo.Click += new EventHandler(btnaddpage_Click);
-            this.btnRedo.Click += new EventHandler(btnUndo_Click);
+            // 删除(线) runs undo(), which removes the selected shape when one is selected.
+            this.btnAddPage.Click += new EventHandler(btnaddpage_Click);
+            this.btnDeleteLine.Click += new EventHandler(btnUndo_Click);
             this.btnClear.Click += new EventHandler(btnClear_Click);
             this.txtLineWidth.TextChanged += new EventHandler(txtLineWidth_TextChanged);
             this.tbarLineWidth.Scroll += new EventHandler(tbarLineWidth_Scroll);
@@ -2951,11 +2949,11 @@ namespace NurEmrMaintain
             this.butfoot = new System.Windows.Forms.Button();
             this.btnEllipse = new System.Windows.Forms.Button();
             this.butimage = new System.Windows.Forms.Button();
-            this.btnRedo = new System.Windows.Forms.Button();
+            this.btnDeleteLine = new System.Windows.Forms.Button();
             this.butPrint = new System.Windows.Forms.Button();
             this.btnLine = new System.Windows.Forms.Button();
             this.btnRectangle = new System.Windows.Forms.Button();
-            this.btnUndo = new System.Windows.Forms.Button();
+            this.btnAddPage = new System.Windows.Forms.Button();
             this.btnHand = new System.Windows.Forms.Button();
             this.conDesign1 = new DesignForm.ConDesign();
             this.tabPage2 = new Crownwood.DotNetMagic.Controls.TabPage();
@@ -3133,11 +3131,11 @@ namespace NurEmrMaintain
             this.panel1.Controls.Add(this.butfoot);
             this.panel1.Controls.Add(this.btnEllipse);
             this.panel1.Controls.Add(this.butimage);
-            this.panel1.Controls.Add(this.btnRedo);
+            this.panel1.Controls.Add(this.btnDeleteLine);
             this.panel1.Controls.Add(this.butPrint);
             this.panel1.Controls.Add(this.btnLine);
             this.panel1.Controls.Add(this.btnRectangle);
-            this.panel1.Controls.Add(this.btnUndo);
+            this.panel1.Controls.Add(this.btnAddPage);
             this.panel1.Controls.Add(this.btnHand);
             this.panel1.Location = new System.Drawing.Point(1, 2);
             this.panel1.Name = "panel1";
@@ -3410,16 +3408,16 @@ namespace NurEmrMaintain
             this.butimage.Text = "图片";
             this.butimage.UseVisualStyleBackColor = false;
             // 
-            // btnRedo
+            // btnDeleteLine
             // 
-            this.btnRedo.BackColor = System.Drawing.Color.SkyBlue;
-            this.btnRedo.Font = new System.Drawing.Font("微软雅黑", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.World, ((byte)(134)));
-            this.btnRedo.Location = new System.Drawing.Point(41, 94);
-            this.btnRedo.Name = "btnRedo";
-            this.btnRedo.Size = new System.Drawing.Size(38, 23);
-            this.btnRedo.TabIndex = 66;
-            this.btnRedo.Text = "删除(线)";
-            this.btnRedo.UseVisualStyleBackColor = false;
+            this.btnDeleteLine.BackColor = System.Drawing.Color.SkyBlue;
+            this.btnDeleteLine.Font = new System.Drawing.Font("微软雅黑", 15F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.World, ((byte)(134)));
+            this.btnDeleteLine.Location = new System.Drawing.Point(41, 94);
+            this.btnDeleteLine.Name = "btnDeleteLine";
+            this.btnDeleteLine.Size = new System.Drawing.Size(38, 23);
+            this.btnDeleteLine.TabIndex = 66;
+            this.btnDeleteLine.Text = "删除(线)";
+            this.btnDeleteLine.UseVisualStyleBackColor = false;
             // 
             // butPrint
             // 
@@ -3451,15 +3449,15 @@ namespace NurEmrMaintain
             this.btnRectangle.Text = "矩形";
             this.btnRectangle.UseVisualStyleBackColor = false;
             // 
-            // btnUndo
+            // btnAddPage
             // 
-            this.btnUndo.BackColor = System.Drawing.Color.SkyBlue;
-            this.btnUndo.Location = new System.Drawing.Point(41, 33);
-            this.btnUndo.Name = "btnUndo";
-            this.btnUndo.Size = new System.Drawing.Size(38, 23);
-            this.btnUndo.TabIndex = 67;
-            this.btnUndo.Text = "加页";
-            this.btnUndo.UseVisualStyleBackColor = false;
+            this.btnAddPage.BackColor = System.Drawing.Color.SkyBlue;
+            this.btnAddPage.Location = new System.Drawing.Point(41, 33);
+            this.btnAddPage.Name = "btnAddPage";
+            this.btnAddPage.Size = new System.Drawing.Size(38, 23);
+            this.btnAddPage.TabIndex = 67;
+            this.btnAddPage.Text = "加页";
+            this.btnAddPage.UseVisualStyleBackColor = false;
             // 
             // btnHand
             // 
@@ -4321,11 +4319,11 @@ namespace NurEmrMaintain
         private System.Windows.Forms.Button btnClear;
         private System.Windows.Forms.Button btnCircle;
         private System.Windows.Forms.Button btnEllipse;
-        private System.Windows.Forms.Button btnRedo;
+        private System.Windows.Forms.Button btnDeleteLine;
         private System.Windows.Forms.Button btnHand;
         private System.Windows.Forms.Button btnLine;
         private System.Windows.Forms.Button btnRectangle;
-        private System.Windows.Forms.Button btnUndo;
+        private System.Windows.Forms.Button btnAddPage;
         private System.Windows.Forms.Label label17;
         private System.Windows.Forms.Label label16;
         private System.Windows.Forms.NumericUpDown coln;

@@ -201,8 +201,8 @@ namespace NurEmrMaintain.Tests
             Assert.Equal("页眉页脚", tree.Nodes[1].Text);
             int page = frm.conDesign1.Height;
 
-            Click(frm, "btnUndo");
-            Click(frm, "btnUndo");
+            Click(frm, "btnAddPage");
+            Click(frm, "btnAddPage");
             Assert.Equal(3, frm.PageNum);
             Assert.InRange(frm.conDesign1.Height, 3 * page - 2, 3 * page + 2);
             Click(frm, "butDelPage");
@@ -360,9 +360,9 @@ namespace NurEmrMaintain.Tests
 
             CanvasClick(frm, 200, 101);                           // the hand tool selects the line
             Assert.Equal(0, frmdesignRep.selShapIndex);
-            Click(frm, "btnRedo");                                // 删除(线)
+            Click(frm, "btnDeleteLine");                          // 删除(线)
             Assert.Equal(3, frm.getCurrentShapes().Count);
-            Click(frm, "btnRedo");                                // nothing selected: undo
+            Click(frm, "btnDeleteLine");                          // nothing selected: undo
             Assert.Equal(4, frm.getCurrentShapes().Count);
             Assert.Contains("保存成功", Ui.Run(() => F<Button>(frm, "butSave").PerformClick()));
 
@@ -555,7 +555,7 @@ namespace NurEmrMaintain.Tests
             CanvasClick(frm, 150, 100);
             Assert.Equal(0, frmdesignRep.selShapIndex);
             Click(frm, "btnClear");
-            Click(frm, "btnRedo");
+            Click(frm, "btnDeleteLine");
             Assert.Empty(frm.getCurrentShapes());
 
             Click(frm, "btnLine");
@@ -563,7 +563,7 @@ namespace NurEmrMaintain.Tests
             Drag(frm, 150, 100, 150, 160);                        // the hand tool moves it down 60
             Assert.Equal(new Point(100, 160), ((BaseShape)frm.getCurrentShapes()[0]).getP1());
             CanvasClick(frm, 600, 600);                           // a click beside it drops the selection
-            Click(frm, "btnRedo");
+            Click(frm, "btnDeleteLine");
             Assert.Equal(new Point(100, 100), ((BaseShape)frm.getCurrentShapes()[0]).getP1());
             main.Dispose();
         }
