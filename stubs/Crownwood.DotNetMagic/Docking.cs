@@ -298,10 +298,20 @@ namespace Crownwood.DotNetMagic.Docking
             else
             {
                 DockStyle side = w.State == State.DockLeft ? DockStyle.Left : DockStyle.Right;
+                // At most half of what the side windows already there leave free, so that the
+                // middle area keeps a width: a form in it sized to nothing loops on being shown.
+                int free = host.ClientSize.Width;
+                foreach (Control other in host.Controls)
+                {
+                    if (other is WindowContent || other is Splitter)
+                    {
+                        free -= other.Width;
+                    }
+                }
                 int width = size.Width;
                 if (host.ClientSize.Width > 0)
                 {
-                    width = Math.Min(width, host.ClientSize.Width / 2);
+                    width = Math.Min(width, free / 2);
                 }
                 w.Dock = side;
                 w.Width = Math.Max(width, 50);

@@ -184,5 +184,30 @@ namespace NurEmrMaintain.Tests
             main.Dispose();
             DataComm.SaveEmrMian("WinTmp", seed);
         }
+
+        [Fact]
+        public void DesignWindowsOpenAsTabsOfOneWindowBesideASubTreeDockedLeft()
+        {
+            string seed = NurEmrMaintainDAO.GetGenStream("WinTmp");
+            DataComm.SaveEmrMian("WinTmp", "<ROOT><NOD Title=\"界面模版\"><fold1 Title=\"默认目录\"><itm11 Title=\"Rec1\" RelName=\"DHCNURBG_R1\"><ver111 Title=\"\" Date=\"2024年5月1日\" /></itm11>"
+                + "<itm12 Title=\"Rec2\" RelName=\"DHCNURBG_R2\"><ver121 Title=\"\" Date=\"2024年5月1日\" /></itm12></fold1></NOD></ROOT>");
+            DataComm.SaveEmrSub("WinTmpver111itm11fold1NOD#*^#*^#*^Rec1#*^DHCNURBG_R1#*^N", "<Root><MetaData RelName=\"DHCNURBG_R1\" /><InstanceData IDNO=\"100\" /></Root>");
+            DataComm.SaveEmrSub("WinTmpver121itm12fold1NOD#*^#*^#*^Rec2#*^DHCNURBG_R2#*^N", "<Root><MetaData RelName=\"DHCNURBG_R2\" /><InstanceData IDNO=\"100\" /></Root>");
+            NurEmrMaintainDAO.unLockEmrSub("7Kn");
+            frmMain main = LoginTests.Login("admin", "1");
+            Click(main, "StockMenuItem");
+            TreeControl stock = Tree(Ui.Get<WindowContent>(main, "wc"), "KnowledgeStock");
+            DoubleClick(stock, Ui.Find(stock.Nodes, "内科一病区知识库"));
+            Click(main, "WinTmpMenuItem");
+            TreeControl tc = Tree(Ui.Get<WindowContent>(main, "wc"), "WinTmp");
+            DoubleClick(tc, Ui.Find(tc.Nodes, "ver111-2024年5月1日"));
+            DoubleClick(tc, Ui.Find(tc.Nodes, "ver121-2024年5月1日"));
+
+            Assert.Equal(2, Ui.Get<WindowContent>(main, "wform").Contents.Count);
+            Assert.Equal("7Kn", Ui.Get<WindowContent>(main, "wcsub").CurrentContent.Control.Name);
+            Ui.Run(() => main.Close());
+            main.Dispose();
+            DataComm.SaveEmrMian("WinTmp", seed);
+        }
     }
 }
